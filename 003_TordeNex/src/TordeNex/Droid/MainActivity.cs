@@ -1,0 +1,25 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.OS;
+
+using Shared.Core.Droid;
+
+namespace TordeNex.Droid
+{
+    public class MainActivity : BaseActivity
+    {
+        /// <summary>
+        /// base.OnCreate runs first so the base activity is set up before the shared app is loaded
+        /// into it.
+        /// </summary>
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            LoadApplication(new App());
+        }
+    }
+}

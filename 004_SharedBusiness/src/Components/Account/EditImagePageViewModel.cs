@@ -1,0 +1,32 @@
+using Shared.Business.Base;
+using Shared.Business.Utilities;
+using Shared.Core.Inject;
+using Shared.Core.Network;
+using Xamarin.Forms;
+using Shared.Connect.Http;
+using Shared.Data.Model;
+using Shared.Core.Resources;
+using Shared.Connect.Dependency.FileProvider;
+using Shared.Business.Dependency;
+using Na.Location.Google.Com;
+using Shared.Core.Utilities;
+using Shared.Business.Components.MainMenu;
+
+namespace Shared.Business.Components.Account
+{
+    public class EditImagePageViewModel : BaseViewModel
+    {
+        /// <summary>
+        /// Takes the current image value as given; null or empty is stored unchanged.
+        /// </summary>
+        public EditImagePageViewModel(string image)
+        {
+            Image = image;
+        }
+
+        /// <summary>
+        /// Has a plain setter, so changing it raises no change notification to bound views.
+        /// </summary>
+        public string Image { get; set; }
+    }
+}
