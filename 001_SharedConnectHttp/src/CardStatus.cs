@@ -11,6 +11,8 @@ namespace Shared.Connect.Http
         [System.ComponentModel.Description("Nạp tiền")]
         Topup = 2,
         [System.ComponentModel.Description("Đổi điểm")]
-        Exchange =3
+        Exchange =3,
+        [System.ComponentModel.Description("Failed")]
+        Fail = 4
     }
 }

@@ -39,8 +39,8 @@ namespace Shared.Connect.Http.Core
             _startAction?.Invoke();
             if (_isWaiting)
             {
-                // An empty message shows WaitDialog and a non-empty one shows WaitCircle.
-                if (string.IsNullOrWhiteSpace(_waitingMessage))
+                // A message shows WaitDialog with it; without one, WaitCircle.
+                if (!string.IsNullOrWhiteSpace(_waitingMessage))
                     await WaitDialog.Show(_waitingMessage);
                 else
                     await WaitCircle.Show();

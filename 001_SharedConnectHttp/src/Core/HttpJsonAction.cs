@@ -57,7 +57,7 @@ namespace Shared.Connect.Http.Core
 
                 return async () =>
                 {
-                    if (string.IsNullOrWhiteSpace(_waitingMessage))
+                    if (!string.IsNullOrWhiteSpace(_waitingMessage))
                         await WaitDialog.Show(_waitingMessage);
                     else
                         await WaitCircle.Show();
@@ -278,7 +278,7 @@ namespace Shared.Connect.Http.Core
             _startAction?.Invoke();
             if (_isWaiting)
             {
-                if (string.IsNullOrWhiteSpace(_waitingMessage))
+                if (!string.IsNullOrWhiteSpace(_waitingMessage))
                     await WaitDialog.Show(_waitingMessage);
                 else
                     await WaitCircle.Show();

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Shared.Connect.ObjParam;
 using Shared.Core.Model;
-using Shared.Connect.ZLog.Model;
-using Shared.Core.Constant;
 using Shared.Connect.Http.Core;
 using Shared.Connect.SerializeByte;
 using Shared.Connect.Constant;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json;
 using Shared.Connect.Http.Core;
-using Shared.Core.Cache;
 
 namespace Shared.Connect.Http.OrderTrip
 {

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Shared.Business.Models;
-using Shared.Connect.Controller.Core;
+using Shared.Connect.Http.Core;
 using Shared.Core.Log;
 
 namespace Shared.Business.Components.Search.Google {

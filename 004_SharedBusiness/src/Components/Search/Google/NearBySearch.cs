@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Shared.Connect.Controller.Core;
+using Shared.Connect.Http.Core;
 using Shared.Connect.SerializeByte;
 
 namespace Shared.Business.Components.Search.Google {

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using Shared.Connect.Controller.Core;
+using Shared.Connect.Http.Core;
 using Shared.Connect.SerializeByte;
 
 namespace Shared.Business.Components.Search.Google {
