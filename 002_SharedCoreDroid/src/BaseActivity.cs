@@ -31,9 +31,12 @@ namespace Shared.Core.Droid
         private Dictionary<string, IPermissionsResultAndroid> _onPermissionsResultListeners;
         private Xamarin.Forms.Application _app;
 
+        public static BaseActivity Current { get; private set; }
+
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            Current = this;
 
             // The layouts must be set before the application is loaded, which happens after
             // OnCreate.
@@ -163,11 +166,10 @@ namespace Shared.Core.Droid
             base.OnActivityResult(requestCode, resultCode, data);
 
             var channel = _app as IActivityResultAndroid;
-            if (channel != null)
+            Dictionary<string, object> dataMap = null;
             {
                 var extras = data?.Extras;
                 ICollection<string> keySet = extras?.KeySet();
-                Dictionary<string, object> dataMap = null;
                 // When the intent is null, has no extras or has no keys, the application gets a
                 // null map rather than an empty one.
                 if (keySet != null && keySet.Count > 0)
@@ -179,15 +181,14 @@ namespace Shared.Core.Droid
                     }
                 }
 
-                channel.OnActivityResult(requestCode, (int)resultCode, dataMap);
+                channel?.OnActivityResult(requestCode, (int)resultCode, dataMap);
             }
 
             if (!(_onActivityResultListeners?.Count > 0)) return;
-            // The listeners always get null for the data; only the application gets the extras
-            // map.
+            // The listeners get the same extras map as the application.
             foreach (var c in _onActivityResultListeners.Values.ToList())
             {
-                c.OnActivityResult(requestCode, (int)resultCode, null);
+                c.OnActivityResult(requestCode, (int)resultCode, dataMap);
             }
         }
 
@@ -201,7 +202,7 @@ namespace Shared.Core.Droid
             base.OnStop();
         }
 
-        public override Resources Resources
+        public override Android.Content.Res.Resources Resources
         {
             get
             {

@@ -5,6 +5,8 @@ using Shared.Core.Droid.AutoOtpSms;
 using Shared.Core.Log;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.AutoOtpSms.HashKeyAndroid))]
+
 namespace Shared.Core.Droid.AutoOtpSms
 {
     public class HashKeyAndroid : IHashService

@@ -7,6 +7,8 @@ using Shared.Core.Extender;
 using Shared.Core.Interface;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.AutoOtpSms.ListenToSmsAndroid))]
+
 namespace Shared.Core.Droid.AutoOtpSms
 {
     public class ListenToSmsAndroid : IListenToSmsRetriever, IActivityResultAndroid

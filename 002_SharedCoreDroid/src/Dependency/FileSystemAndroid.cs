@@ -12,6 +12,8 @@ using Xamarin.Essentials;
 using Environment = Android.OS.Environment;
 using FileIO = System.IO.File;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.FileSystemAndroid))]
+
 namespace Shared.Core.Droid.Dependency
 {
     public class FileSystemAndroid : IFileSystem

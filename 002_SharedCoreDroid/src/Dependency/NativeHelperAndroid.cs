@@ -14,7 +14,6 @@ using Android.Telephony;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Shared.Core.Extensions;
 using Shared.Core.Log;
 using Shared.Core.Widget;
 using Xamarin.Forms;
@@ -24,6 +23,8 @@ using ApplicationInfo = Shared.Core.Model.ApplicationInformation;
 using Uri = Android.Net.Uri;
 using Color = Xamarin.Forms.Color;
 using Platform = Xamarin.Essentials.Platform;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.NativeHelperAndroid))]
 
 namespace Shared.Core.Droid.Dependency
 {

@@ -14,6 +14,8 @@ using Permissions = Xamarin.Essentials.Permissions;
 using GooglePermission = Android.Manifest.Permission;
 using PermissionState = Shared.Core.Dependency.PermissionState;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.NativePermissionAndroid))]
+
 namespace Shared.Core.Droid.Dependency
 {
     public class NativePermissionAndroid : INativePermission

@@ -3,6 +3,8 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.ListView.XForms.Control.Helpers;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.SfListViewServiceAndroid))]
+
 namespace Shared.Core.Droid.Dependency
 {
     public class SfListViewServiceAndroid : ISfListViewService

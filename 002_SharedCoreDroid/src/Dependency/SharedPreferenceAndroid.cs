@@ -3,6 +3,8 @@ using Android.Content;
 using Shared.Core.Dependency;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.SharedPreferenceAndroid))]
+
 namespace Shared.Core.Droid.Dependency
 
 {

@@ -8,6 +8,8 @@ using Shared.Core.Interface;
 using Syncfusion.DataSource.Extensions;
 using Shared.Core.Log;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.Dependency.SpeechToTextAndroid))]
+
 namespace Shared.Core.Droid.Dependency
 {
     public class SpeechToTextAndroid : ISpeechToText, IActivityResultAndroid

@@ -6,6 +6,8 @@ using Shared.Core.FcmApns;
 using Shared.Core.Log;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.FcmApns.FirebaseNotificationAndroid))]
+
 namespace Shared.Core.Droid.FcmApns
 {
     public class FirebaseNotificationAndroid : IFirebaseNotification

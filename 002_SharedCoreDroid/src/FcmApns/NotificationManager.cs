@@ -11,6 +11,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Application = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.FcmApns.NotificationManagerAndroid))]
+
 namespace Shared.Core.Droid.FcmApns
 {
     /// <summary>

@@ -4,6 +4,8 @@ using Firebase.Analytics;
 using Shared.Core.FirebaseService;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.FirebaseService.FirebaseAnalyticsAndroid))]
+
 namespace Shared.Core.Droid.FirebaseService
 {
     public class FirebaseAnalyticsAndroid : IFirebaseAnalytics

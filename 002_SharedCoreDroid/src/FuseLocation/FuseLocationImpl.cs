@@ -16,6 +16,8 @@ using Location = Xamarin.Essentials.Location;
 using LocationRequest = Android.Gms.Location.LocationRequest;
 using Task = System.Threading.Tasks.Task;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shared.Core.Droid.FuseLocation.FuseLocationImpl))]
+
 namespace Shared.Core.Droid.FuseLocation
 {
     /// <summary>

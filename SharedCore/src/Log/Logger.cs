@@ -29,6 +29,8 @@ namespace Shared.Core.Log
             Console.Error.WriteLine(Format(tag, log, e));
         }
 
+        public static void Debug(Exception e) => Debug(e?.GetType().Name, null, e);
+
         public static void WriteFile(string tag, object log = null, Exception e = null)
         {
             var line = Format(tag, log, e);

@@ -1,5 +1,6 @@
 // Stand-in for Android.OS.Looper and Handler: the app's main thread is one dedicated thread that
-// runs the posted actions in order, as Android's main looper does.
+// runs the posted actions in order, as Android's main looper does. Its synchronization context posts
+// to it, so an await on the main thread comes back to the main thread.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -30,6 +31,7 @@ namespace Android.OS
 
         private void Loop()
         {
+            SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
             foreach (var action in _queue.GetConsumingEnumerable())
             {
                 try
@@ -42,6 +44,40 @@ namespace Android.OS
                 }
             }
         }
+    }
+
+    internal sealed class LooperSynchronizationContext : SynchronizationContext
+    {
+        private readonly Looper _looper;
+
+        public LooperSynchronizationContext(Looper looper) => _looper = looper;
+
+        public override void Post(SendOrPostCallback d, object state) => _looper.Post(() => d(state));
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (_looper.IsCurrentThread)
+            {
+                d(state);
+                return;
+            }
+
+            using var done = new ManualResetEventSlim();
+            _looper.Post(() =>
+            {
+                try
+                {
+                    d(state);
+                }
+                finally
+                {
+                    done.Set();
+                }
+            });
+            done.Wait();
+        }
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 
     public class Handler

@@ -1,0 +1,149 @@
+// The launcher's screen: the current page as text (title, then each visible element), and the
+// typed touches that act on it. A stand-in for the phone's display and touch screen.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace TordeNex.AndroidHost
+{
+    public static class TextScreen
+    {
+        /// <summary>The page on top: the top popup, else the top modal page, else the current page.</summary>
+        public static Page CurrentPage
+        {
+            get
+            {
+                var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+                if (popup != null) return popup;
+                var main = Application.Current?.MainPage;
+                if (main == null) return null;
+                var modal = main.Navigation.ModalStack.LastOrDefault();
+                return Visible(modal ?? main);
+            }
+        }
+
+        private static Page Visible(Page page) => page switch
+        {
+            NavigationPage nav => Visible(nav.CurrentPage),
+            FlyoutPage flyout => Visible(flyout.IsPresented ? flyout.Flyout : flyout.Detail),
+            TabbedPage tabs => Visible(tabs.CurrentPage),
+            _ => page
+        };
+
+        /// <summary>The page as the user sees it, one element a line.</summary>
+        public static string Render()
+        {
+            var page = CurrentPage;
+            if (page == null) return "(no page)";
+            var text = new StringBuilder();
+            text.AppendLine($"== {(string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title)} ==");
+            foreach (var line in Elements(page).Select(Describe).Where(l => l != null))
+                text.AppendLine("  " + line);
+            return text.ToString();
+        }
+
+        private static string Describe(Element element) => element switch
+        {
+            Button b => $"[{b.Text}]",
+            Entry e => $"<{e.Placeholder}: {e.Text}>",
+            Editor e => $"<{e.Placeholder}: {e.Text}>",
+            Label l => string.IsNullOrWhiteSpace(l.Text ?? l.FormattedText?.ToString()) ? null : l.Text ?? l.FormattedText.ToString(),
+            ActivityIndicator a => a.IsRunning ? "(waiting...)" : null,
+            Image i => i.Source is FileImageSource f ? $"(image {f.File})" : i.Source != null ? "(image)" : null,
+            Switch s => $"[{(s.IsToggled ? "x" : " ")}]",
+            CheckBox c => $"[{(c.IsChecked ? "x" : " ")}]",
+            _ => null
+        };
+
+        /// <summary>Visible elements in layout order, list rows through their templates.</summary>
+        public static IEnumerable<Element> Elements(Element root)
+        {
+            if (root is VisualElement v && !v.IsVisible) yield break;
+            yield return root;
+            IEnumerable<Element> children = root switch
+            {
+                ContentPage p => new[] { p.Content },
+                ListView list => Rows(list),
+                ItemsView items => Rows(items),
+                _ => ((IElementController)root).LogicalChildren
+            };
+            foreach (var child in children.Where(c => c != null))
+            foreach (var element in Elements(child))
+                yield return element;
+        }
+
+        private static IEnumerable<Element> Rows(ListView list)
+        {
+            foreach (var item in list.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+            {
+                var content = list.ItemTemplate?.CreateContent();
+                var view = content is ViewCell cell ? cell.View : content as View;
+                if (view == null) continue;
+                view.BindingContext = item;
+                view.Parent = list;
+                yield return view;
+            }
+        }
+
+        private static IEnumerable<Element> Rows(ItemsView items)
+        {
+            foreach (var item in items.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+            {
+                var template = items.ItemTemplate is DataTemplateSelector s ? s.SelectTemplate(item, items) : items.ItemTemplate;
+                if (template?.CreateContent() is not View view) continue;
+                view.BindingContext = item;
+                view.Parent = items;
+                yield return view;
+            }
+        }
+
+        /// <summary>Taps the element showing TEXT: a button, or a view with a tap gesture or command around it.</summary>
+        public static bool Tap(string text)
+        {
+            var page = CurrentPage;
+            if (page == null) return false;
+            var target = Elements(page).FirstOrDefault(e => Matches(e, text));
+            for (var element = target; element != null; element = element.Parent)
+            {
+                switch (element)
+                {
+                    case Button button:
+                        ((IButtonController)button).SendClicked();
+                        return true;
+                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+                            tap.SendTapped(view);
+                        return true;
+                    case Switch sw:
+                        sw.IsToggled = !sw.IsToggled;
+                        return true;
+                    case CheckBox box:
+                        box.IsChecked = !box.IsChecked;
+                        return true;
+                }
+                if (element is Page) break;
+            }
+            return false;
+        }
+
+        /// <summary>Types TEXT into the entry whose placeholder or automation id is FIELD.</summary>
+        public static bool Type(string field, string text)
+        {
+            var page = CurrentPage;
+            var entry = page == null ? null : Elements(page).OfType<InputView>().FirstOrDefault(e =>
+                string.Equals(e.AutomationId, field, StringComparison.OrdinalIgnoreCase) ||
+                string.Equals((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder, field, StringComparison.OrdinalIgnoreCase));
+            if (entry == null) return false;
+            entry.Text = text;
+            (entry as Entry)?.SendCompleted();
+            return true;
+        }
+
+        private static bool Matches(Element element, string text) =>
+            string.Equals(Describe(element)?.Trim('[', ']'), text, StringComparison.OrdinalIgnoreCase)
+            || element is Label l && string.Equals(l.Text, text, StringComparison.OrdinalIgnoreCase);
+    }
+}

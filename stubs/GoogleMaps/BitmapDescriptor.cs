@@ -1,0 +1,16 @@
+// Stand-in for Xamarin.Forms.GoogleMaps (not served here): a marker image description. Descriptors
+// made from the same source share an Id, which the Android side uses to cache native bitmaps.
+namespace Xamarin.Forms.GoogleMaps
+{
+    public sealed class BitmapDescriptor
+    {
+        internal BitmapDescriptor(string id) => Id = id;
+
+        public string Id { get; }
+    }
+
+    public static class BitmapDescriptorFactory
+    {
+        public static BitmapDescriptor FromBundle(string bundleName) => new BitmapDescriptor("Bundle_" + bundleName);
+    }
+}
