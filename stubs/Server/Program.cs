@@ -1,5 +1,6 @@
 // Stand-in backend: a replacement for the company's server (which can't be had here), for running
-// and testing the app here. Starts BackendServer on 127.0.0.1 and runs until stdin closes or Ctrl+C.
+// and testing the app here. Starts BackendServer on 127.0.0.1 and runs until Ctrl+C, SIGTERM, or the
+// end of a typed (terminal) input.
 // Port: env TORDENEX_SERVER_PORT, else data/server.json {"Port": ...}.
 using System;
 using System.IO;
@@ -16,6 +17,7 @@ Console.WriteLine($"TordeNex backend on {server.BaseUrl}");
 
 var done = new ManualResetEventSlim();
 Console.CancelKeyPress += (_, e) => { e.Cancel = true; done.Set(); };
-new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
+if (!Console.IsInputRedirected)
+    new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
 done.Wait();
 Console.WriteLine("TordeNex backend stopped");

@@ -10,6 +10,7 @@ using Shared.Core.Droid;
 
 namespace TordeNex.Droid
 {
+    [Activity(Theme = "@style/MainTheme")]
     public class MainActivity : BaseActivity
     {
         /// <summary>

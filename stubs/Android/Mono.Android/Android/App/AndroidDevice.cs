@@ -210,6 +210,15 @@ namespace Android.App
             if (intent == null) throw new ArgumentNullException(nameof(intent));
             if (intent.ComponentType == null && MissingActions.Contains(intent.Action ?? string.Empty))
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
+            // Only activities declared in the manifest ([Activity]) can be started.
+            if (intent.ComponentType != null && !intent.ComponentType.IsDefined(typeof(ActivityAttribute), false))
+                throw new ActivityNotFoundException("Unable to find explicit activity class " + intent.ComponentType.FullName + "; have you declared this activity in your AndroidManifest.xml?");
+            // Its theme must be one of the app's style resources.
+            var theme = intent.ComponentType?.GetCustomAttribute<ActivityAttribute>()?.Theme;
+            if (theme != null && theme.StartsWith("@style/") && intent.ComponentType.Assembly.GetTypes()
+                    .Where(t => t.Name == "Style" && t.DeclaringType?.Name == "Resource")
+                    .All(t => t.GetField(theme.Substring(7).Replace('.', '_')) == null))
+                throw new Content.Res.Resources.NotFoundException("Resource not found: " + theme);
             Looper.MainLooper.Post(() => Launch(from as Activity, intent, requestCode));
         }
 

@@ -127,5 +127,12 @@ namespace Android.Content.Res
         public Resources(Configuration configuration) => Configuration = configuration;
 
         public Configuration Configuration { get; }
+
+        public class NotFoundException : Exception
+        {
+            public NotFoundException(string message) : base(message)
+            {
+            }
+        }
     }
 }
