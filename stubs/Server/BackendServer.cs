@@ -55,6 +55,7 @@ namespace TordeNex.Server
             _state = ServerState.Load(stateDir);
             RegisterAccountApis();
             RegisterTripApis();
+            RegisterSyncApis();
             _ = AcceptLoop();
         }
 
