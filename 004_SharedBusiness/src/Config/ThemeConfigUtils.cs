@@ -1,17 +1,19 @@
 using Shared.Core.Binary;
-using Shared.Core.Return;
 
 namespace Shared.Business.Config
 {
     /// <summary>
     /// Theme flags tested against the configured style value.
+    /// (This was the class ThemeConfigUtils; it is joined into AppThemeConfigUtils, which the
+    /// program calls, as its layout flags.)
     /// </summary>
-    public static class ThemeConfigUtils
+    public static partial class AppThemeConfigUtils
     {
         /// <summary>
-        /// Captured once when the class first loads; later changes to ConfigParam are not seen.
+        /// Captured when the class first loads and again at each ResetAppStyleConfig; other changes
+        /// to ConfigParam are not seen.
         /// </summary>
-        private static readonly AppThemeConfig AppStyleConfig = ConfigParam.AppStyleConfig;
+        private static AppThemeConfig AppStyleConfig = ConfigParam.AppStyleConfig;
 
         /// <summary>
         /// The Is* flags test single bits, so several can be true at once.
@@ -20,7 +22,10 @@ namespace Shared.Business.Config
         public static bool IsNewUi => BitUtils.IsEnable(ThemeConfig.NewUi, (int) AppStyleConfig.Style);
         public static bool IsOldUi => BitUtils.IsEnable(ThemeConfig.OldUi, (int) AppStyleConfig.Style);
         public static bool IsJalbeTorNewUi => BitUtils.IsEnable(ThemeConfig.JalbeTorNewUi, (int) AppStyleConfig.Style);
-        public static bool IsJalbeTor => BitUtils.IsEnable(ThemeConfig.JalbeTor, (int) AppStyleConfig.Style);
+        /// <summary>
+        /// The JalbeTor theme by name (see IsTheme) or by its style bit.
+        /// </summary>
+        public static bool IsJalbeTor => IsTheme("JalbeTor") || BitUtils.IsEnable(ThemeConfig.JalbeTor, (int) AppStyleConfig.Style);
         /// <summary>
         /// Exact equality, so it is false if any extra bit is set beyond this combination.
         /// </summary>

@@ -22,6 +22,9 @@ namespace Shared.Core.Log
             _isWriteFile = isWriteFile;
         }
 
+        /// <summary>True once Initialize has turned file logging on.</summary>
+        public static bool IsEnable => _isWriteFile && _filePath != null;
+
         public static string GetFilePath() => _filePath == null ? null : Path.GetFileName(_filePath);
 
         public static void Debug(string tag, object log = null, Exception e = null)

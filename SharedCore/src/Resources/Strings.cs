@@ -9,5 +9,11 @@ namespace Shared.Core.Resources
         public const string SNotServerInFor = "Could not get information from the server. Please try again.";
         public const string ApiNotFound = "This service is not available";
         public const string Waiting = "Please wait...";
+        public const string BtnOk = "OK";
+        public const string BtnCancel = "Cancel";
+        public const string BtnSetting = "Settings";
+
+        /// <summary>Folder (under the app's files folder) that holds the log files.</summary>
+        public const string LogFolder = "Logs";
     }
 }

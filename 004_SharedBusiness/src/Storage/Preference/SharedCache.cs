@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Shared.Business.Models;
 
 namespace Shared.Business.Storage.Preference
 {
@@ -40,6 +41,13 @@ namespace Shared.Business.Storage.Preference
         {
             get => Get<string>(nameof(AppId));
             set => Set(nameof(AppId), value);
+        }
+
+        /// <summary>The last pickup location known, used when no location can be had at start (null: none).</summary>
+        public static BaAddress LastLocation
+        {
+            get => Get<BaAddress>(nameof(LastLocation));
+            set => Set(nameof(LastLocation), value);
         }
 
         /// <summary>The window in which the sign-in code last sent by SMS may still be typed.</summary>

@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Linq;
+using Shared.Business.Storage.Preference;
+using Shared.Connect.Http;
+using Shared.Core;
+using Shared.Core.Log;
+using Shared.Core.Utilities;
+
+namespace Shared.Business.Utilities
+{
+    public static class UiUtils
+    {
+        /// <summary>
+        /// The address as one line: the place name, "house number street", ward, district and city,
+        /// blank parts left out, joined by ", " (empty when every part is blank).
+        /// </summary>
+        public static string GetAddress(BaAddressSerialize address)
+        {
+            if (address == null) return string.Empty;
+            var street = string.Join(" ", new[] {address.HouseNumber, address.Street}
+                .Where(p => !string.IsNullOrWhiteSpace(p)).Select(p => p.Trim()));
+            var parts = new List<string> {address.Name, street, address.Ward, address.District, address.City}
+                .Where(p => !string.IsNullOrWhiteSpace(p))
+                .Select(p => p.Trim())
+                .ToList();
+            // A place named after its street address would be said twice.
+            if (parts.Count > 1 && parts[0] == street) parts.RemoveAt(0);
+            return string.Join(", ", parts);
+        }
+
+        /// <summary>
+        /// Reports the app's version. The backend has no call for it, so it goes to the log.
+        /// </summary>
+        public static void SendVersionApp()
+        {
+            Logger.WriteFile("Version app",
+                $"{Xamarin.Essentials.AppInfo.PackageName} {Xamarin.Essentials.AppInfo.VersionString} " +
+                $"({Xamarin.Essentials.AppInfo.BuildString}) Android");
+        }
+
+        /// <summary>
+        /// Reports the push token (this launch's, else the one kept from an earlier launch) and
+        /// keeps it in SharedCache. The backend has no call for it, so it goes to the log.
+        /// </summary>
+        public static void UpdateToken()
+        {
+            var token = CoreStore.Current.TokenFirebase;
+            if (string.IsNullOrWhiteSpace(token)) token = SharedCache.TokenKeyFirebase;
+            if (string.IsNullOrWhiteSpace(token))
+            {
+                Logger.WriteFile("Update token", "no push token");
+                return;
+            }
+
+            SharedCache.TokenKeyFirebase = token;
+            Logger.WriteFile("Update token", token);
+        }
+
+        /// <summary>Starts the app's activity again (a fresh start of the app).</summary>
+        public static void RestartApp()
+        {
+            NativeHelperService.Current?.RestartActivity();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace Shared.Core.Resources
+{
+    /// <summary>
+    /// The brand colours the parts share (a teal/cyan palette).
+    /// </summary>
+    public static class Colors
+    {
+        public static readonly Color Primary = Color.FromHex("#00BCD4");
+        public static readonly Color PrimaryLight = Color.FromHex("#B2EBF2");
+    }
+}
