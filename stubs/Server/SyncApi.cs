@@ -28,6 +28,8 @@ namespace TordeNex.Server
     {
         public int MinAppVersion;
         public bool Maintenance;
+        /// <summary>An older backend: SyncDataV6 is not served (404), only SyncDataV5.</summary>
+        public bool NoSyncDataV6;
         public SyncVersions SyncVersions = new SyncVersions();
     }
 
@@ -122,7 +124,8 @@ namespace TordeNex.Server
         private void RegisterSyncApis()
         {
             _sync = SyncTables.Load(_dataDir, _data);
-            Binary<SyncDataV6Request, SyncDataV6Response>("SyncDataV6", (r, log) => SyncData(new SyncDataV6Response(), r, log));
+            if (!_sync.Settings.NoSyncDataV6)
+                Binary<SyncDataV6Request, SyncDataV6Response>("SyncDataV6", (r, log) => SyncData(new SyncDataV6Response(), r, log));
             Binary<SyncDataV5Request, SyncDataV5Response>("SyncDataV5", (r, log) => SyncData(new SyncDataV5Response(), r, log));
             Binary<SyncErrorRequest, SyncErrorResponse>("SyncError", SyncError);
             Binary<BaGeocodingRequest, BaAddressSerialize>("GetAddress", GetAddress);

@@ -161,7 +161,7 @@ namespace Shared.Business.Config
             return new JValue(synced);
         }
 
-        private static string GetString(string key)
+        internal static string GetString(string key)
         {
             var token = GetToken(key);
             return token == null || token.Type == JTokenType.Null ? null : token.ToString();

@@ -1,4 +1,5 @@
 using Shared.Business.Base;
+using Shared.Core.MVVM;
 using Xamarin.Forms;
 
 namespace Shared.Business.ZDeveloper

@@ -1,22 +1,22 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Android.App;
 using Android.Content;
 using Shared.Business.Components.LoadApp;
 using Shared.Core.Droid;
 using Shared.Core.MVVM;
-using TordeNex.AndroidHost;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace TordeNex.Tests.App
 {
+    [Collection("App")]
     public class StartTests
     {
+        private readonly AppFixture _app;
+
+        public StartTests(AppFixture app) => _app = app;
+
         private class RecordingViewModel : BaseViewModel
         {
             public readonly List<(int request, int result, Dictionary<string, object> data)> Results = new();
@@ -25,37 +25,25 @@ namespace TordeNex.Tests.App
                 Results.Add((requestCode, resultCode, data));
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (var i = 0; i < 100 && !condition(); i++) Thread.Sleep(100);
-            Assert.True(condition());
-        }
-
         [Fact]
         public void BootShowsLoadScreenAndHandsActivityResultsToItsViewModel()
         {
-            var launcher = new Launcher(TextWriter.Null);
-            launcher.Start();
-            WaitFor(() => FormsAppCompatActivity.CurrentApplication != null);
-            AndroidDevice.WaitForIdle();
-            launcher.Stop();
-
-            var app = Assert.IsType<TordeNex.App>(FormsAppCompatActivity.CurrentApplication);
-            var page = Assert.IsType<LoadScreenPage>(((NavigationPage)app.MainPage).CurrentPage);
-            Assert.Contains("LoadScreenPage", launcher.Screen());
+            AppFixture.Restart();
+            var page = Assert.IsType<LoadScreenPage>(((NavigationPage)AppFixture.App.MainPage).RootPage);
+            Assert.IsType<LoadScreenViewModel>(page.BindingContext);
 
             var viewModel = new RecordingViewModel();
             AndroidDevice.RunOnMain(() =>
             {
                 page.BindingContext = viewModel;
-                BaseActivity.Current.StartActivityForResult(new Intent("android.speech.action.RECOGNIZE_SPEECH"), 7);
+                BaseActivity.Current.StartActivityForResult(new Intent("android.speech.action.RECOGNIZE_SPEECH"), 5);
             });
-            WaitFor(() => AndroidDevice.ExternalScreen != null);
+            AppFixture.WaitFor(() => AndroidDevice.ExternalScreen != null);
             AndroidDevice.FinishExternal(Result.Ok, new Intent().PutExtra("query", "Ben Thanh"));
-            WaitFor(() => viewModel.Results.Count == 1);
+            AppFixture.WaitFor(() => viewModel.Results.Count == 1);
 
             var (request, result, data) = viewModel.Results.Single();
-            Assert.Equal((7, (int)Result.Ok, "Ben Thanh"), (request, result, data["query"]?.ToString()));
+            Assert.Equal((5, (int)Result.Ok, "Ben Thanh"), (request, result, data["query"]?.ToString()));
         }
     }
 }

@@ -68,6 +68,8 @@ namespace Android.App
         public static long TotalMemory { get; set; } = 4L * 1024 * 1024 * 1024;
         public static float FontScale { get; set; } = 1f;
         public static bool BluetoothEnabled { get; set; }
+        /// <summary>Whether the phone has a working internet connection (Wi-Fi or mobile data).</summary>
+        public static bool NetworkAvailable { get; set; } = true;
         public static bool PowerSaveMode { get; set; }
         public static bool CanWriteSettings { get; set; } = true;
         public static bool CanDrawOverlays { get; set; } = true;

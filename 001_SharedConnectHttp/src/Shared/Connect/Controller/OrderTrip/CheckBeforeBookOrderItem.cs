@@ -1,0 +1,10 @@
+namespace Shared.Connect.Controller.OrderTrip
+{
+    /// <summary>
+    /// One vehicle type's price from the check before booking (the wallet-not-enough popup gets
+    /// the list). Its fields are not known from the repo yet.
+    /// </summary>
+    public class CheckBeforeBookOrderItem
+    {
+    }
+}

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Pages;
+using Shared.Business.Components.Home.Confirm;
+using Shared.Business.Components.Home.Main;
+using Shared.Business.Components.Home.ViewCar.TcpProcess;
+using Shared.Business.Config;
+using Shared.Business.Resources;
+using Shared.Connect.Controller.OrderTrip;
+using Shared.Connect.Http;
+using Shared.Core.Dialog;
+using Xamarin.Forms;
+
+namespace Shared.Business.Components
+{
+    /// <summary>
+    /// The pages the app moves on to; a partner theme overrides the ones it replaces
+    /// (PageMap.NavigationNextPage holds the one chosen at start).
+    /// </summary>
+    public class NavigationNextPage
+    {
+        /// <summary>The sign-in page (its own job); until it lands, an empty page named for it.</summary>
+        public virtual Page GetSignInPage(string phoneNumber = null)
+        {
+            return new ContentPage { Title = "Sign in" };
+        }
+
+        /// <summary>The main booking page (its own job); until it lands, an empty page named for it.</summary>
+        public virtual Page GetMainBookingPage()
+        {
+            return new ContentPage { Title = "Booking" };
+        }
+
+        /// <summary>The booking page's strategy for its next fragment: the shared one.</summary>
+        public virtual NextFragment GetBookNextFragment(IPageViewModel pageViewModel)
+        {
+            return new NextFragment(pageViewModel);
+        }
+
+        /// <summary>The sign-up page (its own job); until it lands, an empty page named for it.</summary>
+        public virtual Page GetSignUpPage(string phoneNumber)
+        {
+            return new ContentPage { Title = "Sign up" };
+        }
+
+        /// <summary>The SMS-code page (its own job); until it lands, an empty page named for it.</summary>
+        public virtual Page GetValidateSmsPage()
+        {
+            return new ContentPage { Title = "Verify code" };
+        }
+
+        /// <summary>The home dashboard (its own job); until it lands, an empty page named for it.</summary>
+        public virtual Page GetHomeDashboardTabPage()
+        {
+            return new ContentPage { Title = "Home" };
+        }
+
+        /// <summary>The history tab of the dashboard (its own job); until it lands, an empty layout.</summary>
+        public virtual Layout<View> GetDashboardHistoryTabView(bool isVisibleHeader)
+        {
+            return new StackLayout();
+        }
+
+        /// <summary>The onboarding slides; the default app has none of its own here.</summary>
+        public virtual List<OverviewItem> GetOverviewItemDefault()
+        {
+            return new List<OverviewItem>();
+        }
+
+        /// <summary>The thank-you after a trip: a one-button dialog with the thank-you text.</summary>
+        public virtual async void ShowThankPopup(TripResource resource = null)
+        {
+            await UnitDialog.Get().SetMessage(Strings.ThankYouContent).Show();
+        }
+
+        /// <summary>The wallet cannot pay for the vehicle types priced: a one-button dialog saying so.</summary>
+        public virtual async Task ShowVehicleNotEnoughWalletPopup(List<CheckBeforeBookOrderItem> prices)
+        {
+            await UnitDialog.Get().SetMessage("Wallet not enough").Show();
+        }
+
+        /// <summary>No car took the booking: a one-button dialog with the given text.</summary>
+        public virtual async Task ShowNoCarPopup(ViewCarTcpProcess tcpProcess, string str)
+        {
+            await UnitDialog.Get().SetMessage(str).Show();
+        }
+
+        /// <summary>The vehicle-type picker (its own job); until it lands, a one-button dialog named for it.</summary>
+        protected virtual PopupPage GetVehicleTypePopup(VehicleTypeParam param)
+        {
+            return UnitDialog.Get().SetMessage("Vehicle type");
+        }
+
+        /// <summary>The electronic-contact web link; nothing gives the default app one, so empty.</summary>
+        public virtual string ElectronicContactLink => string.Empty;
+
+        /// <summary>The admin web link: the config's Admin web domain.</summary>
+        public virtual string AdminExternalLink => ConfigParam.Admin;
+    }
+}

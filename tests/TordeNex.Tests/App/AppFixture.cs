@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Android.App;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Shared.Business.Utilities;
+using Shared.Connect;
+using TordeNex.AndroidHost;
+using TordeNex.Server;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace TordeNex.Tests.App
+{
+    /// <summary>
+    /// The app booted once by the launcher, as at a tap on its icon, with its backend setting
+    /// (TORDENEX_HTTP) pointing at a port where nothing listens until a test starts a server.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        public AppFixture()
+        {
+            Environment.SetEnvironmentVariable(NetStore.HttpSetting, $"http://127.0.0.1:{FreePort()}/");
+            Launcher = new Launcher(TextWriter.Null);
+            Launcher.Start();
+            WaitFor(() => FormsAppCompatActivity.CurrentApplication != null);
+            AndroidDevice.WaitForIdle();
+        }
+
+        public Launcher Launcher { get; }
+
+        public static TordeNex.App App => (TordeNex.App)FormsAppCompatActivity.CurrentApplication;
+
+        /// <summary>The page in front of the navigation (popups aside).</summary>
+        public static Page Page
+        {
+            get
+            {
+                Page page = null;
+                AndroidDevice.RunOnMain(() => page = ((NavigationPage)App.MainPage).CurrentPage);
+                return page;
+            }
+        }
+
+        public static string PopupText =>
+            string.Join("\n", PopupNavigation.Instance.PopupStack.SelectMany(p => TextScreen.Elements(p)).OfType<Label>().Select(l => l.Text));
+
+        /// <summary>A backend replacement whose server.json is changed by the test.</summary>
+        public static BackendServer StartServer(Action<JObject> settings = null)
+        {
+            var data = Path.Combine(Path.GetTempPath(), "tordenex-data-" + Guid.NewGuid().ToString("N"));
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "data"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            var server = JObject.Parse(File.ReadAllText(Path.Combine(data, "server.json")));
+            settings?.Invoke(server);
+            File.WriteAllText(Path.Combine(data, "server.json"), server.ToString());
+            var backend = BackendServer.Start(dataDir: data, stateDir: Path.Combine(data, "state"));
+            Environment.SetEnvironmentVariable(NetStore.HttpSetting, backend.BaseUrl);
+            return backend;
+        }
+
+        /// <summary>Restarts the app the way its own Restart button does.</summary>
+        public static void Restart()
+        {
+            var before = App;
+            AndroidDevice.RunOnMain(async () =>
+            {
+                await Shared.Core.Widget.LfPopupPage.DismissAll();
+                UiUtils.RestartApp();
+            });
+            WaitFor(() => FormsAppCompatActivity.CurrentApplication != before);
+            AndroidDevice.WaitForIdle();
+        }
+
+        public static void WaitFor(Func<bool> condition, int seconds = 15)
+        {
+            for (var i = 0; i < seconds * 10 && !condition(); i++) Thread.Sleep(100);
+            Assert.True(condition());
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Dispose() => Launcher.Stop();
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}

@@ -1,0 +1,74 @@
+using System.Linq;
+using Android.App;
+using Shared.Business.Resources;
+using Shared.Business.Storage.Bo;
+using Shared.Business.Storage.Dao;
+using Shared.Connect;
+using Shared.Data;
+using Xunit;
+
+namespace TordeNex.Tests.App
+{
+    /// <summary>The load screen job, from a restart of the app to where it leads.</summary>
+    [Collection("App")]
+    public class LoadScreenTests
+    {
+        public LoadScreenTests(AppFixture app)
+        {
+            AndroidDevice.NetworkAvailable = true;
+            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            UserDao.DeleteAll();
+        }
+
+        [Fact]
+        public void SyncLeadsNewUserToSignInAndRegisteredUserToBooking()
+        {
+            using var server = AppFixture.StartServer();
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.Page.Title == "Sign in");
+            Assert.NotEmpty(CompanyDao.All());
+
+            BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+        }
+
+        [Fact]
+        public void SyncFallsBackToV5WhenV6IsNotServed()
+        {
+            using var server = AppFixture.StartServer(s => s["NoSyncDataV6"] = true);
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.Page.Title == "Sign in");
+            var calls = NetStore.Current.ApiLogModels.Where(l => l.Url == server.BaseUrl).Select(l => $"{l.Key} {l.ResponseJson?.Split(' ')[0]}").ToList();
+            Assert.Contains("api/SyncDataV6 404", calls);
+            Assert.Contains("api/SyncDataV5 200", calls);
+        }
+
+        [Fact]
+        public void ServerDownShowsSyncErrorPopup()
+        {
+            using (AppFixture.StartServer())
+            {
+            }
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.SyncDataFail));
+        }
+
+        [Fact]
+        public void NoNetworkShowsSettingsOrCallDialog()
+        {
+            AndroidDevice.NetworkAvailable = false;
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.NotNetwork));
+            AndroidDevice.NetworkAvailable = true;
+        }
+
+        [Fact]
+        public void OldAppVersionShowsUpdateDialog()
+        {
+            using var server = AppFixture.StartServer(s => s["MinAppVersion"] = 2);
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.UpdateSoftware));
+        }
+    }
+}
