@@ -1,6 +1,7 @@
 using System.Linq;
 using Android.App;
 using Shared.Business.Resources;
+using Shared.Business.Storage;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Storage.Dao;
 using Shared.Connect;
@@ -29,8 +30,10 @@ namespace TordeNex.Tests.App
             Assert.NotEmpty(CompanyDao.All());
 
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
+            AndroidDevice.SetLocation(10.7726, 106.6981);
             AppFixture.Restart();
             AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            Assert.Contains("Lê Lợi", SessionStore.ActiveBooked.SrcAddress.FormattedAddress);
         }
 
         [Fact]
