@@ -53,7 +53,7 @@ namespace TordeNex.Tests.App
         /// <summary>A backend replacement whose server.json is changed by the test.</summary>
         public static BackendServer StartServer(Action<JObject> settings = null)
         {
-            var data = Path.Combine(Path.GetTempPath(), "tordenex-data-" + Guid.NewGuid().ToString("N"));
+            var data = Path.Combine(TestSetup.FilesDir, "server-" + Guid.NewGuid().ToString("N"));
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
             {
                 var target = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "data"), file));
