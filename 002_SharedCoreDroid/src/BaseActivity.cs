@@ -167,6 +167,7 @@ namespace Shared.Core.Droid
 
             var channel = _app as IActivityResultAndroid;
             Dictionary<string, object> dataMap = null;
+            if (channel != null)
             {
                 var extras = data?.Extras;
                 ICollection<string> keySet = extras?.KeySet();
@@ -181,7 +182,7 @@ namespace Shared.Core.Droid
                     }
                 }
 
-                channel?.OnActivityResult(requestCode, (int)resultCode, dataMap);
+                channel.OnActivityResult(requestCode, (int)resultCode, dataMap);
             }
 
             if (!(_onActivityResultListeners?.Count > 0)) return;

@@ -8,9 +8,4 @@ namespace Xamarin.Forms.GoogleMaps
 
         public string Id { get; }
     }
-
-    public static class BitmapDescriptorFactory
-    {
-        public static BitmapDescriptor FromBundle(string bundleName) => new BitmapDescriptor("Bundle_" + bundleName);
-    }
 }

@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using Shared.Core.Dialog;
 using Shared.Core.Log;
-using Shared.Core.Widget;
 using Xamarin.Essentials;
 
 namespace Shared.Connect.Http.Core
@@ -20,12 +17,8 @@ namespace Shared.Connect.Http.Core
         private TRequest _request;
         private Action<TResult> _noResultAction;
         private Predicate<TResult> _isFail;
-        private Predicate<TResult> _isNoResult;
         private Action<ErrorCode, TResult> _errorAction;
         private Action _finishAction;
-        private Action _startAction;
-        private bool _isWaiting;
-        private string _waitingMessage;
 
         protected HttpAction()
         {
@@ -62,19 +55,6 @@ namespace Shared.Connect.Http.Core
             return this;
         }
 
-        public HttpAction<TRequest, TResult> AddHeader(string key, string value)
-        {
-            HttpParams.RequestHeaders ??= new Dictionary<string, string>(3);
-            HttpParams.RequestHeaders[key] = value;
-            return this;
-        }
-
-        public HttpAction<TRequest, TResult> SetTimeout(int timeout)
-        {
-            HttpParams.Timeout = timeout;
-            return this;
-        }
-
         /// <summary>Whether the call gives up after HttpParams.Timeout.</summary>
         public HttpAction<TRequest, TResult> IsTimeOut(bool isTimeOut)
         {
@@ -85,24 +65,6 @@ namespace Shared.Connect.Http.Core
         public HttpAction<TRequest, TResult> SetRetry(int count)
         {
             HttpParams.Retry = count;
-            return this;
-        }
-
-        public HttpAction<TRequest, TResult> IsWaiting(bool b)
-        {
-            _isWaiting = b;
-            return this;
-        }
-
-        public HttpAction<TRequest, TResult> SetWaitingMessage(string msg)
-        {
-            _waitingMessage = msg;
-            return this;
-        }
-
-        public HttpAction<TRequest, TResult> OnStart(Action action)
-        {
-            _startAction = action;
             return this;
         }
 
@@ -130,12 +92,6 @@ namespace Shared.Connect.Http.Core
             return this;
         }
 
-        public HttpAction<TRequest, TResult> IsNoResult(Predicate<TResult> predicate)
-        {
-            _isNoResult = predicate;
-            return this;
-        }
-
         public HttpAction<TRequest, TResult> OnError(Action<ErrorCode, TResult> action)
         {
             _errorAction = action;
@@ -151,15 +107,6 @@ namespace Shared.Connect.Http.Core
         /// </summary>
         public async Task OnComplete(Action<TResult> action)
         {
-            _startAction?.Invoke();
-            if (_isWaiting)
-            {
-                if (string.IsNullOrWhiteSpace(_waitingMessage))
-                    await WaitCircle.Show();
-                else
-                    await WaitDialog.Show(_waitingMessage);
-            }
-
             ErrorCode? error = null;
             TResult response = null;
             try
@@ -176,11 +123,6 @@ namespace Shared.Connect.Http.Core
                 }
                 else if (_isFail != null && _isFail(response))
                     error = ErrorCode.InvalidData;
-                else if (_noResultAction != null && _isNoResult != null && _isNoResult(response))
-                {
-                    OnMainThread(() => _noResultAction(response));
-                    return;
-                }
             }
             catch (HttpStatusException e)
             {
@@ -190,10 +132,6 @@ namespace Shared.Connect.Http.Core
             {
                 Logger.Debug("API Error -" + HttpParams.RequestUri, e.Message);
                 error = ErrorCode.Exception;
-            }
-            finally
-            {
-                if (_isWaiting) await LfPopupPage.DismissAsync();
             }
 
             if (error.HasValue)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Shared.Core.Model;
+using Shared.Core.Constant;
 using Shared.Connect.Http.Core;
 using Shared.Connect.SerializeByte;
 using Shared.Connect.Constant;

@@ -120,7 +120,6 @@ namespace Shared.Connect.Http.Sync
 
         public bool IsEmptyConfigs() => Configs == null || Configs.Count == 0;
 
-        public bool IsEmptyHighLights() => HighLights == null || HighLights.Count == 0;
     }
 
     public class SyncDataV6Response : SyncDataV5Response

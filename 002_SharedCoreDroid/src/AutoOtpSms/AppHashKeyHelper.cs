@@ -3,6 +3,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Android.Content;
+using Android.Content.PM;
 
 namespace Shared.Core.Droid.AutoOtpSms
 {
@@ -12,12 +13,10 @@ namespace Shared.Core.Droid.AutoOtpSms
     /// </summary>
     public class AppHashKeyHelper
     {
-        /// <summary>Hex of the app's signing certificate (the phone stand-in has no signed package).</summary>
-        private const string SigningCertificateHex = "5452444e582d44454255472d4b4559";
-
         public string GetAppHashKey(Context context)
         {
-            var appInfo = context.PackageName + " " + SigningCertificateHex;
+            var signature = context.PackageManager.GetPackageInfo(context.PackageName, PackageInfoFlags.Signatures).Signatures.First();
+            var appInfo = context.PackageName + " " + signature.ToCharsString();
             var hash = SHA256.HashData(Encoding.UTF8.GetBytes(appInfo)).Take(9).ToArray();
             return Convert.ToBase64String(hash).Substring(0, 11);
         }

@@ -19,8 +19,7 @@ namespace Shared.Business.Config
 
         public static bool IsG7Taxi => IsTheme("G7Taxi");
 
-        /// <summary>CynoVan, also under its app name CynoVanXt.</summary>
-        public static bool IsCynoVan => IsTheme("CynoVan") || IsTheme("CynoVanXt");
+        public static bool IsCynoVan => IsTheme("CynoVan");
 
         /// <summary>Reads AppStyleConfig from ConfigParam again (after a load brought new synced config rows).</summary>
         public static void ResetAppStyleConfig()

@@ -22,10 +22,7 @@ namespace Shared.Business.Config
         public static bool IsNewUi => BitUtils.IsEnable(ThemeConfig.NewUi, (int) AppStyleConfig.Style);
         public static bool IsOldUi => BitUtils.IsEnable(ThemeConfig.OldUi, (int) AppStyleConfig.Style);
         public static bool IsJalbeTorNewUi => BitUtils.IsEnable(ThemeConfig.JalbeTorNewUi, (int) AppStyleConfig.Style);
-        /// <summary>
-        /// The JalbeTor theme by name (see IsTheme) or by its style bit.
-        /// </summary>
-        public static bool IsJalbeTor => IsTheme("JalbeTor") || BitUtils.IsEnable(ThemeConfig.JalbeTor, (int) AppStyleConfig.Style);
+        public static bool IsJalbeTor => BitUtils.IsEnable(ThemeConfig.JalbeTor, (int) AppStyleConfig.Style);
         /// <summary>
         /// Exact equality, so it is false if any extra bit is set beyond this combination.
         /// </summary>

@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using Syncfusion.ListView.XForms;
 
 namespace Shared.Core.Dependency
 {
@@ -11,11 +7,9 @@ namespace Shared.Core.Dependency
         Denied
     }
 
-    /// <summary>Names of the runtime permissions the app asks for.</summary>
+    /// <summary>The runtime permissions the app asks for (named by the platform).</summary>
     public static class Permission
     {
-        public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
-        public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
     }
 
     public enum CallbackStatus
@@ -25,47 +19,26 @@ namespace Shared.Core.Dependency
         Success
     }
 
-    /// <summary>Starts the SMS Retriever, which hands the app an SMS that carries the app's hash.</summary>
+    /// <summary>The SMS Retriever, which hands the app an SMS that carries the app's hash.</summary>
     public interface IHashService
     {
-        void StartSmsRetrieverReceiver();
     }
 
-    /// <summary>SMS User Consent: the callback gets (allowed, message text) for the next SMS.</summary>
+    /// <summary>SMS User Consent.</summary>
     public interface IListenToSmsRetriever
     {
-        void RegisterSmsUserConsentApi(Action<bool, string> action);
-
-        void UnregisterSmsUserConsentApi();
     }
 
     public interface IFileSystem
     {
-        string InternalFolder { get; }
-
-        string PublicExternalFolder { get; }
-
-        string PathDirectoryDownloads { get; }
-
-        Task CaptureAndSaveAsync(string fileName, Action<string> callback, string folderName = "");
-
-        Dictionary<string, string> LoadProperties(string pathFile);
     }
 
     public interface INativePermission
     {
-        bool CheckStatus(string permission);
-
-        bool CheckStatus(IReadOnlyCollection<string> permissions);
-
-        void Request(string[] permissions, Action<PermissionState> callback, int requestAppSetting);
-
-        Task<Xamarin.Essentials.PermissionStatus> RequestAsync(string permission);
     }
 
     public interface ISfListViewService
     {
-        void SetNestedScrollingEnabled(SfListView listView);
     }
 
     public interface ISharedPreference
@@ -74,8 +47,5 @@ namespace Shared.Core.Dependency
 
     public interface ISpeechToText
     {
-        Action<CallbackStatus, string> Callback { get; set; }
-
-        void StartSpeechToText();
     }
 }

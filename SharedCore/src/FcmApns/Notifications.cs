@@ -13,15 +13,9 @@ namespace Shared.Core.FcmApns
         public bool IsForeground { get; set; }
     }
 
-    /// <summary>Shows notifications on the phone and raises NotificationReceived for those the app gets.</summary>
+    /// <summary>The phone's notifications: a notification the app gets while it runs.</summary>
     public interface INotificationManager
     {
-        event EventHandler NotificationReceived;
-
-        void Initialize();
-
-        int PushNotification(NotificationEventArgs notificationEventArgs);
-
         void ReceiveNotification(NotificationEventArgs notificationEventArgs);
     }
 
@@ -30,24 +24,14 @@ namespace Shared.Core.FcmApns
         Task<string> GetToken();
     }
 
-    /// <summary>The notifications received while the app runs, and the platform's notification manager.</summary>
+    /// <summary>The platform's notification manager, and the notifications the app gets.</summary>
     public static class NotificationManager
     {
-        private static readonly List<NotificationEventArgs> Received = new List<NotificationEventArgs>();
-
         public static INotificationManager Current => DependencyService.Get<INotificationManager>();
 
-        public static IReadOnlyList<NotificationEventArgs> Notifications
-        {
-            get
-            {
-                lock (Received) return Received.ToArray();
-            }
-        }
-
+        /// <summary>A push message that came while the app runs; no page of the app lists them yet.</summary>
         public static void AddNotification(NotificationEventArgs notification)
         {
-            lock (Received) Received.Add(notification);
         }
     }
 }

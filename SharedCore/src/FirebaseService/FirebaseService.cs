@@ -6,13 +6,6 @@ namespace Shared.Core.FirebaseService
 {
     public interface IFirebaseAnalytics
     {
-        void SetUserProperty(string key, string value);
-
-        void SendEvent(string eventId);
-
-        void SendEvent(string eventId, string value);
-
-        void SendEvent(string eventId, IDictionary<string, string> data);
     }
 
     public sealed class StackFrameInfo

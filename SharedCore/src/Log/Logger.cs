@@ -15,7 +15,7 @@ namespace Shared.Core.Log
 
         public static void Initialize(string folder, string fileName, bool isWriteFile)
         {
-            var root = Environment.GetEnvironmentVariable("APP_FILES_DIR") ?? Path.Combine(AppContext.BaseDirectory, "files");
+            var root = Xamarin.Essentials.FileSystem.AppDataDirectory;
             var dir = Path.Combine(root, folder ?? string.Empty);
             Directory.CreateDirectory(dir);
             _filePath = Path.Combine(dir, string.IsNullOrWhiteSpace(fileName) ? $"log_{DateTime.Now:yyyyMMdd}.txt" : fileName);

@@ -10,20 +10,18 @@ namespace Shared.Core.MVVM
     public class DelegateCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
-        private readonly Func<T, bool> _canExecute;
         private readonly int _delay;
         private DateTime _lastRun = DateTime.MinValue;
 
-        public DelegateCommand(Action<T> execute, int delay = 0, Func<T, bool> canExecute = null)
+        public DelegateCommand(Action<T> execute, int delay = 0)
         {
             _execute = execute;
             _delay = delay;
-            _canExecute = canExecute;
         }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => _canExecute == null || _canExecute(Cast(parameter));
+        public bool CanExecute(object parameter) => true;
 
         public void Execute(object parameter)
         {
@@ -32,8 +30,6 @@ namespace Shared.Core.MVVM
             _lastRun = now;
             _execute?.Invoke(Cast(parameter));
         }
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 
         private static T Cast(object parameter) => parameter is T t ? t : default;
     }

@@ -72,8 +72,6 @@ namespace Shared.Business.Storage.Dao
                     }
             }));
         }
-
-        public static List<Price> All() => DaoHelper.All<Price>();
     }
 
     public static class FeedbackTypeDao
@@ -87,8 +85,6 @@ namespace Shared.Business.Storage.Dao
                 NameEn = r.NameEn
             }));
         }
-
-        public static List<FeedbackType> All() => DaoHelper.All<FeedbackType>();
     }
 
     public static class LandmarkDao
@@ -175,8 +171,6 @@ namespace Shared.Business.Storage.Dao
                 SaleOff = r.SaleOff
             }));
         }
-
-        public static List<HighLightAddress> All() => DaoHelper.All<HighLightAddress>();
 
         public static bool DeleteAll() => DaoHelper.DeleteAll<HighLightAddress>();
     }

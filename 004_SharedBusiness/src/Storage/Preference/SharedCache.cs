@@ -8,7 +8,7 @@ namespace Shared.Business.Storage.Preference
 {
     /// <summary>
     /// Small values the app keeps between launches (its preferences), in shared_cache.json in the
-    /// app's files folder (APP_FILES_DIR, else files/ beside the program). Each read goes to the
+    /// app's files folder (Xamarin.Essentials.FileSystem.AppDataDirectory). Each read goes to the
     /// file and each write rewrites it; a missing or unreadable file reads as empty.
     /// </summary>
     public static partial class SharedCache
@@ -58,7 +58,7 @@ namespace Shared.Business.Storage.Preference
         }
 
         private static string FilePath =>
-            Path.Combine(Environment.GetEnvironmentVariable("APP_FILES_DIR") ?? Path.Combine(AppContext.BaseDirectory, "files"), FileName);
+            Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, FileName);
 
         /// <summary>The stored value, or default(T) when there is none.</summary>
         private static T Get<T>(string key)

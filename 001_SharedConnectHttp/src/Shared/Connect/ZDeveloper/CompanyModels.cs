@@ -43,14 +43,4 @@ namespace Shared.Connect.ZDeveloper
         [JsonProperty(PropertyName = "SecondColor")]
         public string SecondColor { get; set; }
     }
-
-    public class GetAllCompanyRequest
-    {
-    }
-
-    public class GetAllCompanyResponse
-    {
-        [JsonProperty(PropertyName = "Companies")]
-        public System.Collections.Generic.List<CompanyItem> Companies { get; set; }
-    }
 }

@@ -371,11 +371,6 @@ namespace Android.App
             lock (Granted) Granted.UnionWith(permissions);
         }
 
-        public static void Revoke(params string[] permissions)
-        {
-            lock (Granted) Granted.ExceptWith(permissions);
-        }
-
         public static bool IsGranted(string permission)
         {
             if ((int)Build.VERSION.SdkInt < 23) return true;
@@ -532,13 +527,6 @@ namespace Android.App
         internal static void CancelNotification(int id)
         {
             lock (Tray) Tray.RemoveAll(n => n.Id == id);
-        }
-
-        /// <summary>The user taps a notification in the tray: its pending intent is sent.</summary>
-        public static void TapNotification(Notification notification)
-        {
-            if (notification.AutoCancel) CancelNotification(notification.Id);
-            notification.ContentIntent?.Send();
         }
 
         // ---- system services and helpers ---------------------------------------------------------

@@ -19,6 +19,7 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
+        Signatures = 0x40,
         MetaData = 0x80,
         Permissions = 0x1000
     }
@@ -36,6 +37,17 @@ namespace Android.Content.PM
         public int VersionCode { get; set; }
         public IList<string> RequestedPermissions { get; set; } = new List<string>();
         public ApplicationInfo ApplicationInfo { get; set; }
+        public IList<Signature> Signatures { get; set; } = new List<Signature>();
+    }
+
+    /// <summary>A package's signing certificate.</summary>
+    public class Signature : Java.Lang.Object
+    {
+        private readonly string _hex;
+
+        public Signature(string hex) => _hex = hex;
+
+        public string ToCharsString() => _hex;
     }
 
     public class ApplicationInfo : Java.Lang.Object
@@ -88,6 +100,8 @@ namespace Android.Content.PM
             own.VersionName = AndroidDevice.VersionName;
             own.VersionCode = AndroidDevice.VersionCode;
             own.ApplicationInfo.TargetSdkVersion = (BuildVersionCodes)AndroidDevice.TargetSdkVersion;
+            // The debug certificate the app is signed with here (hex).
+            own.Signatures.Add(new Signature("5452444e582d44454255472d4b4559"));
             lock (Others) return new[] { own }.Concat(Others).ToList();
         }
 
