@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Shared.Connect.Model;
 
@@ -9,14 +8,13 @@ namespace Shared.Connect
     /// </summary>
     public class NetStore
     {
-        /// <summary>Setting that names the backend's HTTP base address.</summary>
+        /// <summary>Environment setting that overrides the app config's backend address (read by the config).</summary>
         public const string HttpSetting = "TORDENEX_HTTP";
 
         public static NetStore Current { get; } = new NetStore();
 
         private NetStore()
         {
-            Http = Environment.GetEnvironmentVariable(HttpSetting);
         }
 
         private string _http;
