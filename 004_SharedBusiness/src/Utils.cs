@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -22,6 +23,11 @@ namespace Shared.Business
         }
 
         public static bool IsNetConnected() => Connectivity.NetworkAccess == NetworkAccess.Internet;
+
+        /// <summary>A Vietnamese mobile number: 0 and 9 more digits, or +84 and 9 digits.</summary>
+        public static bool IsVnPhoneNumber(string phone) => Regex.IsMatch(phone ?? "", @"^(0|\+84)\d{9}$");
+
+        public static bool IsEmail(string email) => Regex.IsMatch(email ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
         /// <summary>Comparison for an ascending sort.</summary>
         public static int Increase(int a, int b) => a.CompareTo(b);

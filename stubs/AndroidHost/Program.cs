@@ -90,8 +90,7 @@ namespace TordeNex.AndroidHost
                     AndroidDevice.RunOnMain(() => ok = TextScreen.Tap(rest));
                     break;
                 case "type":
-                    var field = rest.Split(' ', 2);
-                    AndroidDevice.RunOnMain(() => ok = field.Length == 2 && TextScreen.Type(field[0], field[1]));
+                    AndroidDevice.RunOnMain(() => ok = TextScreen.Type(rest));
                     break;
                 case "back":
                     AndroidDevice.Back();

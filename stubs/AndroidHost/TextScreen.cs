@@ -129,15 +129,16 @@ namespace TordeNex.AndroidHost
             return false;
         }
 
-        /// <summary>Types TEXT into the entry whose placeholder or automation id is FIELD.</summary>
-        public static bool Type(string field, string text)
+        /// <summary>"FIELD TEXT": types TEXT into the entry whose placeholder (spaces and all) or automation id is FIELD.</summary>
+        public static bool Type(string fieldAndText)
         {
             var page = CurrentPage;
+            bool Names(string field) => !string.IsNullOrEmpty(field) && fieldAndText.StartsWith(field + " ", StringComparison.OrdinalIgnoreCase);
             var entry = page == null ? null : Elements(page).OfType<InputView>().FirstOrDefault(e =>
-                string.Equals(e.AutomationId, field, StringComparison.OrdinalIgnoreCase) ||
-                string.Equals((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder, field, StringComparison.OrdinalIgnoreCase));
+                Names(e.AutomationId) || Names((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder));
             if (entry == null) return false;
-            entry.Text = text;
+            var field = Names(entry.AutomationId) ? entry.AutomationId : (entry as Entry)?.Placeholder ?? (entry as Editor)?.Placeholder;
+            entry.Text = fieldAndText.Substring(field.Length + 1);
             (entry as Entry)?.SendCompleted();
             return true;
         }

@@ -179,7 +179,7 @@ namespace TordeNex.Server
         {
             var code = RandomNumberGenerator.GetInt32(0, 10000).ToString("D4");
             _state.Codes[phone] = new PendingCode { Code = code, Expires = Now + CodeLifetimeMs };
-            var text = $"your TordeNex code is {code}";
+            var text = $"TAXISERVICE: your TordeNex code is {code}"; // the app reads a code SMS by its keyword
             _state.Sms[phone] = text;
             _state.Save();
             Console.WriteLine($"SMS to {phone}: {text}");

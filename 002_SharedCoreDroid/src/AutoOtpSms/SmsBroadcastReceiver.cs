@@ -42,8 +42,8 @@ namespace Shared.Core.Droid.AutoOtpSms
                         Log.Logger.Debug("message received");
 
                         // Only messages containing a listed keyword are treated as codes, and the
-                        // match is case-sensitive.
-                        var isContained = OtpMessageBodyKeywordSet.Any(k => message.Contains(k));
+                        // match is case-sensitive. A User Consent broadcast carries no text.
+                        var isContained = message != null && OtpMessageBodyKeywordSet.Any(k => message.Contains(k));
                         if (!isContained)
                         {
                             return;

@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Pages;
 using Shared.Business.Components.Home.Confirm;
 using Shared.Business.Components.Home.Main;
 using Shared.Business.Components.Home.ViewCar.TcpProcess;
+using Shared.Business.Components.Register;
 using Shared.Business.Config;
 using Shared.Business.Resources;
 using Shared.Connect.Controller.OrderTrip;
@@ -19,10 +20,9 @@ namespace Shared.Business.Components
     /// </summary>
     public class NavigationNextPage
     {
-        /// <summary>The sign-in page (its own job); until it lands, an empty page named for it.</summary>
         public virtual Page GetSignInPage(string phoneNumber = null)
         {
-            return new ContentPage { Title = "Sign in" };
+            return new SignInPage(phoneNumber);
         }
 
         /// <summary>The main booking page (its own job); until it lands, an empty page named for it.</summary>
@@ -37,16 +37,14 @@ namespace Shared.Business.Components
             return new NextFragment(pageViewModel);
         }
 
-        /// <summary>The sign-up page (its own job); until it lands, an empty page named for it.</summary>
         public virtual Page GetSignUpPage(string phoneNumber)
         {
-            return new ContentPage { Title = "Sign up" };
+            return new SignUpPage(phoneNumber);
         }
 
-        /// <summary>The SMS-code page (its own job); until it lands, an empty page named for it.</summary>
         public virtual Page GetValidateSmsPage()
         {
-            return new ContentPage { Title = "Verify code" };
+            return new ValidateSmsV2Page();
         }
 
         /// <summary>The home dashboard (its own job); until it lands, an empty page named for it.</summary>

@@ -80,6 +80,9 @@ namespace Shared.Business.Config
         /// <summary>The app's look (key AppStyleConfig); the default look when it is missing or unreadable.</summary>
         public static AppThemeConfig AppStyleConfig => GetObject<AppThemeConfig>("AppStyleConfig") ?? new AppThemeConfig();
 
+        /// <summary>Which account fields the sign-up and profile forms show and require (key AccountConfig).</summary>
+        public static AccountConfig GetAccountConfig() => GetObject<AccountConfig>("AccountConfig") ?? new AccountConfig();
+
         /// <summary>The backend's base address: TORDENEX_HTTP when set, else the config's Http.</summary>
         internal static string Http
         {

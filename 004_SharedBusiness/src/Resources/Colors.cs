@@ -25,6 +25,8 @@ namespace Shared.Business.Resources
         /// <summary>
         /// Background of the booking button, which draws white text and icon over it.
         /// </summary>
+        /// <summary>The text of an empty date field.</summary>
+        public static readonly Color GalteTixColorGray = Color.FromHex("#989898");
         public static readonly Color BookingButton = Color.FromHex("#ffc800");
         public static readonly Color BookingButtonDark = Color.FromHex("#FF8F00");
 

@@ -7,5 +7,8 @@ namespace Shared.Business.Resources
     public static class ConfigSystem
     {
         public static string ElectronicContactNewLink => string.Empty;
+
+        /// <summary>The start of the terms-of-use link, before the web domain (SessionStore.Net.Admin).</summary>
+        public static string TermOfUserUrl => string.Empty;
     }
 }

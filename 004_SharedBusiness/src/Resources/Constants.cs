@@ -10,5 +10,8 @@ namespace Shared.Business.Resources
         {
             Source = ImageSource.FromFile("logo.png")
         };
+
+        /// <summary>The app logo on the sign-in page.</summary>
+        public static ImageViewModel SignInLogo => LoadScreenImage;
     }
 }

@@ -22,11 +22,16 @@ namespace Shared.Core.Dependency
     /// <summary>The SMS Retriever, which hands the app an SMS that carries the app's hash.</summary>
     public interface IHashService
     {
+        void StartSmsRetrieverReceiver();
     }
 
     /// <summary>SMS User Consent.</summary>
     public interface IListenToSmsRetriever
     {
+        /// <summary>Waits for the next SMS; once the user lets the app read it, the action gets (true, text), else (false, "").</summary>
+        void RegisterSmsUserConsentApi(System.Action<bool, string> action);
+
+        void UnregisterSmsUserConsentApi();
     }
 
     public interface IFileSystem

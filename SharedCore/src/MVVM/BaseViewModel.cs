@@ -4,8 +4,9 @@ namespace Shared.Core.MVVM
 {
     /// <summary>
     /// A page's view model. LfContentPage calls OnCreateView when the page first appears,
-    /// OnAppearView when it appears again, OnDisappearView when it goes; App hands activity
-    /// results on to the current page's view model.
+    /// OnAppearView when it appears again, OnAfterAppearing after each of those, OnDisappearView
+    /// when it goes, OnDestroy when it leaves the app's pages; App hands activity results on to
+    /// the current page's view model.
     /// </summary>
     public abstract class BaseViewModel : BindableBase
     {
@@ -17,7 +18,15 @@ namespace Shared.Core.MVVM
         {
         }
 
+        public virtual void OnAfterAppearing()
+        {
+        }
+
         public virtual void OnDisappearView()
+        {
+        }
+
+        public virtual void OnDestroy()
         {
         }
 

@@ -19,10 +19,19 @@ namespace Shared.Core.Widget
             if (_isCreated)
             {
                 ViewModel?.OnAppearView();
-                return;
             }
-            _isCreated = true;
-            ViewModel?.OnCreateView();
+            else
+            {
+                _isCreated = true;
+                ViewModel?.OnCreateView();
+            }
+            ViewModel?.OnAfterAppearing();
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent == null) ViewModel?.OnDestroy();
         }
 
         protected override void OnDisappearing()

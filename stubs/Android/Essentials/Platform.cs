@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials (its net10.0 build only throws): Platform, Permissions, FileSystem,
-// AppInfo, VersionTracking, Launcher/Browser and Location, over the phone stand-in.
+// AppInfo, DeviceInfo, MediaPicker, VersionTracking, Launcher/Browser and Location, over the phone stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +107,28 @@ namespace Xamarin.Essentials
 
         /// <summary>The version code, as text (parses as an int).</summary>
         public static string BuildString => AndroidDevice.VersionCode.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    public class FileResult
+    {
+        public FileResult(string fullPath) => FullPath = fullPath;
+
+        public string FullPath { get; }
+    }
+
+    /// <summary>The photo picker: the user picks AndroidDevice.GalleryPhoto, or cancels (null) when there is none.</summary>
+    public static class MediaPicker
+    {
+        public static Task<FileResult> PickPhotoAsync() =>
+            Task.FromResult(AndroidDevice.GalleryPhoto == null ? null : new FileResult(AndroidDevice.GalleryPhoto));
+    }
+
+    /// <summary>The phone's model and Android version (from Build).</summary>
+    public static class DeviceInfo
+    {
+        public static string Model => Android.OS.Build.Model;
+        public static string Name => Android.OS.Build.Device;
+        public static string VersionString => Android.OS.Build.VERSION.Release;
     }
 
     /// <summary>The builds this phone has launched, kept in version_tracking.txt in the app's files folder.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion's SfListView (not served here): the list view type, the scroll view inside
-// it (Control.Helpers) and the DataSource ForEach extension.
+// it (Control.Helpers) and the DataSource ForEach and ToObservableCollection extensions.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -38,5 +38,8 @@ namespace Syncfusion.DataSource.Extensions
         {
             foreach (var item in source) action(item);
         }
+
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source) =>
+            new System.Collections.ObjectModel.ObservableCollection<T>(source);
     }
 }

@@ -9,14 +9,11 @@ using Shared.Core.Controls.Views;
 using Shared.Core.Dialog;
 using Shared.Core.Utilities;
 using Shared.Core.Extender;
-using Xamarin.CommunityToolkit.Extensions;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Config;
 using Shared.Business.Resources;
 using Shared.Business.Storage;
 using Syncfusion.DataSource.Extensions;
-using Plugin.StoreReview;
-using Shared.Connect.Api.ExamCollection;
 using Shared.Core.Widget.datepicker;
 
 namespace Shared.Business.Components.Account

@@ -1,16 +1,10 @@
 using Shared.Business.Base;
 using Shared.Business.Utilities;
-using Shared.Core.Inject;
-using Shared.Core.Network;
 using Xamarin.Forms;
 using Shared.Connect.Http;
-using Shared.Data.Model;
 using Shared.Core.Resources;
-using Shared.Connect.Dependency.FileProvider;
-using Shared.Business.Dependency;
-using Na.Location.Google.Com;
 using Shared.Core.Utilities;
-using Shared.Business.Components.MainMenu;
+using Shared.Core.MVVM;
 
 namespace Shared.Business.Components.Account
 {

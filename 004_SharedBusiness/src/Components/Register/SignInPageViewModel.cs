@@ -137,7 +137,7 @@ namespace Shared.Business.Components.Register
                         }
                         else
                         {
-                            UnitDialog.Get().SetMessage(s).ShowAsync();
+                            UnitDialog.Get().SetMessage(s).Show();
                         }
                     });
             }
@@ -155,7 +155,7 @@ namespace Shared.Business.Components.Register
             PairDialog.Get().SetMessage(s)
                 .SetAcceptLabel(Strings.UserRegisterTitle)
                 .SetAcceptAction(popup => { UserRegistry(); })
-                .ShowAsync();
+                .Show();
         }
 
         private void UserRegistry()

@@ -6,7 +6,8 @@ namespace Shared.Business.Storage.Bo
 {
     /// <summary>
     /// The customer on this phone. IsActive = the phone number was confirmed (signed in);
-    /// DateOfBirth in seconds since 1970 (0 = not given); ReferUser/ReferCode = who referred them.
+    /// DateOfBirth in seconds since 1970 (0 = not given); ReferUser/ReferCode = who referred them;
+    /// Password = set when the code is confirmed (Validate).
     /// </summary>
     public partial class User : RealmObject, IRealmEntity
     {
@@ -23,6 +24,7 @@ namespace Shared.Business.Storage.Bo
         public string ReferUser { get; set; }
         public string ReferCode { get; set; }
         public bool IsActive { get; set; }
+        public string Password { get; set; }
 
         /// <summary>Signed in: a confirmed phone number.</summary>
         public bool IsRegister()

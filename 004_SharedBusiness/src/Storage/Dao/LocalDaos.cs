@@ -23,6 +23,8 @@ namespace Shared.Business.Storage.Dao
     {
         public static User GetLastOrDefault() => DaoHelper.Last<User>();
 
+        public static bool Save(User user) => DaoHelper.Save(user);
+
         public static bool DeleteAll() => DaoHelper.DeleteAll<User>();
     }
 

@@ -57,6 +57,13 @@ namespace Shared.Business.Storage.Preference
             set => Set(nameof(TimeWaitSmsV2), value);
         }
 
+        /// <summary>The language picked on the sign-in page (null: none picked yet).</summary>
+        public static Languages.Language? Language
+        {
+            get => Get<Languages.Language?>(nameof(Language));
+            set => Set(nameof(Language), value);
+        }
+
         private static string FilePath =>
             Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, FileName);
 

@@ -82,6 +82,9 @@ namespace Android.App
         /// <summary>Whether the user allows an SMS to be read on the consent screen.</summary>
         public static bool SmsConsentAllowed { get; set; } = true;
 
+        /// <summary>The file the user picks in the phone's photo picker (null: the user cancels).</summary>
+        public static string GalleryPhoto { get; set; }
+
         /// <summary>Whether the user taps OK on the "turn on location" dialog (it then turns GPS on).</summary>
         public static bool LocationResolutionAccepted { get; set; } = true;
 

@@ -1,0 +1,15 @@
+using System;
+
+namespace Shared.Core.Extender
+{
+    public static class DateTimeExtender
+    {
+        /// <summary>Seconds since 1970 (UTC) of the time.</summary>
+        public static long CurrentSeconds(this DateTime time) => new DateTimeOffset(time).ToUnixTimeSeconds();
+
+        /// <summary>The local time of the seconds since 1970.</summary>
+        public static DateTime Second2DateTime(this long seconds) => DateTimeOffset.FromUnixTimeSeconds(seconds).LocalDateTime;
+
+        public static bool IsDefault(this DateTime time) => time == default;
+    }
+}
