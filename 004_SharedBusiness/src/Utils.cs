@@ -29,6 +29,12 @@ namespace Shared.Business
 
         public static bool IsEmail(string email) => Regex.IsMatch(email ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
+        /// <summary>The screen's width in device-independent units.</summary>
+        public static int DeviceWidth => (int)(DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density);
+
+        /// <summary>A whole number with thousands separators: 12000 → "12,000".</summary>
+        public static string FormatNumber(double number) => number.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>Comparison for an ascending sort.</summary>
         public static int Increase(int a, int b) => a.CompareTo(b);
     }

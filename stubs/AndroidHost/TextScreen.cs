@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
 
 namespace TordeNex.AndroidHost
 {
@@ -55,8 +56,11 @@ namespace TordeNex.AndroidHost
             Image i => i.Source is FileImageSource f ? $"(image {f.File})" : i.Source != null ? "(image)" : null,
             Switch s => $"[{(s.IsToggled ? "x" : " ")}]",
             CheckBox c => $"[{(c.IsChecked ? "x" : " ")}]",
+            Map m => $"(map at {At(m.CameraPosition.Target)}{(m.Pins.Count == 0 ? "" : "; pins: " + string.Join(" ", m.Pins.Select(p => $"{p.Label}@{At(p.Position)}")))})",
             _ => null
         };
+
+        private static string At(Position p) => FormattableString.Invariant($"{p.Latitude:F5},{p.Longitude:F5}");
 
         /// <summary>Visible elements in layout order, list rows through their templates.</summary>
         public static IEnumerable<Element> Elements(Element root)
@@ -100,7 +104,7 @@ namespace TordeNex.AndroidHost
             }
         }
 
-        /// <summary>Taps the element showing TEXT: a button, or a view with a tap gesture or command around it.</summary>
+        /// <summary>Taps the element showing TEXT: a button, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
         public static bool Tap(string text)
         {
             var page = CurrentPage;
@@ -126,7 +130,11 @@ namespace TordeNex.AndroidHost
                 }
                 if (element is Page) break;
             }
-            return false;
+            // A pin is tapped by its label.
+            var (map, pin) = Elements(page).OfType<Map>().SelectMany(m => m.Pins.Select(p => (m, p)))
+                .FirstOrDefault(mp => string.Equals(mp.p.Label, text, StringComparison.OrdinalIgnoreCase));
+            map?.SendPinClicked(pin);
+            return map != null;
         }
 
         /// <summary>"FIELD TEXT": types TEXT into the entry whose placeholder (spaces and all) or automation id is FIELD.</summary>

@@ -8,4 +8,10 @@ namespace Xamarin.Forms.GoogleMaps
 
         public string Id { get; }
     }
+
+    public static class BitmapDescriptorFactory
+    {
+        /// <summary>A marker image from the app's bundled images; its Id is the image name.</summary>
+        public static BitmapDescriptor FromBundle(string bundleName) => new BitmapDescriptor(bundleName);
+    }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
+using Shared.Business.Components.Branch.OldUI.Main;
 using Shared.Business.Components.Home.Confirm;
 using Shared.Business.Components.Home.Main;
 using Shared.Business.Components.Home.ViewCar.TcpProcess;
@@ -25,16 +26,16 @@ namespace Shared.Business.Components
             return new SignInPage(phoneNumber);
         }
 
-        /// <summary>The main booking page (its own job); until it lands, an empty page named for it.</summary>
+        /// <summary>The main booking page of the configured style: the old layout's; the other layouts are jobs of their own, an empty page named for it until they land.</summary>
         public virtual Page GetMainBookingPage()
         {
-            return new ContentPage { Title = "Booking" };
+            return AppThemeConfigUtils.IsOldUi ? new BookingPageOfOldUi() : new ContentPage { Title = "Booking" };
         }
 
-        /// <summary>The booking page's strategy for its next fragment: the shared one.</summary>
+        /// <summary>The booking page's strategy for its next fragment: the old layout's, else the shared one.</summary>
         public virtual NextFragment GetBookNextFragment(IPageViewModel pageViewModel)
         {
-            return new NextFragment(pageViewModel);
+            return AppThemeConfigUtils.IsOldUi ? new NextFragmentOldUi((BookingPageViewModel)pageViewModel) : new NextFragment(pageViewModel);
         }
 
         public virtual Page GetSignUpPage(string phoneNumber)

@@ -25,6 +25,7 @@ namespace Shared.Business.Resources
         /// <summary>
         /// Background of the booking button, which draws white text and icon over it.
         /// </summary>
+        public static readonly Color ColorBlackFull = Color.Black;
         /// <summary>The text of an empty date field.</summary>
         public static readonly Color GalteTixColorGray = Color.FromHex("#989898");
         public static readonly Color BookingButton = Color.FromHex("#ffc800");

@@ -28,6 +28,27 @@ namespace Shared.Business.Storage
         /// <summary>The pickup address.</summary>
         public BaAddress SrcAddress { get; set; }
 
+        /// <summary>The destination (null: none chosen).</summary>
+        public BaAddress DstAddress { get; set; }
+
+        /// <summary>The vehicle type chosen (null: none yet).</summary>
+        public VehicleType VehicleType { get; set; }
+
+        /// <summary>The company of the active region (null when unknown).</summary>
+        public Company Company => ActiveRegion?.Company;
+
+        /// <summary>The user moved the map by hand, so location fixes no longer move the pickup.</summary>
+        public bool IsTouchMoveMap { get; set; }
+
+        /// <summary>The trip's distance from pickup to destination, in metres (0: not known).</summary>
+        public int DistanceAb { get; set; }
+
+        public bool IsValidSrcAddress() => IsValid(SrcAddress);
+
+        public bool IsValidDstAddress() => IsValid(DstAddress);
+
+        private static bool IsValid(BaAddress address) => address != null && (address.Lat != 0 || address.Lng != 0);
+
         public List<UtilitiesService> UtilitiesServices { get; set; } = new List<UtilitiesService>();
 
         /// <summary>Continues a stored booking: its id and step.</summary>

@@ -3,6 +3,7 @@ using Shared.Business.Config;
 using Shared.Business.Languages;
 using Shared.Business.Models;
 using Shared.Business.Storage.Bo;
+using Shared.Business.Storage.Dao;
 using Shared.Connect;
 using Xamarin.Forms.GoogleMaps;
 
@@ -65,6 +66,10 @@ namespace Shared.Business.Storage
         /// the web domain (Net.Admin); a blank or non-positive part leaves that part as it was.
         /// Config loads no longer change the hosts until the next Init.
         /// </summary>
+        /// <summary>The text in the session's language: the Vietnamese one, or the English one (else the Vietnamese).</summary>
+        public static string GetDefaultStrings(string vi, string en) =>
+            (Current.Language == Language.Vi || string.IsNullOrWhiteSpace(en) ? vi : en) ?? string.Empty;
+
         public static void RegistryMinorDomain(string tcpDomain, int tcpPort, string httpDomain, string webDomain)
         {
             _minorDomain = true;
@@ -109,6 +114,9 @@ namespace Shared.Business.Storage
         public List<Company> Companies { get; set; } = new List<Company>();
 
         public List<VehicleType> VehicleTypes { get; set; } = new List<VehicleType>();
+
+        /// <summary>The synced fare tables.</summary>
+        public List<Price> Prices => PriceDao.All();
 
         /// <summary>The service areas by landmark id (landmarks without routes are left out).</summary>
         public Dictionary<int, RegionArea> Regions { get; set; } = new Dictionary<int, RegionArea>();

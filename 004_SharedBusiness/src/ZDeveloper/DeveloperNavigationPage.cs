@@ -1,5 +1,4 @@
 using Shared.Business.Base;
-using Shared.Core.MVVM;
 using Xamarin.Forms;
 
 namespace Shared.Business.ZDeveloper

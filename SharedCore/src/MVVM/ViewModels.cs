@@ -59,4 +59,9 @@ namespace Shared.Core.MVVM
             set => SetProperty(ref _isVisible, value);
         }
     }
+
+    /// <summary>A pair of labels (a caption and its value), such as a fare estimate.</summary>
+    public class LabelLabelViewModel : BindableBase
+    {
+    }
 }

@@ -21,6 +21,9 @@ namespace Shared.Core.Utilities
         private static volatile Location _lastLocation;
 
         /// <summary>Whether location (GPS) is on; false without a location client.</summary>
+        /// <summary>The phone's location client (null when none is registered).</summary>
+        public static IFuseLocation Current => Fuse;
+
         public static Task<bool> EnableGps() => Fuse?.EnableGps() ?? Task.FromResult(false);
 
         /// <summary>Opens the phone's location settings screen.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials (its net10.0 build only throws): Platform, Permissions, FileSystem,
-// AppInfo, DeviceInfo, MediaPicker, VersionTracking, Launcher/Browser and Location, over the phone stand-in.
+// AppInfo, DeviceInfo, DeviceDisplay, MediaPicker, VersionTracking, Launcher/Browser and Location, over the phone stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -121,6 +121,21 @@ namespace Xamarin.Essentials
     {
         public static Task<FileResult> PickPhotoAsync() =>
             Task.FromResult(AndroidDevice.GalleryPhoto == null ? null : new FileResult(AndroidDevice.GalleryPhoto));
+    }
+
+    /// <summary>The phone's screen: 1080 x 2340 pixels at 2.75 pixels a unit.</summary>
+    public static class DeviceDisplay
+    {
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2340, 2.75);
+    }
+
+    public readonly struct DisplayInfo
+    {
+        public DisplayInfo(double width, double height, double density) => (Width, Height, Density) = (width, height, density);
+
+        public double Width { get; }
+        public double Height { get; }
+        public double Density { get; }
     }
 
     /// <summary>The phone's model and Android version (from Build).</summary>

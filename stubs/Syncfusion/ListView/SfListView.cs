@@ -1,14 +1,152 @@
-// Stand-in for Syncfusion's SfListView (not served here): the list view type, the scroll view inside
-// it (Control.Helpers) and the DataSource ForEach and ToObservableCollection extensions.
+// Stand-in for Syncfusion's SfListView (not served here): the list view, which shows one row per item
+// of ItemsSource built from ItemTemplate (rebuilt when the source, the template or an observable
+// source changes) and runs TapCommand with an ItemTappedEventArgs when a row is tapped; the scroll
+// view inside it (Control.Helpers) and the DataSource ForEach and ToObservableCollection extensions.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Runtime.CompilerServices;
+using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
 {
     public class SfListView : Grid
     {
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
+            nameof(ItemsSource), typeof(IEnumerable), typeof(SfListView), null, propertyChanged: OnItemsSourceChanged);
+
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(
+            nameof(ItemTemplate), typeof(DataTemplate), typeof(SfListView), null, propertyChanged: (list, _, __) => ((SfListView)list).BuildRows());
+
+        public static readonly BindableProperty ItemSizeProperty = BindableProperty.Create(
+            nameof(ItemSize), typeof(double), typeof(SfListView), 40d, propertyChanged: (list, _, __) => ((SfListView)list).BuildRows());
+
+        public static readonly BindableProperty TapCommandProperty = BindableProperty.Create(
+            nameof(TapCommand), typeof(ICommand), typeof(SfListView));
+
+        private readonly StackLayout _rows = new StackLayout { Spacing = 0 };
+        private Orientation _orientation;
+
+        public SfListView() => Children.Add(_rows);
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public DataTemplate ItemTemplate
+        {
+            get => (DataTemplate)GetValue(ItemTemplateProperty);
+            set => SetValue(ItemTemplateProperty, value);
+        }
+
+        /// <summary>A row's height, or its width when the list is horizontal.</summary>
+        public double ItemSize
+        {
+            get => (double)GetValue(ItemSizeProperty);
+            set => SetValue(ItemSizeProperty, value);
+        }
+
+        /// <summary>Run at a row tap with the row's ItemTappedEventArgs as parameter.</summary>
+        public ICommand TapCommand
+        {
+            get => (ICommand)GetValue(TapCommandProperty);
+            set => SetValue(TapCommandProperty, value);
+        }
+
+        public Orientation Orientation
+        {
+            get => _orientation;
+            set
+            {
+                _orientation = value;
+                BuildRows();
+            }
+        }
+
+        public SelectionMode SelectionMode { get; set; } = SelectionMode.Single;
+
+        public TouchGesture SelectionGesture { get; set; }
+
+        public Color SelectionBackgroundColor { get; set; }
+
+        public AutoFitMode AutoFitMode { get; set; }
+
+        public bool IsScrollBarVisible { get; set; } = true;
+
+        private static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var list = (SfListView)bindable;
+            if (oldValue is INotifyCollectionChanged oldItems) oldItems.CollectionChanged -= list.OnItemsChanged;
+            if (newValue is INotifyCollectionChanged newItems) newItems.CollectionChanged += list.OnItemsChanged;
+            list.BuildRows();
+        }
+
+        private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e) => BuildRows();
+
+        private void BuildRows()
+        {
+            var horizontal = Orientation == Orientation.Horizontal;
+            _rows.Orientation = horizontal ? StackOrientation.Horizontal : StackOrientation.Vertical;
+            _rows.Children.Clear();
+            if (ItemsSource == null || ItemTemplate == null) return;
+            foreach (var item in ItemsSource)
+            {
+                var content = ItemTemplate.CreateContent();
+                var row = content is ViewCell cell ? cell.View : content as View;
+                if (row == null) continue;
+                row.BindingContext = item;
+                if (horizontal) row.WidthRequest = ItemSize;
+                else if (AutoFitMode == AutoFitMode.None) row.HeightRequest = ItemSize;
+                row.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => OnRowTapped(item)) });
+                _rows.Children.Add(row);
+            }
+        }
+
+        private void OnRowTapped(object item)
+        {
+            var args = new ItemTappedEventArgs { ItemData = item, ItemType = ItemType.Record };
+            if (TapCommand?.CanExecute(args) == true) TapCommand.Execute(args);
+        }
+    }
+
+    public class ItemTappedEventArgs : EventArgs
+    {
+        public object ItemData { get; set; }
+
+        public ItemType ItemType { get; set; }
+    }
+
+    public enum ItemType
+    {
+        Record
+    }
+
+    public enum Orientation
+    {
+        Vertical,
+        Horizontal
+    }
+
+    public enum SelectionMode
+    {
+        None,
+        Single
+    }
+
+    public enum TouchGesture
+    {
+        Tap
+    }
+
+    /// <summary>None: rows are ItemSize high; DynamicHeight: rows take their content's height.</summary>
+    public enum AutoFitMode
+    {
+        None,
+        DynamicHeight
     }
 }
 

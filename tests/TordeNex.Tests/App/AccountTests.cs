@@ -92,13 +92,13 @@ namespace TordeNex.Tests.App
 
             ViewModel<ValidateSmsViewModel>(Strings.ValidateTitle);
             Assert.True(AndroidDevice.ReceiveSms(server.LastSms(phone)));
-            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
             var user = UserDao.GetLastOrDefault();
             Assert.True(user.IsRegister());
             Assert.Equal("An Nguyen", user.Name);
 
             AppFixture.Restart();
-            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
         }
 
         [Fact]
@@ -125,7 +125,7 @@ namespace TordeNex.Tests.App
                 validate.Code = server.LastSms(phone)[^4..];
                 validate.ValidateCommand.Execute(null);
             });
-            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
             Assert.True(UserDao.GetLastOrDefault().IsRegister());
         }
 
@@ -168,7 +168,7 @@ namespace TordeNex.Tests.App
                 Thread.Sleep(500);
                 Assert.Equal(Strings.ValidateTitle, AppFixture.Page.Title);
                 Assert.True(AndroidDevice.ReceiveSms(server.LastSms(phone)));
-                AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+                AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
             }
             finally
             {
@@ -183,7 +183,7 @@ namespace TordeNex.Tests.App
             using var server = AppFixture.StartServer();
             await KnownAccount(server, phone, true);
             AppFixture.Restart();
-            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
             AndroidDevice.RunOnMain(RegisterUtils.ShowAccountPage);
 
             var account = ViewModel<AccountPageViewModel>(Strings.AccountTitle);

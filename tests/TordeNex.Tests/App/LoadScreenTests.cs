@@ -32,7 +32,7 @@ namespace TordeNex.Tests.App
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
             AndroidDevice.SetLocation(10.7726, 106.6981);
             AppFixture.Restart();
-            AppFixture.WaitFor(() => AppFixture.Page.Title == "Booking");
+            AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
             Assert.Contains("Lê Lợi", SessionStore.ActiveBooked.SrcAddress.FormattedAddress);
         }
 

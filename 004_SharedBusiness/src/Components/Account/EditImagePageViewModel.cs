@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Shared.Connect.Http;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
-using Shared.Core.MVVM;
 
 namespace Shared.Business.Components.Account
 {

@@ -47,6 +47,7 @@ using Shared.Business.PartnerComponents.GalteTix;
 using Shared.Business.PartnerComponents.CynoVan;
 using Xamarin.Forms.GoogleMaps;
 using Colors = Shared.Business.Resources.Colors;
+using BaseViewModel = Shared.Business.Base.BaseViewModel;
 using Company = Shared.Business.Storage.Bo.Company;
 using Route = Shared.Business.Storage.Bo.Route;
 using Strings = Shared.Business.Resources.Strings;

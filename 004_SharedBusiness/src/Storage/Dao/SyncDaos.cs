@@ -50,6 +50,8 @@ namespace Shared.Business.Storage.Dao
 
     public static class PriceDao
     {
+        public static List<Price> All() => DaoHelper.All<Price>();
+
         public static bool Sync(IEnumerable<PriceSync> rows)
         {
             return DaoHelper.Replace(rows?.Where(r => r != null).Select(r => new Price

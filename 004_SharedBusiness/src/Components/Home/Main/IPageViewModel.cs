@@ -1,12 +1,15 @@
+using Xamarin.Forms;
+
 namespace Shared.Business.Components.Home.Main
 {
     /// <summary>
     /// The page that hosts the booking fragments; its next-fragment strategy picks what it shows
-    /// next. Only the member the repo's strategies read is declared here; the booking job adds the
-    /// rest (ShowView ...).
+    /// next, and ShowView puts a fragment in front.
     /// </summary>
     public interface IPageViewModel
     {
         NextFragment NextFragment { get; }
+
+        void ShowView(View view, object param);
     }
 }

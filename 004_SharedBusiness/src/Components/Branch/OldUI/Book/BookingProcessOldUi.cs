@@ -1,10 +1,8 @@
-using Shared.Core.Analytics;
 using Shared.Business.Utilities;
-using Shared.Core.App;
 using Shared.Core.Log;
 using Shared.Core.Utilities;
 using Shared.Business.Components.Home.Book;
-using Shared.Business.Components.Popup;
+using Shared.Business.Components.Home.Main;
 using Shared.Business.Resources;
 using Shared.Business.Models.Extender;
 using Shared.Business.Storage;
@@ -12,11 +10,15 @@ using System;
 using Rg.Plugins.Popup.Services;
 using Shared.Business.Models;
 using Shared.Core.JLocation;
-using Shared.Core.Navigation;
 using Shared.Core.Resources;
 using Shared.Core.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
+using Colors = Shared.Business.Resources.Colors;
+using Strings = Shared.Business.Resources.Strings;
+using FontFamily = Shared.Core.Resources.FontFamily;
+using FontDimen = Shared.Core.Resources.FontDimen;
+using Images = Shared.Core.Resources.Images;
 
 namespace Shared.Business.Components.Branch.OldUI.Book
 {

@@ -80,6 +80,8 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
         public PriceTableViewModel()
         {
+            // The fare the booking fragment shows on a second tap of its vehicle.
+            Xamarin.Forms.MessagingCenter.Subscribe<BookingFragmentOldUiViewModel, Price>(this, "SelectedPrice", (sender, price) => Update(price));
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 namespace Shared.Business.Components.Branch.OldUI.Book
 {

@@ -1,5 +1,6 @@
 using Shared.Business.Components.Home.Book;
 using Shared.Core.Extender;
+using Shared.Business.Components.Home.Main;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

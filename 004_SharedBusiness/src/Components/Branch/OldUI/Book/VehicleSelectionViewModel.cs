@@ -1,7 +1,5 @@
-using Shared.Business.Common;
 using Shared.Business.Components.Home.Book;
 using Shared.Business.Components.Home.Main;
-using Shared.Business.I18N;
 using Shared.Business.Resources;
 using Shared.Business.Storage;
 using Shared.Business.Storage.Bo;
@@ -10,8 +8,6 @@ using Shared.Core.Log;
 using Shared.Core.MVVM;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
-using Shared.Data.Model;
-using Shared.Data.Navigator;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
 using System;
@@ -20,6 +16,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Colors = Shared.Business.Resources.Colors;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
+using Strings = Shared.Business.Resources.Strings;
 namespace Shared.Business.Components.Branch.OldUI.Book
 {
     /// <summary>
@@ -27,7 +26,7 @@ namespace Shared.Business.Components.Branch.OldUI.Book
     /// active route, keeps at most one tile active, and writes the chosen type back to
     /// SessionStore.ActiveBooked.VehicleType.
     /// </summary>
-    public class VehicleSelectionViewModel : ViewModel
+    public class VehicleSelectionViewModel : BaseViewModel
     {
         #region Constant
 

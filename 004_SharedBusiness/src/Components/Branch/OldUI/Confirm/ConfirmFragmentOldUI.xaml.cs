@@ -6,13 +6,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.GoogleMaps;
 using Shared.Core.Resources;
 using Xamarin.Essentials;
-using Shared.Business.Service.Taxi;
-using Shared.Models.Datas.Base;
-using Shared.Business.Models.Ui.Taxi;
-using FFImageLoading.Transformations;
-using Shared.Core.Helper;
 using Shared.Business.Resources;
-using ExternalMaps = Plugin.ExternalMaps;
 using Shared.Core;
 
 namespace Shared.Business.Components.Branch.OldUI.Confirm

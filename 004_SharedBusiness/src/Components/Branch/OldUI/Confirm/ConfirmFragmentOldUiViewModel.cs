@@ -2,9 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Shared.Business.Components.Home.Confirm;
 using Shared.Core.MVVM;
-using Shared.Core.Utils;
-using Shared.Data.Model.Booking;
-using Shared.Data.Model.Maps;
 using Xamarin.Forms;
 
 namespace Shared.Business.Components.Branch.OldUI.Confirm

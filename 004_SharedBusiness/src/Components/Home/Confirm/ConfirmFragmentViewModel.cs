@@ -1,0 +1,97 @@
+using System.Linq;
+using System.Windows.Input;
+using Shared.Business.Components.Branch.OldUI.Book;
+using Shared.Business.Components.Home.Main;
+using Shared.Core.MVVM;
+using Xamarin.Forms;
+
+namespace Shared.Business.Components.Home.Confirm
+{
+    /// <summary>
+    /// The booking confirmation fragment: pickup and destination, the vehicle type chosen, note,
+    /// promotion, calling the company, and Book (which the car search takes on).
+    /// </summary>
+    public abstract class ConfirmFragmentViewModel : MainViewModel
+    {
+        private string _fromAddress;
+        private string _toAddress;
+        private VehicleTypeModel _activeVehicleTypeModel;
+
+        protected ConfirmFragmentViewModel()
+        {
+            Property.MyLocationViewModel = new ViewViewModel(null);
+            RightToAddressCommand = new DelegateCommand(RightToAddressExecute, 500);
+            CallCompanyCommand = new DelegateCommand(() => PageMap.ShowCallPopup(null), 500);
+        }
+
+        public string FromAddress
+        {
+            get => _fromAddress;
+            set => SetProperty(ref _fromAddress, value);
+        }
+
+        public string ToAddress
+        {
+            get => _toAddress;
+            set => SetProperty(ref _toAddress, value);
+        }
+
+        public VehicleTypeModel ActiveVehicleTypeModel
+        {
+            get => _activeVehicleTypeModel;
+            set => SetProperty(ref _activeVehicleTypeModel, value);
+        }
+
+        public TextViewModel PromotionViewModel { get; } = new TextViewModel();
+
+        public TextViewModel NoteViewModel { get; } = new TextViewModel();
+
+        public ICommand RightToAddressCommand { get; }
+
+        public ICommand CallCompanyCommand { get; }
+
+        /// <summary>The vehicle-type picker, promotion and note: their own jobs.</summary>
+        public ICommand ShowTypeCarCommand { get; } = new DelegateCommand(null);
+
+        public ICommand PromotionCommand { get; } = new DelegateCommand(null);
+
+        public ICommand NoteCommand { get; } = new DelegateCommand(null);
+
+        /// <summary>Book: the car search takes the booking on (its own job).</summary>
+        public ICommand BookingCarCommand { get; } = new DelegateCommand(null);
+
+        protected override void SetContent()
+        {
+            FromAddress = ActiveBooked.SrcAddress?.FormattedAddress;
+            ToAddress = ActiveBooked.DstAddress?.FormattedAddress;
+            var vehicle = ActiveBooked.VehicleType ?? ActiveBooked.Route?.VehicleTypes.FirstOrDefault();
+            ActiveVehicleTypeModel = vehicle == null ? null : new VehicleTypeModel(vehicle);
+        }
+
+        /// <summary>The destination's clear button.</summary>
+        protected virtual void RightToAddressExecute()
+        {
+            ActiveBooked.DstAddress = null;
+            ToAddress = null;
+        }
+    }
+
+    /// <summary>A line of text with its colour.</summary>
+    public class TextViewModel : BindableBase
+    {
+        private string _text;
+
+        public string Text
+        {
+            get => _text;
+            set => SetProperty(ref _text, value);
+        }
+
+        public Color TextColor => Color.Black;
+    }
+
+    /// <summary>The confirmation step's process; it tells the fragment when the trip's distance (DistanceAb) is known.</summary>
+    public class ConfirmProcess : BookingSuperProcess
+    {
+    }
+}

@@ -1,0 +1,175 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Shared.Business.Components.Home.Book;
+using Shared.Business.Components.Home.Main.Maps;
+using Shared.Business.Components.Register;
+using Shared.Business.Storage;
+using Shared.Business.Utilities;
+using Shared.Core.JLocation;
+using Shared.Core.MVVM;
+using Shared.Core.Widget;
+using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
+
+namespace Shared.Business.Components.Home.Main
+{
+    /// <summary>
+    /// The main booking page: the map, the header and drawer, the top alert, and the fragment in
+    /// front (StepContent), which its next-fragment strategy picks. Location fixes go to the
+    /// booking fragment's process.
+    /// </summary>
+    public class BookingPageViewModel : BaseViewModel, IPageViewModel
+    {
+        private View _stepContent;
+
+        public BookingPageViewModel()
+        {
+            NextFragment = PageMap.NavigationNextPage.GetBookNextFragment(this);
+            Header = new HeaderViewModel(this);
+        }
+
+        public NextFragment NextFragment { get; }
+
+        public HeaderViewModel Header { get; }
+
+        public TopAlertViewModel HomeTopAlert { get; } = new TopAlertViewModel();
+
+        public MapManager MapManager { get; private set; }
+
+        /// <summary>The fragment in front.</summary>
+        public View StepContent
+        {
+            get => _stepContent;
+            set => SetProperty(ref _stepContent, value);
+        }
+
+        public MainViewModel FragmentViewModel => StepContent?.BindingContext as MainViewModel;
+
+        public string FullNameAndVersion => SessionStore.User.Name;
+
+        public string PhoneAndVersion => SessionStore.User.Phone;
+
+        public ImageSource ImageAndVersion => null;
+
+        public string VersionApp => "Version " + Xamarin.Essentials.AppInfo.VersionString;
+
+        public void UpdateMapInfo(MapView mapView)
+        {
+            MapManager = mapView.MapManager;
+        }
+
+        public void ShowView(View view, object param)
+        {
+            var previous = FragmentViewModel;
+            StepContent = view;
+            previous?.OnReplace(FragmentViewModel);
+            FragmentViewModel?.OnShow(this);
+        }
+
+        public override async void OnCreateView()
+        {
+            var fuse = DependencyService.Get<IFuseLocation>();
+            if (fuse != null) fuse.LocationChanged += OnLocationChanged;
+            await LocationUpdateChanged.StartLocationUpdateWhenEnableGps();
+            NextFragment.ShowBookingFragment(BookingFragmentNavigationType.Load);
+            if (!SessionStore.CurrentLocation.Equals(new Position(0, 0)))
+                (FragmentViewModel as BookingFragmentViewModel)?.BookingProcess.OnLocationChanged(SessionStore.CurrentLocation);
+        }
+
+        public override void OnDestroy()
+        {
+            var fuse = DependencyService.Get<IFuseLocation>();
+            if (fuse != null) fuse.LocationChanged -= OnLocationChanged;
+        }
+
+        private void OnLocationChanged(IFuseLocation fuse, Xamarin.Essentials.Location location)
+        {
+            if (location == null) return;
+            Device.BeginInvokeOnMainThread(() =>
+                (FragmentViewModel as BookingFragmentViewModel)?.BookingProcess.OnLocationChanged(new Position(location.Latitude, location.Longitude)));
+        }
+    }
+
+    /// <summary>The old layout uses the booking page as it is.</summary>
+    public class BookingPageOfNewUiViewModel : BookingPageViewModel
+    {
+    }
+
+    /// <summary>The page header: menu (or back) icon and title; the drawer's header and menu.</summary>
+    public class HeaderViewModel : BindableBase
+    {
+        private const string IconMenu = "\uf0c9";
+        private const string IconBack = "\uf060";
+        private readonly BookingPageViewModel _page;
+        private string _iconNameMenu = IconMenu;
+        private bool _isBack;
+
+        public HeaderViewModel(BookingPageViewModel page)
+        {
+            _page = page;
+            MenuCommand = new DelegateCommand<JNavigationDrawer>(drawer =>
+            {
+                if (!_isBack) drawer?.ToggleDrawer();
+                else
+                {
+                    _isBack = false;
+                    IconNameMenu = IconMenu;
+                    _page.NextFragment.ShowBookingFragment(BookingFragmentNavigationType.BackFormConfirm);
+                }
+            });
+            AccountInfoTapCommand = new DelegateCommand(RegisterUtils.ShowAccountPage, 500);
+        }
+
+        public string Title => Resources.StringExtended.AppName;
+
+        public bool IsVisible => true;
+
+        public string IconNameMenu
+        {
+            get => _iconNameMenu;
+            set => SetProperty(ref _iconNameMenu, value);
+        }
+
+        public ICommand MenuCommand { get; }
+
+        public ICommand DrawerToggleCommand { get; } = new DelegateCommand(null);
+
+        public ICommand AccountInfoTapCommand { get; }
+
+        public ObservableCollection<object> DrawerMenus { get; } = new ObservableCollection<object>();
+
+        public ICommand MenuItemTapCommand { get; } = new DelegateCommand(null);
+
+        /// <summary>The header of a later step: its icon goes back to the booking fragment.</summary>
+        public void SetBackHeader()
+        {
+            _isBack = true;
+            IconNameMenu = IconBack;
+        }
+    }
+
+    /// <summary>The alert bar at the top of the page (hidden until there is something to say).</summary>
+    public class TopAlertViewModel : BindableBase
+    {
+        private string _msg;
+        private bool _isVisible;
+
+        public string Msg
+        {
+            get => _msg;
+            set => SetProperty(ref _msg, value);
+        }
+
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set => SetProperty(ref _isVisible, value);
+        }
+
+        public Color BgColor => Color.FromHex("#FFF3CD");
+
+        public Color TextColor => Color.Black;
+
+        public ICommand Command { get; } = new DelegateCommand(null);
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using Shared.Business.Components.Home.Confirm;
+using Shared.Business.Components.Home.Main.Maps;
+using Shared.Business.Models;
+using Shared.Business.Models.Extender;
+using Shared.Business.Storage;
+using Shared.Business.Storage.Bo;
+using Shared.Business.Utilities;
+using Shared.Connect.Http;
+using Xamarin.Forms.GoogleMaps;
+
+namespace Shared.Business.Components.Home.Main
+{
+    /// <summary>The booking being made, as every step's process sees it.</summary>
+    public abstract class BookingSuperProcess
+    {
+        public static ActiveBookedStore ActiveBooked => SessionStore.ActiveBooked;
+    }
+
+    /// <summary>
+    /// The map and location side of the booking fragment: a location fix or a move of the map
+    /// sets the pickup (its marker, service area and address), a route tab changes the route,
+    /// and the confirmation step comes next.
+    /// </summary>
+    public class BookingProcess : BookingSuperProcess
+    {
+        public BookingProcess(BookingFragmentViewModel viewModel)
+        {
+            ViewModel = viewModel;
+        }
+
+        public BookingFragmentViewModel ViewModel { get; }
+
+        protected MapManager MapManager => ViewModel.MapManager;
+
+        /// <summary>The map stopped at a new centre.</summary>
+        public virtual void OnRegionChangeCompleted(Position position, Action<bool> callback = null)
+        {
+        }
+
+        /// <summary>A location fix.</summary>
+        public virtual void OnLocationChanged(Position position)
+        {
+        }
+
+        protected virtual void DrawStartCustomMarker(Position srcLatLng, bool isMoveCenterCamera = true)
+        {
+            if (isMoveCenterCamera) MapManager.MoveCenterCamera(srcLatLng);
+        }
+
+        public void PressRouteTab(Route route)
+        {
+            ActiveBooked.Route = route;
+            ActiveBooked.VehicleType = null;
+        }
+
+        /// <summary>Sets the pickup to the point, with the address the backend gives for it (GetAddress).</summary>
+        protected async void UpdateSrcLocationAddress(double lat, double lng)
+        {
+            var address = new BaAddress { Lat = lat.Float(), Lng = lng.Float() };
+            var response = await new GetAddressController().Post(new BaGeocodingRequest { Lat = address.Lat, Lng = address.Lng });
+            if (response != null) address.FormattedAddress = UiUtils.GetAddress(response);
+            ActiveBooked.SrcAddress = address;
+            ViewModel.UpdateAddressText();
+        }
+
+        protected void ShowConfirmFragment()
+        {
+            ViewModel.BookingPageViewModel.NextFragment.ShowConfirmFragment(new ConfirmFragmentParam());
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Windows.Input;
+using Shared.Business.Components.Home.Main.Maps;
+using Shared.Business.Storage;
+using Shared.Core.MVVM;
+using Xamarin.Forms;
+
+namespace Shared.Business.Components.Home.Main
+{
+    /// <summary>
+    /// The view model of a fragment of the booking page: the page shows it (OnShow, then
+    /// SetContent), hands the fragment's header and footer heights to it, and tells it when the
+    /// next fragment replaces it.
+    /// </summary>
+    public abstract class MainViewModel : BaseViewModel
+    {
+        public BookingPageViewModel BookingPageViewModel { get; private set; }
+
+        public ActiveBookedStore ActiveBooked => SessionStore.ActiveBooked;
+
+        public MapManager MapManager => BookingPageViewModel?.MapManager;
+
+        public MainProperty Property { get; } = new MainProperty();
+
+        /// <summary>The height of the fragment's header (over the map).</summary>
+        public double TopHeight { get; private set; }
+
+        /// <summary>The height of the fragment's footer (over the map).</summary>
+        public double BottomHeight { get; private set; }
+
+        public void OnShow(BookingPageViewModel bookingPageViewModel)
+        {
+            BookingPageViewModel = bookingPageViewModel;
+            SetContent();
+        }
+
+        protected virtual void SetContent()
+        {
+        }
+
+        /// <summary>The next fragment's view model takes this one's place.</summary>
+        public virtual void OnReplace(MainViewModel mainViewModel)
+        {
+        }
+
+        public virtual void SizeChanged(double top, double bottom)
+        {
+            TopHeight = top;
+            BottomHeight = bottom;
+        }
+    }
+
+    /// <summary>What a fragment's views bind: the step view in its footer, the address rows, my-location.</summary>
+    public class MainProperty : BindableBase
+    {
+        private View _stepContent;
+        private bool _isSupport = true;
+
+        public View StepContent
+        {
+            get => _stepContent;
+            set => SetProperty(ref _stepContent, value);
+        }
+
+        /// <summary>The pickup lies in a service area.</summary>
+        public bool IsSupport
+        {
+            get => _isSupport;
+            set => SetProperty(ref _isSupport, value);
+        }
+
+        public AddressViewModel FromAddressVm { get; set; }
+
+        public AddressViewModel ToAddressVm { get; set; }
+
+        public ViewViewModel MyLocationViewModel { get; set; }
+
+        public ICommand TapMyLocationCommand => MyLocationViewModel?.Command;
+    }
+
+    /// <summary>An address row: its text, a tap on it and a tap on its right button (clear).</summary>
+    public class AddressViewModel : BindableBase
+    {
+        private string _text;
+
+        public AddressViewModel(Action command, Action rightCommand = null)
+        {
+            Command = new DelegateCommand(command, 500);
+            RightCommand = new DelegateCommand(rightCommand, 500);
+        }
+
+        public string Text
+        {
+            get => _text;
+            set => SetProperty(ref _text, value);
+        }
+
+        public ICommand Command { get; }
+
+        public ICommand RightCommand { get; }
+    }
+}
