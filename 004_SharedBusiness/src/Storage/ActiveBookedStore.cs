@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Shared.Business.Models;
 using Shared.Business.Storage.Bo;
+using Shared.Business.Utilities;
 using Shared.Business.Storage.Constant;
 using Xamarin.Forms.GoogleMaps;
 
@@ -14,8 +15,6 @@ namespace Shared.Business.Storage
     /// </summary>
     public class ActiveBookedStore
     {
-        private const double EarthRadiusMetres = 6371000;
-
         public string Id { get; set; }
 
         public BookedStep State { get; set; } = BookedStep.Initbook;
@@ -99,17 +98,7 @@ namespace Shared.Business.Storage
         private static bool Contains(Landmark landmark, Position point)
         {
             if (landmark == null) return false;
-            return Distance(landmark.Lat, landmark.Lng, point.Latitude, point.Longitude) <= landmark.Radius;
-        }
-
-        private static double Distance(double lat1, double lng1, double lat2, double lng2)
-        {
-            double Rad(double degrees) => degrees * Math.PI / 180;
-            var dLat = Rad(lat2 - lat1);
-            var dLng = Rad(lng2 - lng1);
-            var a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
-                    Math.Cos(Rad(lat1)) * Math.Cos(Rad(lat2)) * Math.Sin(dLng / 2) * Math.Sin(dLng / 2);
-            return EarthRadiusMetres * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+            return MapUtils.Distance(landmark.Lat, landmark.Lng, point.Latitude, point.Longitude) <= landmark.Radius;
         }
     }
 }
