@@ -12,6 +12,11 @@ namespace Shared.Business
     {
         public static bool Android => Device.RuntimePlatform == Device.Android;
 
+        public static bool iOS => Device.RuntimePlatform == Device.iOS;
+
+        /// <summary>(0, 0): the app's mark for "no location known".</summary>
+        public static bool IsOrigin(double lat, double lng) => lat == 0 && lng == 0;
+
         /// <summary>True in a debug build of the app.</summary>
         public static bool IsDebug()
         {

@@ -51,7 +51,9 @@ namespace TordeNex.AndroidHost
             Button b => $"[{b.Text}]",
             Entry e => $"<{e.Placeholder}: {e.Text}>",
             Editor e => $"<{e.Placeholder}: {e.Text}>",
+            Label l when Glyph(l.Text) != null => $"[{Glyph(l.Text)}]",
             Label l => string.IsNullOrWhiteSpace(l.Text ?? l.FormattedText?.ToString()) ? null : l.Text ?? l.FormattedText.ToString(),
+            ToolbarItem t => $"[{(string.IsNullOrEmpty(t.Text) ? Glyph((t.IconImageSource as FontImageSource)?.Glyph) : t.Text)}]",
             ActivityIndicator a => a.IsRunning ? "(waiting...)" : null,
             Image i => i.Source is FileImageSource f ? $"(image {f.File})" : i.Source != null ? "(image)" : null,
             Switch s => $"[{(s.IsToggled ? "x" : " ")}]",
@@ -59,6 +61,10 @@ namespace TordeNex.AndroidHost
             Map m => $"(map at {At(m.CameraPosition.Target)}{(m.Pins.Count == 0 ? "" : "; pins: " + string.Join(" ", m.Pins.Select(p => $"{p.Label}@{At(p.Position)}")))})",
             _ => null
         };
+
+        /// <summary>An icon font's glyph (one private-use character) as "icon XXXX", else null.</summary>
+        private static string Glyph(string text) =>
+            text?.Length == 1 && text[0] >= '\uE000' && text[0] <= '\uF8FF' ? $"icon {(int)text[0]:x4}" : null;
 
         private static string At(Position p) => FormattableString.Invariant($"{p.Latitude:F5},{p.Longitude:F5}");
 
@@ -69,7 +75,8 @@ namespace TordeNex.AndroidHost
             yield return root;
             IEnumerable<Element> children = root switch
             {
-                ContentPage p => new[] { p.Content },
+                ContentPage p => p.ToolbarItems.Cast<Element>().Append(p.Content),
+                SwipeView s => s.RightItems.Cast<Element>().Append(s.Content),
                 ListView list => Rows(list),
                 ItemsView items => Rows(items),
                 _ => ((IElementController)root).LogicalChildren
@@ -104,7 +111,7 @@ namespace TordeNex.AndroidHost
             }
         }
 
-        /// <summary>Taps the element showing TEXT: a button, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
+        /// <summary>Taps the element showing TEXT (an icon: "icon XXXX"): a button, toolbar item or swipe action, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
         public static bool Tap(string text)
         {
             var page = CurrentPage;
@@ -114,6 +121,12 @@ namespace TordeNex.AndroidHost
             {
                 switch (element)
                 {
+                    case ToolbarItem item:
+                        ((IMenuItemController)item).Activate();
+                        return true;
+                    case SwipeItemView swipe:
+                        swipe.OnInvoked();
+                        return true;
                     case Button button:
                         ((IButtonController)button).SendClicked();
                         return true;

@@ -2,6 +2,7 @@
 // and testing the app here. HTTP on loopback only (System.Net.HttpListener):
 //   POST /api/{Method}  binary calls (ByteSerializer bodies) and JSON calls (HttpResponse<T> envelope)
 //   GET  /files/{name}  a file from data/files (for HttpDownloadAction)
+//   GET  /maps/api/place/...  the Google Places replacement (AddressApi.cs)
 // Unknown method or path -> 404 with an empty body; an unreadable request body -> 400.
 using System;
 using System.Collections.Generic;
@@ -38,6 +39,8 @@ namespace TordeNex.Server
 
         private readonly HttpListener _listener;
         private readonly Dictionary<string, Route> _routes = new Dictionary<string, Route>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Func<System.Collections.Specialized.NameValueCollection, object>> _gets =
+            new Dictionary<string, Func<System.Collections.Specialized.NameValueCollection, object>>(StringComparer.OrdinalIgnoreCase);
         private readonly object _gate = new object();
         private readonly string _dataDir;
         private readonly ServerData _data;
@@ -56,6 +59,7 @@ namespace TordeNex.Server
             RegisterAccountApis();
             RegisterTripApis();
             RegisterSyncApis();
+            RegisterAddressApis();
             _ = AcceptLoop();
         }
 
@@ -135,6 +139,12 @@ namespace TordeNex.Server
                     catch (Exception e) { (status, log.Note) = (500, "server error: " + e.Message); }
                 }
                 line = $"API {method} {log.Who ?? "-"} -> {log.Note}";
+            }
+            else if (request.HttpMethod == "GET" && _gets.TryGetValue(path, out var get))
+            {
+                var reply = get(request.QueryString);
+                (status, body, type) = (200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply)), "application/json");
+                line = $"GET {path}?{request.Url.Query.TrimStart('?')} -> {status}";
             }
             else
             {

@@ -1,10 +1,11 @@
 // Stand-in backend: a replacement for the company's server (which can't be had here), for running
-// and testing the app here. What the server learns (accounts, one-time codes, SMS sent, trips),
+// and testing the app here. What the server learns (accounts, one-time codes, SMS sent, trips, saved places),
 // kept in memory and written to state.json in the state folder after each change, so it outlives
 // a restart.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Shared.Connect.Http;
 using Shared.Connect.Http.OrderTrip;
 using Shared.Connect.Model;
 
@@ -48,6 +49,9 @@ namespace TordeNex.Server
         public Dictionary<string, PendingCode> Codes = new Dictionary<string, PendingCode>();
         public Dictionary<string, string> Sms = new Dictionary<string, string>();
         public Dictionary<string, Trip> Trips = new Dictionary<string, Trip>();
+        /// <summary>Each customer's saved places (UpsertCustAddress), by phone.</summary>
+        public Dictionary<string, List<CustAddressItem>> CustAddresses = new Dictionary<string, List<CustAddressItem>>();
+        public int LastCustAddressId;
         public int LastOrderNumber;
         private string _file;
 

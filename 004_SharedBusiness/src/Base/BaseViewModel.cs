@@ -7,5 +7,6 @@ namespace Shared.Business.Base
     {
         protected Color _bgColor;
         protected Color _textColor;
+        protected Color _iconColor;
     }
 }

@@ -66,6 +66,12 @@ namespace Shared.Business.Components
             await Navigation.PushModalAsync(new ZDeveloper.DeveloperNavigationPage());
         }
 
+        /// <summary>Closes the page in front.</summary>
+        public static void Back()
+        {
+            Navigation.PopAsync();
+        }
+
         internal static void SetRoot(Page page)
         {
             Application.Current.MainPage = new NavigationPage(page);

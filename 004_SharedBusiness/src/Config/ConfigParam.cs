@@ -17,7 +17,8 @@ namespace Shared.Business.Config
     ///   when that file is missing or unreadable). Keys: Http (the backend's base address; the
     ///   TORDENEX_HTTP environment setting, NetStore.HttpSetting, overrides it), TcpHost, TcpPort,
     ///   Admin (SessionStore.Net), IsBaGateWay, IsTaxiG7 (SessionStore.Option), AppStyleConfig
-    ///   {Theme, Style}, AutoSearchType, AutoSearchPnc, AccountConfig;
+    ///   {Theme, Style}, AutoSearchType, AutoSearchPnc, GoogleApis (the scheme and host of the Google
+    ///   Places calls), AccountConfig;
     /// - the config rows of the start-up sync (SettingDao: key and text value, some values JSON),
     ///   read at each load, which win over the app config for the same key.
     /// Each load also applies the host settings (NetStore.Current.Http, SessionStore.Net/Option).
@@ -79,6 +80,15 @@ namespace Shared.Business.Config
 
         /// <summary>The app's look (key AppStyleConfig); the default look when it is missing or unreadable.</summary>
         public static AppThemeConfig AppStyleConfig => GetObject<AppThemeConfig>("AppStyleConfig") ?? new AppThemeConfig();
+
+        /// <summary>The address search: its provider and how far and how many it finds (key AutoSearchType).</summary>
+        public static AutoSearchType GetAutoSearchType() => GetObject<AutoSearchType>("AutoSearchType") ?? new AutoSearchType();
+
+        /// <summary>The ValneFen v2 search service: its address and key (key AutoSearchPnc).</summary>
+        public static AutoSearchPnc GetAutoSearchPnc() => GetObject<AutoSearchPnc>("AutoSearchPnc") ?? new AutoSearchPnc();
+
+        /// <summary>A JSON object setting, else defaultValue.</summary>
+        public static T GetMapJsonObj<T>(string key, T defaultValue = null) where T : class => GetObject<T>(key) ?? defaultValue;
 
         /// <summary>Which account fields the sign-up and profile forms show and require (key AccountConfig).</summary>
         public static AccountConfig GetAccountConfig() => GetObject<AccountConfig>("AccountConfig") ?? new AccountConfig();

@@ -30,6 +30,10 @@ namespace Shared.Business.Resources
         public static readonly Color GalteTixColorGray = Color.FromHex("#989898");
         public static readonly Color BookingButton = Color.FromHex("#ffc800");
         public static readonly Color BookingButtonDark = Color.FromHex("#FF8F00");
+        public static readonly Color TextColorDark = Color.FromHex("#212121");
+        /// <summary>A favourite's star.</summary>
+        public static readonly Color ColorYellowMain = Color.FromHex("#FFC107");
+        public static readonly Color White = Color.White;
 
     }
 }

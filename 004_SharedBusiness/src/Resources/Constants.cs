@@ -1,5 +1,6 @@
 using Shared.Core.MVVM;
 using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
 
 namespace Shared.Business.Resources
 {
@@ -13,5 +14,11 @@ namespace Shared.Business.Resources
 
         /// <summary>The app logo on the sign-in page.</summary>
         public static ImageViewModel SignInLogo => LoadScreenImage;
+
+        /// <summary>Whether the pickup and destination markers take the theme's colours.</summary>
+        public const bool IsMarkerTintColor = true;
+
+        /// <summary>Where a map opens when no location is known (Ho Chi Minh City centre).</summary>
+        public static readonly Position DefaultLocation = new Position(10.7769, 106.7009);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Shared.Business.Storage.Preference;
@@ -14,7 +15,7 @@ namespace Shared.Business.Utilities
         /// The address as one line: the place name, "house number street", ward, district and city,
         /// blank parts left out, joined by ", " (empty when every part is blank).
         /// </summary>
-        public static string GetAddress(BaAddressSerialize address)
+        public static string GetAddress(this BaAddressSerialize address)
         {
             if (address == null) return string.Empty;
             var street = string.Join(" ", new[] {address.HouseNumber, address.Street}
@@ -31,6 +32,14 @@ namespace Shared.Business.Utilities
         /// <summary>
         /// Reports the app's version. The backend has no call for it, so it goes to the log.
         /// </summary>
+        /// <summary>How long ago the day was: today, yesterday or N days ago (empty when unknown).</summary>
+        public static string GetDateStringByPast(DateTimeOffset? date)
+        {
+            if (date == null) return string.Empty;
+            var days = (DateTimeOffset.Now.Date - date.Value.ToLocalTime().Date).Days;
+            return days <= 0 ? Resources.Strings.DateToday : days == 1 ? Resources.Strings.DateYesterday : string.Format(Resources.Strings.DateDaysAgo, days);
+        }
+
         public static void SendVersionApp()
         {
             Logger.WriteFile("Version app",

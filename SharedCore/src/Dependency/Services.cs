@@ -50,7 +50,11 @@ namespace Shared.Core.Dependency
     {
     }
 
+    /// <summary>The speech recognizer: the callback gets Close at the start, then Success with the text heard (empty when cancelled) or Error.</summary>
     public interface ISpeechToText
     {
+        System.Action<CallbackStatus, string> Callback { get; set; }
+
+        void StartSpeechToText();
     }
 }

@@ -27,7 +27,7 @@ namespace Shared.Core.Log
 
         public static string GetFilePath() => _filePath == null ? null : Path.GetFileName(_filePath);
 
-        public static void Debug(string tag, object log = null, Exception e = null)
+        public static void Debug(object tag, object log = null, Exception e = null)
         {
             Console.Error.WriteLine(Format(tag, log, e));
         }
@@ -43,7 +43,7 @@ namespace Shared.Core.Log
                 File.AppendAllText(_filePath, line + Environment.NewLine);
         }
 
-        private static string Format(string tag, object log, Exception e) =>
+        private static string Format(object tag, object log, Exception e) =>
             $"{DateTime.Now:HH:mm:ss.fff} {tag} {log}{(e == null ? string.Empty : " " + e)}";
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -29,7 +30,65 @@ namespace Shared.Core.MVVM
             set => SetProperty(ref _bgColor, value);
         }
 
-        public ICommand Command { get; }
+        public ICommand Command { get; set; }
+    }
+
+    /// <summary>State of a label: its text, and whether it takes taps.</summary>
+    public class LabelViewModel : ViewViewModel
+    {
+        private string _text;
+        private bool _isEnable = true;
+
+        public LabelViewModel(Action command = null, int delay = 0) : base(command, delay)
+        {
+        }
+
+        public string Text
+        {
+            get => _text;
+            set => SetProperty(ref _text, value);
+        }
+
+        public bool IsEnable
+        {
+            get => _isEnable;
+            set => SetProperty(ref _isEnable, value);
+        }
+    }
+
+    /// <summary>State of a text with an icon in a bordered box (such as a search box).</summary>
+    public class IconTextViewModel : LabelViewModel
+    {
+        private Color _borderColor;
+        private Color _tinColor;
+
+        public IconTextViewModel(Action command = null, int delay = 0) : base(command, delay)
+        {
+        }
+
+        public Color BorderColor
+        {
+            get => _borderColor;
+            set => SetProperty(ref _borderColor, value);
+        }
+
+        public Color TinColor
+        {
+            get => _tinColor;
+            set => SetProperty(ref _tinColor, value);
+        }
+    }
+
+    /// <summary>A page's list: the items it shows.</summary>
+    public class ListViewViewModel<T> : BaseViewModel
+    {
+        private ObservableCollection<T> _dataSet;
+
+        public ObservableCollection<T> DataSet
+        {
+            get => _dataSet;
+            set => SetProperty(ref _dataSet, value);
+        }
     }
 
     /// <summary>

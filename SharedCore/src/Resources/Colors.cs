@@ -9,5 +9,7 @@ namespace Shared.Core.Resources
     {
         public static readonly Color Primary = Color.FromHex("#00BCD4");
         public static readonly Color PrimaryLight = Color.FromHex("#B2EBF2");
+        /// <summary>The destination's colour.</summary>
+        public static readonly Color Second = Color.FromHex("#FF5722");
     }
 }

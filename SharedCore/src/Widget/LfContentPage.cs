@@ -23,9 +23,15 @@ namespace Shared.Core.Widget
             else
             {
                 _isCreated = true;
-                ViewModel?.OnCreateView();
+                OnCreateView();
             }
             ViewModel?.OnAfterAppearing();
+        }
+
+        /// <summary>The first appearing: the view model's OnCreateView.</summary>
+        public virtual void OnCreateView()
+        {
+            ViewModel?.OnCreateView();
         }
 
         protected override void OnParentSet()

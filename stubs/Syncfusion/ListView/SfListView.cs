@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion's SfListView (not served here): the list view, which shows one row per item
 // of ItemsSource built from ItemTemplate (rebuilt when the source, the template or an observable
-// source changes) and runs TapCommand with an ItemTappedEventArgs when a row is tapped; the scroll
+// source changes; with AllowSwiping, each row's RightSwipeTemplate content shows after it) and runs TapCommand with an ItemTappedEventArgs when a row is tapped; the scroll
 // view inside it (Control.Helpers) and the DataSource ForEach and ToObservableCollection extensions.
 using System;
 using System.Collections;
@@ -77,6 +77,11 @@ namespace Syncfusion.ListView.XForms
 
         public bool IsScrollBarVisible { get; set; } = true;
 
+        public bool AllowSwiping { get; set; }
+
+        /// <summary>The actions a row shows when swiped (bound to the row's item).</summary>
+        public DataTemplate RightSwipeTemplate { get; set; }
+
         private static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var list = (SfListView)bindable;
@@ -103,6 +108,9 @@ namespace Syncfusion.ListView.XForms
                 else if (AutoFitMode == AutoFitMode.None) row.HeightRequest = ItemSize;
                 row.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => OnRowTapped(item)) });
                 _rows.Children.Add(row);
+                if (!AllowSwiping || !(RightSwipeTemplate?.CreateContent() is View swipe)) continue;
+                swipe.BindingContext = item;
+                _rows.Children.Add(swipe);
             }
         }
 
@@ -134,7 +142,8 @@ namespace Syncfusion.ListView.XForms
     public enum SelectionMode
     {
         None,
-        Single
+        Single,
+        Multiple
     }
 
     public enum TouchGesture
@@ -146,7 +155,8 @@ namespace Syncfusion.ListView.XForms
     public enum AutoFitMode
     {
         None,
-        DynamicHeight
+        DynamicHeight,
+        Height
     }
 }
 

@@ -51,5 +51,6 @@ namespace Shared.Business.Components.Search
         public bool IsNearBy { get; set; }
         public bool IsFavorite { get; set; }
         public string FormatAddress { get; set; }
+        public Xamarin.Forms.Color StarColor { get; set; }
     }
 }

@@ -8,7 +8,6 @@ using Shared.Business.Components.Search.Google;
 using Shared.Business.Components.Search.VietMap;
 using Shared.Business.Config;
 using Shared.Business.Models;
-using Shared.Connect.Http.Apis.Implement.AddressValidate;
 using Shared.Core.Extender;
 using Shared.Core.Log;
 using Shared.Core.MVVM;

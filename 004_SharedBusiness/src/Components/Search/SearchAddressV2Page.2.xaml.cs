@@ -1,19 +1,20 @@
 using Shared.Business.Config;
 using Shared.Connect;
 using Shared.Core.Behavior;
-using Shared.Core.Common;
 using Shared.Core.Resources;
 using Shared.Core.Widget;
-using Shared.Data.GymDataManager;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Shared.Business.Components.Search
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchAddressV2Page : LfContentPage
     {
+        // The named views of SearchAddressV2Page.xaml, which this code-built InitializeComponent replaces.
+        private SearchAddressV2Page MyPageName;
+        private JEntry EtAddress;
+
         /// <summary>
         /// Builds the page in code; the view model is set before controls bind, and the results and
         /// history views share row 2, shown by separate flags.
@@ -22,7 +23,7 @@ namespace Shared.Business.Components.Search
         {
             MyPageName = this;
             BackgroundColor = Color.Transparent;
-            SetBinding(TitleProperty, "ViewKind.Title");
+            this.SetBinding(TitleProperty, "ViewKind.Title");
             NavigationPage.SetHasNavigationBar(this, true);
             BindingContext = new SearchAddressViewModelV2();
 
@@ -398,7 +399,7 @@ namespace Shared.Business.Components.Search
                 ItemTemplate = new DataTemplate(CreateHistoryTemplate)
             };
             Grid.SetRow(historyListView, 0);
-            historyListView.SetValue(Layout.PaddingProperty, new Thickness(0));
+            historyListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             historyListView.SetBinding(HeightRequestProperty, "HeightHistoryList");
             historyListView.SetBinding(SfListView.ItemsSourceProperty, "AddressHistoryPriority");
             historyListView.SetBinding(SfListView.TapCommandProperty, "TapHistoryAndNearByCommand");
@@ -411,7 +412,7 @@ namespace Shared.Business.Components.Search
                 ItemTemplate = new DataTemplate(CreateNearByTemplate)
             };
             Grid.SetRow(nearByListView, 1);
-            nearByListView.SetValue(Layout.PaddingProperty, new Thickness(0));
+            nearByListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             nearByListView.SetBinding(SfListView.ItemsSourceProperty, "AddressNearBy");
             nearByListView.SetBinding(HeightRequestProperty, "HeightNearByList");
             nearByListView.SetBinding(SfListView.TapCommandProperty, "TapHistoryAndNearByCommand");

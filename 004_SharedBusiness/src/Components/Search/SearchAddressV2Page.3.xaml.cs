@@ -1,5 +1,3 @@
-using Shared.Data.Models;
-
 namespace Shared.Business.Components.Search
 {
     using Rg.Plugins.Popup.Extensions;
@@ -11,7 +9,6 @@ namespace Shared.Business.Components.Search
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchAddressV2Page : LfContentPage
     {
         /// <summary>

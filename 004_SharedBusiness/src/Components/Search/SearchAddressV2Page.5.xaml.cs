@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Shared.Business.Components.Search
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class SearchAddressV2Page : LfContentPage
   {
     private DataTemplate CreateAddressItemTemplate()
@@ -92,6 +91,44 @@ namespace Shared.Business.Components.Search
         root.Children.Add(divider);
         return root;
       });
+    }
+
+    /// <summary>A row of the saved places: history icon, name and address.</summary>
+    private object CreateHistoryTemplate() => CreateAddressItemTemplate().CreateContent();
+
+    /// <summary>A saved place's swipe actions: star it (first in the list) and remove it.</summary>
+    private object CreateHistorySwipeTemplate()
+    {
+      return new StackLayout
+      {
+        Orientation = StackOrientation.Horizontal,
+        Spacing = 0,
+        Children = { CreateSwipeAction("\uF005", "TapStarCommand", Colors.ColorYellowMain), CreateSwipeAction("\uF2ED", "TapRemoveCommand", Color.Red) }
+      };
+    }
+
+    private View CreateSwipeAction(string icon, string command, Color color)
+    {
+      var action = new JFrame
+      {
+        BackgroundColor = color,
+        WidthRequest = 50,
+        Content = new JIcon
+        {
+          FontFamily = Shared.Core.Resources.FontFamily.FontAwesome5ProLight,
+          Size = 24,
+          Color = Color.White,
+          TextIcon = icon,
+          HorizontalOptions = LayoutOptions.Center,
+          VerticalOptions = LayoutOptions.Center
+        }
+      };
+      // The row's item is the parameter; the command is the page view model's.
+      var tap = new TapGestureRecognizer();
+      tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext." + command, source: MyPageName));
+      tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+      action.GestureRecognizers.Add(tap);
+      return action;
     }
   }
 }

@@ -1,31 +1,15 @@
 using Newtonsoft.Json;
 using Shared.Business.Resources;
-using Shared.Connect.Component;
-using Shared.Connect.Converter;
-using Shared.Connect.Login;
-using Shared.Connect.ModelGoogle;
 using Shared.Core;
-using Shared.Core.Interface.Provider;
-using Shared.Core.Util;
+using Shared.Core.Extender;
 using Shared.Core.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Utils = Shared.Connect.Component.Utils;
 
 namespace Shared.Business.Components.Search
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SearchAddressV2Page : LfContentPage
 	{
-		public SearchAddressV2Page()
-		{
-			InitializeComponent();
-
-			// The template is assigned in code after InitializeComponent so the list view created
-			// from XAML exists; setting it before would dereference a null field.
-			this._lsvAddress.ItemTemplate = this.LoadDataTemplate();
-		}
-
 		private DataTemplate LoadDataTemplate()
 		{
 			// The factory runs once per realized row, so every item gets its own views; shared
@@ -84,5 +68,11 @@ namespace Shared.Business.Components.Search
 				return stack;
 			});
 		}
+
+		/// <summary>A row of the search results: pin icon, name and address.</summary>
+		private object CreateAddressTemplate() => LoadDataTemplate().CreateContent();
+
+		/// <summary>A row of the nearby places: pin icon, name and address.</summary>
+		private object CreateNearByTemplate() => LoadDataTemplate().CreateContent();
 	}
 }

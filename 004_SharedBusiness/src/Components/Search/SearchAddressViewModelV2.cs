@@ -20,6 +20,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 namespace Shared.Business.Components.Search
 {
@@ -29,7 +30,7 @@ namespace Shared.Business.Components.Search
     /// needs before CustAddress runs, and any field it leaves alone keeps the value from the
     /// previous action.
     /// </summary>
-    public class SearchAddressViewModelV2 : ViewModel
+    public class SearchAddressViewModelV2 : BaseViewModel
     {
         private ObservableCollection<BaAddress> _addressDatas;
         private ObservableCollection<AddressPriority> _addressHistory;
@@ -171,7 +172,7 @@ namespace Shared.Business.Components.Search
             TapRemoveCommand = new DelegateCommand<AddressPriority>(OnRemoveAddressHistory);
             //Phan tu dong hoa autoComplete
             _autoSearchType = ConfigParam.GetAutoSearchType();
-            if (_autoSearchType.State == AutoSearchState.NoUseValneFen)
+            if (_autoSearchType.State == SearchAutoCompleteType.GoogleMaps)
             {
                 _autoCompleteProcess = new GoogleAutoCompleteImpl();
             }
@@ -212,8 +213,8 @@ namespace Shared.Business.Components.Search
             ViewKind = new SearchPageKindViewModel(FavoriteSearch.None)
             {
 
-                Title = Param.Source == SearchSource.From ? Strings.BookAddressFrom : Strings.BookAddressTo,
-                PlaceHolder = Param.Source == SearchSource.From ? Strings.SSearchFromTitle : Strings.SSearchToTitle
+                Title = Param.Source == SourceSearch.From ? Strings.BookAddressFrom : Strings.BookAddressTo,
+                PlaceHolder = Param.Source == SourceSearch.From ? Strings.SSearchFromTitle : Strings.SSearchToTitle
 
             };
         }
@@ -465,7 +466,7 @@ namespace Shared.Business.Components.Search
             else if (!string.IsNullOrEmpty(address.KindName))
             {
                 await WaitCircle.Show();
-                var addressBySearchStr = await _autoCompleteProcess.RequestBySearchStr(address.KindName, _autoSearchType);
+                var addressBySearchStr = await _autoCompleteProcess.GetPlaceDetail(address.KindName, _autoSearchType);
                 await WaitCircle.Dismiss();
 
                 if (addressBySearchStr != null)
@@ -532,7 +533,7 @@ namespace Shared.Business.Components.Search
         {
             try
             {
-                var itemsSource = await _autoCompleteProcess.Request(text, _autoSearchType, Param);
+                var itemsSource = await _autoCompleteProcess.GetPlaceAutocomplete(text, _autoSearchType, Param);
                 if (itemsSource != null)
                 {
                     AddressDatas = itemsSource;

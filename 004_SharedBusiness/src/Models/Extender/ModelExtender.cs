@@ -12,22 +12,10 @@ namespace Shared.Business.Models.Extender
             return position.Latitude == 0 && position.Longitude == 0;
         }
 
-        /// <summary>The value as a float (the wire and the stored addresses keep degrees as floats).</summary>
-        public static float Float(this double value)
+        /// <summary>(0, 0): no fix.</summary>
+        public static bool IsOrigin(this Xamarin.Essentials.Location location)
         {
-            return (float) value;
-        }
-
-        /// <summary>Adds the value under the key, or replaces the one there.</summary>
-        public static void Put<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
-        {
-            dictionary[key] = value;
-        }
-
-        /// <summary>True when the sequence is null or has no items.</summary>
-        public static bool Empty<T>(this IEnumerable<T> items)
-        {
-            return items == null || !items.Any();
+            return location.Latitude == 0 && location.Longitude == 0;
         }
     }
 }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Storage.Constant;
+using Shared.Connect.Model;
+using Shared.Data;
 
 namespace Shared.Business.Storage.Dao
 {
@@ -56,5 +58,18 @@ namespace Shared.Business.Storage.Dao
             if (string.IsNullOrEmpty(bookId)) return new List<UtilitiesService>();
             return DaoHelper.All<UtilitiesService>().Where(s => s.BookId == bookId).ToList();
         }
+    }
+
+    public static class AddressHistoryDao
+    {
+        public static bool Delete(int id) => BaseRepository.Instance.Delete<AddressHistory>(id);
+
+        public static bool InsertAddress(Address address) => DaoHelper.Save(new AddressHistory
+        {
+            AddressName = address.Name,
+            FormatAddress = address.FormattedAddress,
+            AddressLatitude = address.Lat,
+            AddressLongitude = address.Lng
+        });
     }
 }

@@ -57,14 +57,20 @@ namespace Shared.Business.Components.Home.Main
             Property.ToAddressVm.Text = ActiveBooked.DstAddress?.FormattedAddress;
         }
 
-        /// <summary>The pickup row: the address search (its own job).</summary>
+        /// <summary>The pickup row: the address search; the pickup picked brings its service area.</summary>
         protected virtual void ShowViewSFromAddress()
         {
+            BookingProcess.SearchFromAddress(address =>
+            {
+                UpdateAddressText();
+                UpdateLandmarkRouteVehicle(address.Lat, address.Lng);
+            });
         }
 
-        /// <summary>The destination row: the address search (its own job).</summary>
+        /// <summary>The destination row: the address search.</summary>
         protected virtual void ShowViewSToAddress()
         {
+            BookingProcess.SearchToAddress(address => UpdateAddressText());
         }
 
         private void ClearToAddress()

@@ -1,12 +1,15 @@
 using System;
 using Shared.Business.Components.Home.Confirm;
 using Shared.Business.Components.Home.Main.Maps;
+using Shared.Business.Components.Search;
 using Shared.Business.Models;
 using Shared.Business.Models.Extender;
 using Shared.Business.Storage;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Utilities;
 using Shared.Connect.Http;
+using Shared.Connect.Model;
+using Shared.Core.Extender;
 using Xamarin.Forms.GoogleMaps;
 
 namespace Shared.Business.Components.Home.Main
@@ -62,6 +65,39 @@ namespace Shared.Business.Components.Home.Main
             if (response != null) address.FormattedAddress = UiUtils.GetAddress(response);
             ActiveBooked.SrcAddress = address;
             ViewModel.UpdateAddressText();
+        }
+
+        /// <summary>The address search for the pickup: the address picked becomes the pickup (the map goes there), then onPicked.</summary>
+        public void SearchFromAddress(Action<Address> onPicked)
+        {
+            SearchAddress(SourceSearch.From, ActiveBooked.SrcAddress, address =>
+            {
+                ActiveBooked.SrcAddress = new BaAddress(address);
+                DrawStartCustomMarker(new Position(address.Lat, address.Lng));
+                onPicked?.Invoke(address);
+            });
+        }
+
+        /// <summary>The address search for the destination: the address picked becomes the destination, then onPicked.</summary>
+        public void SearchToAddress(Action<Address> onPicked)
+        {
+            SearchAddress(SourceSearch.To, ActiveBooked.DstAddress, address =>
+            {
+                ActiveBooked.DstAddress = new BaAddress(address);
+                onPicked?.Invoke(address);
+            });
+        }
+
+        private static void SearchAddress(SourceSearch source, BaAddress current, Action<Address> onPicked)
+        {
+            PageMap.Navigation.PushAsync(new SearchAddressV2Page(new SearchAddressPageParams
+            {
+                Source = source,
+                CurrentAddress = current,
+                DefaultAddress = ActiveBooked.SrcAddress,
+                Back = PageMap.Back,
+                HandleAddress = (address, text) => onPicked(address)
+            }));
         }
 
         protected void ShowConfirmFragment()

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Text;
 using Shared.Core.Utilities;
@@ -18,6 +19,12 @@ namespace Shared.Business.Components.Search.Google {
 
         #region method
 
+        /// <summary>The URL at the Places service's scheme and host: the app setting GoogleApis, else the one written above.</summary>
+        private static string Url(string api) {
+            var host = Config.ConfigParam.GetString("GoogleApis");
+            return string.IsNullOrWhiteSpace(host) ? api : host.TrimEnd('/') + new Uri(api).AbsolutePath;
+        }
+
         /// <summary>
         /// Results are limited to Vietnamese language and country vn. Location bias is added only
         /// when the point is not the origin, so a missing point does not bias results toward 0,0.
@@ -28,7 +35,7 @@ namespace Shared.Business.Components.Search.Google {
             var latStr = lat.ToString(CultureInfo.InvariantCulture).Replace(',', '.');
             var lngStr = lng.ToString(CultureInfo.InvariantCulture).Replace(',', '.');
             var urlString = new StringBuilder();
-            urlString.Append(AutoComplete);
+            urlString.Append(Url(AutoComplete));
             urlString.Append("?key=" + googleKey);
             urlString.Append("&input=" + searchText);
             urlString.Append("&language=vi");
@@ -45,7 +52,7 @@ namespace Shared.Business.Components.Search.Google {
             var latStr = lat.ToString().Replace(',', '.');
             var lngStr = lng.ToString().Replace(',', '.');
             var urlString = new StringBuilder();
-            urlString.Append(NearSearch);
+            urlString.Append(Url(NearSearch));
             urlString.Append("?location=" + latStr + "," + lngStr + "");
             urlString.Append("&key=" + googleKey + "");
             // Results are ordered by distance from the location; no radius is sent with this
@@ -60,7 +67,7 @@ namespace Shared.Business.Components.Search.Google {
         /// </summary>
         public static string GetUrlSearchFromAddress(string placeId, string googleKey) {
             var urlString = new StringBuilder();
-            urlString.Append(AddressSearch);
+            urlString.Append(Url(AddressSearch));
             urlString.Append("?key=" + googleKey);
             urlString.Append("&placeid=" + placeId);
             urlString.Append("&language=vi");

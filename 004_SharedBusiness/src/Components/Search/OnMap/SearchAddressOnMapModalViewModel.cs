@@ -19,6 +19,10 @@ using Shared.Core.Utilities;
 using Shared.Data.RealmEntity;
 using Xamarin.Forms;
 using Shared.Core.Extender;
+using BaseViewModel = Shared.Business.Base.BaseViewModel;
+using Colors = Shared.Core.Resources.Colors;
+using Images = Shared.Core.Resources.Images;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.Search.OnMap {
     public partial class SearchAddressOnMapModalViewModel : BaseViewModel {
@@ -183,7 +187,7 @@ namespace Shared.Business.Components.Search.OnMap {
         public void UpdateParam(SearchAddressPageParams pageParams, MapView xMap) {
             Param = pageParams;
             var siFrom = Param.Source == SourceSearch.From;
-            if (Param.FavoriteSearch == AddressHistoryType.Non) {
+            if (Param.FavoriteSearch == FavoriteSearch.None) {
                 if (siFrom) {
                     HeaderTitle = Strings.BookAddressFrom;
                     ConfirmTitle = Strings.SearchAddressToConfirmFrom;

@@ -16,5 +16,13 @@ namespace Shared.Business.Components.Search.OnMap
             // InitializeComponent; it also needs XMap, which only exists afterwards.
             this.BindingContext.CastObject<SearchAddressOnMapViewModel>().UpdateParam(param,XMap);
         }
+
+        /// <summary>The same page over the modal's view model.</summary>
+        protected SearchAddressOnMapPage(SearchAddressOnMapModalViewModel viewModel, SearchAddressPageParams param)
+        {
+            InitializeComponent();
+            viewModel.UpdateParam(param, XMap);
+            BindingContext = viewModel;
+        }
     }
 }

@@ -11,13 +11,13 @@ using Shared.Connect.Http;
 using Shared.Connect.Model;
 using Shared.Core.Constant;
 using Shared.Core.Extender;
-using Shared.Core.Map.Google;
-using Shared.Core.Map.Google.Location;
 using Shared.Core.MVVM;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
 using Xamarin.Forms.GoogleMaps;
 using Colors = Shared.Core.Resources.Colors;
+using Images = Shared.Core.Resources.Images;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.Search.OnMap
 {

@@ -5,6 +5,7 @@ using Shared.Business.Config;
 using Shared.Business.Models;
 using Shared.Connect.BASearch;
 using Shared.Core.Extender;
+using Shared.Core.Model;
 using Syncfusion.DataSource.Extensions;
 using HttpHeader = Shared.Connect.BASearch.HttpHeader;
 

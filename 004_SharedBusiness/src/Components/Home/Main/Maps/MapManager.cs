@@ -21,6 +21,12 @@ namespace Shared.Business.Components.Home.Main.Maps
             MapView.MoveCamera(CameraUpdateFactory.NewPositionZoom(position, StreetZoom));
         }
 
+        /// <summary>Centres the map on the point at street zoom.</summary>
+        public void MoveCameraToMyLocation(double lat, double lng)
+        {
+            MoveCenterCamera(new Position(lat, lng));
+        }
+
         public Task MoveCameraAsync(Position position)
         {
             return MapView.AnimateCamera(CameraUpdateFactory.NewPosition(position));

@@ -1,3 +1,4 @@
+using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 
 namespace Shared.Business.Components.Home.Main.Maps
@@ -11,5 +12,17 @@ namespace Shared.Business.Components.Home.Main.Maps
         }
 
         public MapManager MapManager { get; }
+
+        /// <summary>Where the map first shows, and at which zoom.</summary>
+        public static readonly BindableProperty InitialPositionProperty =
+            BindableProperty.Create(nameof(InitialPosition), typeof(Position), typeof(MapView), default(Position));
+
+        public Position InitialPosition
+        {
+            get => (Position)GetValue(InitialPositionProperty);
+            set => SetValue(InitialPositionProperty, value);
+        }
+
+        public double InitialZoom { get; set; }
     }
 }
