@@ -14,6 +14,9 @@ namespace Shared.Business
 
         public static bool iOS => Device.RuntimePlatform == Device.iOS;
 
+        /// <summary>The image link, else the fallback when it is blank.</summary>
+        public static string GetImageValid(string image, string fallback) => string.IsNullOrWhiteSpace(image) ? fallback : image;
+
         /// <summary>(0, 0): the app's mark for "no location known".</summary>
         public static bool IsOrigin(double lat, double lng) => lat == 0 && lng == 0;
 

@@ -58,7 +58,8 @@ namespace TordeNex.AndroidHost
             Image i => i.Source is FileImageSource f ? $"(image {f.File})" : i.Source != null ? "(image)" : null,
             Switch s => $"[{(s.IsToggled ? "x" : " ")}]",
             CheckBox c => $"[{(c.IsChecked ? "x" : " ")}]",
-            Map m => $"(map at {At(m.CameraPosition.Target)}{(m.Pins.Count == 0 ? "" : "; pins: " + string.Join(" ", m.Pins.Select(p => $"{p.Label}@{At(p.Position)}")))})",
+            Map m => $"(map at {At(m.CameraPosition.Target)}{(m.Pins.Count == 0 ? "" : "; pins: " + string.Join(" ", m.Pins.Select(p => $"{p.Label}@{At(p.Position)}")))}"
+                      + $"{string.Concat(m.Polylines.Select(l => $"; route of {l.Positions.Count} points"))})",
             _ => null
         };
 

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.GoogleMaps (not served here): the map view. Nothing is drawn; it keeps
-// its camera, padding and pins, raises CameraIdled on the main thread after each camera move (as
+// its camera, padding, pins and lines, raises CameraIdled on the main thread after each camera move (as
 // the real map does when a move ends) and PinClicked when a pin is tapped (SendPinClicked, which
 // the launcher's text screen calls for `tap LABEL`).
 using System;
@@ -15,6 +15,8 @@ namespace Xamarin.Forms.GoogleMaps
         public event EventHandler<PinClickedEventArgs> PinClicked;
 
         public IList<Pin> Pins { get; } = new List<Pin>();
+
+        public IList<Polyline> Polylines { get; } = new List<Polyline>();
 
         /// <summary>A new map shows the whole world, centred on 0,0.</summary>
         public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new Position(0, 0), 2);
@@ -49,6 +51,16 @@ namespace Xamarin.Forms.GoogleMaps
             PinClicked?.Invoke(this, args);
             return args.Handled;
         }
+    }
+
+    /// <summary>A line through points (a route).</summary>
+    public sealed class Polyline
+    {
+        public IList<Position> Positions { get; } = new List<Position>();
+
+        public Color StrokeColor { get; set; }
+
+        public float StrokeWidth { get; set; }
     }
 
     public sealed class CameraIdledEventArgs : EventArgs

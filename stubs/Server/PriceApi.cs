@@ -8,6 +8,8 @@
 //   discount in VND) per vehicle; Price itself stays undiscounted. WeightFee = weight type surcharge
 //   (money, % of the price, or per kg) + goods type surcharge; DebtFee = the company's MoneyTempFee
 //   when DebtMoney > 0. Fees are reported apart, not added to Price.
+// GetPromotionV4: the codes of promotions.json that have not ended and serve the company (no
+//   CompanyIds: every company); one use each (TimeUsed = the account's trips with the code).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +17,7 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Shared.Connect.Constant;
+using Shared.Connect.Http;
 using Shared.Connect.Http.OrderTrip;
 using Shared.Core.Model;
 
@@ -83,6 +86,23 @@ namespace TordeNex.Server
         /// <summary>V4 = the same answer with the V2 price shape (the V3-only fields dropped).</summary>
         private CheckPriceAndSaleOffCodeResponseV4 CheckPriceV4(CheckPriceAndSaleOffCodeRequestV4 r, CallLog log) =>
             JsonConvert.DeserializeObject<CheckPriceAndSaleOffCodeResponseV4>(JsonConvert.SerializeObject(CheckPrice(r, log)));
+
+        private List<PromotionCodeV4> Promotions(GetPromotionRequest r, CallLog log)
+        {
+            var account = Require(log, r.UserName, r.Password);
+            var offered = _data.Promotions.Where(p => p.Expiry >= DateTime.UtcNow && (p.CompanyIds.Count == 0 || p.CompanyIds.Contains(r.CompanyId)))
+                .Select(p => new PromotionCodeV4
+                {
+                    Name = p.Type == PromoteType.Percent ? $"{p.Value}% off" : $"{Money(p.Value)} off",
+                    JsonCode = JsonConvert.SerializeObject(new PromotionCode { Code = p.Code, PromoteType = p.Type }),
+                    Money = p.Value, MaxMoney = p.MaxMoney, TimeLimited = 1, IsDisplay = true,
+                    TimeEnd = new DateTimeOffset(p.Expiry, TimeSpan.Zero).ToUnixTimeMilliseconds(),
+                    TimeUsed = _state.Trips.Values.Count(t => t.Mobile == account.Phone && string.Equals(t.SaleOffCode, p.Code, StringComparison.OrdinalIgnoreCase)),
+                    PromoteForCompanyIds = string.Join(",", p.CompanyIds)
+                }).ToList();
+            log.Note = offered.Count + " codes";
+            return offered;
+        }
 
         private (PromotionData, PromotionStatus, string) FindPromotion(string code, int companyId)
         {

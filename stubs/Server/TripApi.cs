@@ -30,6 +30,7 @@ namespace TordeNex.Server
             Json<TrackingLocationRequest, TrackingLocationResponse>("TrackingLocation", Tracking);
             Json<CheckPriceAndSaleOffCodeRequestV4, CheckPriceAndSaleOffCodeResponseV4>("CheckPriceAndSaleOffCodeV4", CheckPriceV4);
             Json<CheckPriceAndSaleOffCodeRequestV5, CheckPriceAndSaleOffCodeResponseV5>("CheckPriceAndSaleOffCodeV5", CheckPrice);
+            Json<GetPromotionRequest, List<PromotionCodeV4>>("GetPromotionV4", Promotions);
             Json<InitMultiTripRequest, InitMultiTripResponse>("InitMultiTrip", InitTrips);
             Json<GetMultiTripStatusRequest, GetMultiTripStatusResponse>("GetMultiTripStatus", (r, log) =>
             {

@@ -69,6 +69,8 @@ namespace Shared.Connect.Http.Core
                     using var response = await Client.SendAsync(message, cancel.Token);
                     var body = await response.Content.ReadAsByteArrayAsync();
                     apiLog.ResponseJson = $"{(int)response.StatusCode} {body.Length} bytes";
+                    // The server's clock, from the reply's Date (promotions end by it).
+                    if (response.Headers.Date is DateTimeOffset date) NetStore.Current.RealServerTime = date.ToUnixTimeMilliseconds();
                     if (!response.IsSuccessStatusCode) throw new HttpStatusException(response.StatusCode);
                     return body;
                 }

@@ -26,10 +26,10 @@ namespace Shared.Business.Components
             return new SignInPage(phoneNumber);
         }
 
-        /// <summary>The main booking page of the configured style: the old layout's; the other layouts are jobs of their own, an empty page named for it until they land.</summary>
+        /// <summary>The main booking page (the map and drawer of every style; its next-fragment strategy differs).</summary>
         public virtual Page GetMainBookingPage()
         {
-            return AppThemeConfigUtils.IsOldUi ? new BookingPageOfOldUi() : new ContentPage { Title = "Booking" };
+            return new BookingPageOfOldUi();
         }
 
         /// <summary>The booking page's strategy for its next fragment: the old layout's, else the shared one.</summary>
@@ -84,10 +84,15 @@ namespace Shared.Business.Components
             await UnitDialog.Get().SetMessage(str).Show();
         }
 
-        /// <summary>The vehicle-type picker (its own job); until it lands, a one-button dialog named for it.</summary>
+        /// <summary>The vehicle-type picker.</summary>
         protected virtual PopupPage GetVehicleTypePopup(VehicleTypeParam param)
         {
-            return UnitDialog.Get().SetMessage("Vehicle type");
+            return new VehicleTypePopup(param);
+        }
+
+        public async void ShowVehicleTypePopup(VehicleTypeParam param)
+        {
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(GetVehicleTypePopup(param));
         }
 
         /// <summary>The electronic-contact web link; nothing gives the default app one, so empty.</summary>

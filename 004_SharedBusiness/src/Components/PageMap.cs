@@ -72,6 +72,31 @@ namespace Shared.Business.Components
             Navigation.PopAsync();
         }
 
+        public static Task GoBack() => Navigation.PopAsync();
+
+        public static void Next(Page page)
+        {
+            Navigation.PushAsync(page);
+        }
+
+        /// <summary>Back to the booking page with the id: the pages over it close.</summary>
+        public static async void GoToPage(string id)
+        {
+            while (Navigation.NavigationStack.Count > 1 && (Navigation.NavigationStack[Navigation.NavigationStack.Count - 1].BindingContext as Home.Main.BookingPageViewModel)?.Id != id)
+                await Navigation.PopAsync(false);
+        }
+
+        /// <summary>Takes the booking page with the id out of the pages (those over it stay).</summary>
+        public static void RemoveCenterPage(string id)
+        {
+            foreach (var page in Navigation.NavigationStack)
+            {
+                if ((page.BindingContext as Home.Main.BookingPageViewModel)?.Id != id) continue;
+                Navigation.RemovePage(page);
+                return;
+            }
+        }
+
         internal static void SetRoot(Page page)
         {
             Application.Current.MainPage = new NavigationPage(page);

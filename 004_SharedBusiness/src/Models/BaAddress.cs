@@ -27,5 +27,8 @@ namespace Shared.Business.Models
         public string KindName { get; set; }
 
         public bool IsOrigin() => Lat == 0 && Lng == 0;
+
+        [Newtonsoft.Json.JsonIgnore]
+        public Xamarin.Forms.GoogleMaps.Position Position => new Xamarin.Forms.GoogleMaps.Position(Lat, Lng);
     }
 }

@@ -34,6 +34,7 @@ namespace Shared.Business.Resources
         /// <summary>A favourite's star.</summary>
         public static readonly Color ColorYellowMain = Color.FromHex("#FFC107");
         public static readonly Color White = Color.White;
+        public static readonly Color ColorRed = Color.FromHex("#E53935");
 
     }
 }

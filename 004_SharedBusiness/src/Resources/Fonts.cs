@@ -11,6 +11,7 @@ namespace Shared.Business.Resources
     public static class FontDimen
     {
         public const double Medium = Core.Resources.FontDimen.Medium;
+        public const double MediumPlus = Core.Resources.FontDimen.MediumPlus;
     }
 
     /// <summary>The booking pages' images (file names).</summary>
@@ -18,5 +19,6 @@ namespace Shared.Business.Resources
     {
         public const string IcRouteTaxi = "ic_route_taxi.png";
         public const string IcRouteDefault = "ic_route_default.png";
+        public const string IcMarkerStart = Core.Resources.Images.IcMarkerStart;
     }
 }

@@ -5,6 +5,7 @@ using Shared.Business.Models;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Utilities;
 using Shared.Business.Storage.Constant;
+using Shared.Connect.Http.OrderTrip;
 using Xamarin.Forms.GoogleMaps;
 
 namespace Shared.Business.Storage
@@ -41,6 +42,59 @@ namespace Shared.Business.Storage
 
         /// <summary>The trip's distance from pickup to destination, in metres (0: not known).</summary>
         public int DistanceAb { get; set; }
+
+        /// <summary>The trip is longer than the route allows (from the last price check).</summary>
+        public bool IsOverDistance { get; set; }
+
+        /// <summary>The trip's price per vehicle type, from the last price check (null: none yet).</summary>
+        public List<VehicleWithPriceV3> ChildPrices { get; set; }
+
+        /// <summary>The promo code chosen, as the last price check judged it (null: none).</summary>
+        public PromotionStore PromotionStore { get; set; }
+
+        /// <summary>The note for the driver.</summary>
+        public string Comment { get; set; }
+
+        /// <summary>The car that took the booking (set by the car search; null: none yet).</summary>
+        public object VehicleInfo { get; set; }
+
+        public bool IsShareBooking { get; set; }
+
+        public bool IsSchedule { get; set; }
+
+        public bool IsBookFromHistory { get; set; }
+
+        /// <summary>The goods order sent with the booking (null: a ride).</summary>
+        public OrderTrip OrderTrip { get; set; }
+
+        public bool IsValidPromotion() => PromotionStore?.IsValid == true;
+
+        public void ResetPromotion() => PromotionStore = null;
+
+        public void ResetDstAddress()
+        {
+            DstAddress = null;
+            DistanceAb = 0;
+            ChildPrices = null;
+        }
+
+        /// <summary>The second destination: this app books one destination only, so there is none to forget.</summary>
+        public void ResetDstAddress2()
+        {
+        }
+
+        /// <summary>The vehicle types of the route.</summary>
+        public List<VehicleType> GetVehiclesInRoute() => Route?.VehicleTypes;
+
+        /// <summary>The service area and route of the point, then callback; the route's vehicle types (empty: none there).</summary>
+        public List<VehicleType> UpdateFullByLocation(double lat, double lng, Action callback = null)
+        {
+            UpdateActiveRegion();
+            callback?.Invoke();
+            return Route?.VehicleTypes ?? new List<VehicleType>();
+        }
+
+        public void UpdateRouteBySourceAdd(double lat, double lng, Action callback = null) => UpdateFullByLocation(lat, lng, callback);
 
         public bool IsValidSrcAddress() => IsValid(SrcAddress);
 

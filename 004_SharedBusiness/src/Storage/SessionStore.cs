@@ -13,7 +13,7 @@ namespace Shared.Business.Storage
     /// What the running app holds in memory: the user, the synced data of this launch (Current), the
     /// booking being made, the hosts it talks to and the phone's last known location.
     /// </summary>
-    public static class SessionStore
+    public class SessionStore
     {
         private static readonly object LocationGate = new object();
         private static Position _currentLocation;

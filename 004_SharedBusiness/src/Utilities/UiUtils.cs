@@ -32,6 +32,25 @@ namespace Shared.Business.Utilities
         /// <summary>
         /// Reports the app's version. The backend has no call for it, so it goes to the log.
         /// </summary>
+        /// <summary>The place picked as one line: its name, then its address (when they differ).</summary>
+        public static string UpdateAddress(Shared.Connect.Model.Address address)
+        {
+            if (address == null) return string.Empty;
+            return string.IsNullOrWhiteSpace(address.Name) || address.FormattedAddress?.StartsWith(address.Name) == true
+                ? address.FormattedAddress : address.Name + ", " + address.FormattedAddress;
+        }
+
+        /// <summary>A discount as shown: "10%" for a percent, else the money ("20,000 VND").</summary>
+        public static string FormatMoneyByType(int money, Shared.Connect.Constant.PromoteType type) =>
+            type == Shared.Connect.Constant.PromoteType.Percent ? money + "%" : string.Format(Resources.Strings.BookCarinfoPriceOpenDetail, Utils.FormatNumber(money));
+
+        /// <summary>A time left (ms) as days, else hours ("3 days left").</summary>
+        public static string ConvertLongToHourDay(this long milliseconds, Languages.Language language)
+        {
+            var left = TimeSpan.FromMilliseconds(Math.Max(0, milliseconds));
+            return left.TotalDays >= 1 ? string.Format(Resources.Strings.DaysLeft, (int)left.TotalDays) : string.Format(Resources.Strings.HoursLeft, (int)Math.Ceiling(left.TotalHours));
+        }
+
         /// <summary>How long ago the day was: today, yesterday or N days ago (empty when unknown).</summary>
         public static string GetDateStringByPast(DateTimeOffset? date)
         {

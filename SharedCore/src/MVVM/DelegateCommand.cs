@@ -40,5 +40,10 @@ namespace Shared.Core.MVVM
             : base(_ => execute?.Invoke(), delay)
         {
         }
+
+        public DelegateCommand(Action execute, long delay)
+            : this(execute, (int)delay)
+        {
+        }
     }
 }

@@ -16,7 +16,11 @@ namespace Shared.Core.MVVM
         public ViewViewModel(Action command = null, int delay = 0)
         {
             Command = new DelegateCommand(command, delay);
+            CommandExecute = command;
         }
+
+        /// <summary>The tap's action itself (without the command's tap interval).</summary>
+        public Action CommandExecute { get; }
 
         public bool IsVisible
         {
@@ -120,7 +124,75 @@ namespace Shared.Core.MVVM
     }
 
     /// <summary>A pair of labels (a caption and its value), such as a fare estimate.</summary>
-    public class LabelLabelViewModel : BindableBase
+    public class LabelLabelViewModel : LabelViewModel
     {
+        private string _title;
+
+        public LabelLabelViewModel(Action command = null, int delay = 0) : base(command, delay)
+        {
+        }
+
+        public string Title
+        {
+            get => _title;
+            set => SetProperty(ref _title, value);
+        }
+    }
+
+    /// <summary>A label of any value.</summary>
+    public class LabelViewModel<T> : ViewViewModel
+    {
+        private T _text;
+
+        public LabelViewModel(Action command = null, int delay = 0) : base(command, delay)
+        {
+        }
+
+        public T Text
+        {
+            get => _text;
+            set => SetProperty(ref _text, value);
+        }
+    }
+
+    /// <summary>A text and a title of any values, with the view (Model) that shows them, such as a booking button.</summary>
+    public class LabelLabelViewModel<TText, TTitle, TModel> : LabelViewModel<TText>
+    {
+        private TTitle _title;
+
+        public LabelLabelViewModel(Action command = null, int delay = 0) : base(command, delay)
+        {
+        }
+
+        public TTitle Title
+        {
+            get => _title;
+            set => SetProperty(ref _title, value);
+        }
+
+        public TModel Model { get; set; }
+    }
+
+    /// <summary>A list laid out in place (a bindable layout): its title and items, and the tap on one.</summary>
+    public class BindableLayoutViewModel<T> : ListViewViewModel<T>
+    {
+        private string _title;
+
+        public BindableLayoutViewModel()
+        {
+            ItemTappedCommand = new DelegateCommand<T>(ItemTappedExecute, 500);
+        }
+
+        public string Title
+        {
+            get => _title;
+            set => SetProperty(ref _title, value);
+        }
+
+        public DelegateCommand<T> ItemTappedCommand { get; }
+
+        public virtual void ItemTappedExecute(T item)
+        {
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace Shared.Connect
             set => _http = string.IsNullOrWhiteSpace(value) || value.EndsWith("/") ? value : value + "/";
         }
 
-        /// <summary>The server's clock (unix milliseconds), as last reported by the server.</summary>
+        /// <summary>The server's clock (unix milliseconds), from the last reply's Date.</summary>
         public long RealServerTime { get; set; }
 
         public bool IsWriteLogApi { get; set; }

@@ -12,6 +12,7 @@ using Shared.Core.MVVM;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
 using Colors = Shared.Core.Resources.Colors;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.Promotion
 {

@@ -60,8 +60,19 @@ namespace Shared.Business.Storage.Dao
         }
     }
 
+    public static class ScheduleOrderDao
+    {
+        /// <summary>How many orders the customer has in the cart.</summary>
+        public static int Count(string phone) => DaoHelper.All<ScheduleOrder>().Count(o => o.Phone == phone);
+    }
+
     public static class AddressHistoryDao
     {
+        /// <summary>The places picked, newest first.</summary>
+        public static List<AddressHistory> GetAddressHistory() => DaoHelper.All<AddressHistory>().OrderByDescending(a => a.Id).ToList();
+
+        public static bool DeleteAll() => DaoHelper.DeleteAll<AddressHistory>();
+
         public static bool Delete(int id) => BaseRepository.Instance.Delete<AddressHistory>(id);
 
         public static bool InsertAddress(Address address) => DaoHelper.Save(new AddressHistory

@@ -8,7 +8,6 @@ using Color = Xamarin.Forms.Color;
 
 namespace Shared.Business.Components.Home.Book
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BookingConfirmFragment : MainGrid
     {
     }

@@ -7,8 +7,6 @@ using Shared.Business.Components.Home.Main.Maps;
 using Shared.Business.Form;
 using Shared.Business.Models;
 using Shared.Business.Resources;
-using Shared.Business.Services.Connect;
-using Shared.Business.Services.Location;
 using Shared.Business.Storage;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Storage.Dao;
@@ -24,12 +22,14 @@ using Shared.Core.MVVM;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
+using FontFamily = Shared.Core.Resources.FontFamily;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.Home.Book
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BookingConfirmFragment : MainGrid
     {
     }

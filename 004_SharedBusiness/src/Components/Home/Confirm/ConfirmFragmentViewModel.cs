@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Input;
 using Shared.Business.Components.Branch.OldUI.Book;
 using Shared.Business.Components.Home.Main;
+using Shared.Connect.Http.OrderTrip;
 using Shared.Core.MVVM;
 using Xamarin.Forms;
 
@@ -50,12 +51,21 @@ namespace Shared.Business.Components.Home.Confirm
 
         public ICommand CallCompanyCommand { get; }
 
-        /// <summary>The vehicle-type picker, promotion and note: their own jobs.</summary>
-        public ICommand ShowTypeCarCommand { get; } = new DelegateCommand(null);
+        /// <summary>The vehicle-type picker: the type picked is shown.</summary>
+        public ICommand ShowTypeCarCommand => new DelegateCommand(() => PageMap.NavigationNextPage.ShowVehicleTypePopup(new VehicleTypeParam
+        {
+            AcceptAction = type => ActiveVehicleTypeModel = type
+        }), 500);
 
-        public ICommand PromotionCommand { get; } = new DelegateCommand(null);
+        /// <summary>The promotion list: the code picked is kept for the booking and shown.</summary>
+        public ICommand PromotionCommand => new DelegateCommand(() => PageMap.Next(new PromotionPage(code =>
+        {
+            PageMap.Back();
+            ActiveBooked.PromotionStore = string.IsNullOrEmpty(code) ? null : new Storage.PromotionStore { Code = code };
+            PromotionViewModel.Text = code;
+        })), 500);
 
-        public ICommand NoteCommand { get; } = new DelegateCommand(null);
+        public ICommand NoteCommand => new DelegateCommand(() => ConfirmBookingFragmentProperty.ShowNotePopup(note => NoteViewModel.Text = note), 500);
 
         /// <summary>Book: the car search takes the booking on (its own job).</summary>
         public ICommand BookingCarCommand { get; } = new DelegateCommand(null);
@@ -93,5 +103,12 @@ namespace Shared.Business.Components.Home.Confirm
     /// <summary>The confirmation step's process; it tells the fragment when the trip's distance (DistanceAb) is known.</summary>
     public class ConfirmProcess : BookingSuperProcess
     {
+        /// <summary>The vehicle type's price less the promo code's discount (empty when not priced).</summary>
+        public static string FormatPriceByPromotionOfAllVehicle(Storage.ActiveBookedStore activeBooked, VehicleWithPriceV3 price) =>
+            price == null ? string.Empty : Business.Utils.FormatNumber(System.Math.Max(0, price.Price - (activeBooked.IsValidPromotion() ? price.ValueSale : 0)));
+
+        /// <summary>The vehicle type's price before the discount (empty when not priced).</summary>
+        public static string FormatPriceOfAllVehicle(Storage.ActiveBookedStore activeBooked, VehicleWithPriceV3 price) =>
+            price == null ? string.Empty : Business.Utils.FormatNumber(price.Price);
     }
 }

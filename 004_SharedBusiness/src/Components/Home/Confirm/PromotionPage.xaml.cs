@@ -1,19 +1,20 @@
-using Syncfusion.SfListView.XForms;
-using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Shared.Core.Widget;
-using Shared.Data.Manager;
-using Shared.Business.Components.Home.Biometric;
 
 namespace Shared.Business.Components.Home.Confirm
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PromotionPage : LfContentPage
     {
+        /// <summary>The promo codes offered; the one tapped goes to selectPromotion (the applied one tapped again: "").</summary>
+        public PromotionPage(System.Action<string> selectPromotion)
+        {
+            InitializeComponent();
+            BindingContext = new Shared.Business.Components.Promotion.PromotionPageViewModel(selectPromotion);
+        }
+
         /// <summary>
         /// Builds the page from its markup at run time, so controls declared there exist only after
         /// this method has run.

@@ -30,6 +30,9 @@ namespace Shared.Business.Components.Home.Main
 
         public NextFragment NextFragment { get; }
 
+        /// <summary>Tells this page from the others on the navigation stack.</summary>
+        public string Id { get; } = System.Guid.NewGuid().ToString("N");
+
         public HeaderViewModel Header { get; }
 
         public TopAlertViewModel HomeTopAlert { get; } = new TopAlertViewModel();
@@ -56,6 +59,7 @@ namespace Shared.Business.Components.Home.Main
         public void UpdateMapInfo(MapView mapView)
         {
             MapManager = mapView.MapManager;
+            mapView.CameraIdled += (sender, e) => (FragmentViewModel as BookingFragmentViewModel)?.OnCameraIdled(e.Position);
         }
 
         public void ShowView(View view, object param)
@@ -100,6 +104,7 @@ namespace Shared.Business.Components.Home.Main
     {
         private const string IconMenu = "\uf0c9";
         private const string IconBack = "\uf060";
+        private const string IconClose = "\uf00d";
         private readonly BookingPageViewModel _page;
         private string _iconNameMenu = IconMenu;
         private bool _isBack;
@@ -110,10 +115,9 @@ namespace Shared.Business.Components.Home.Main
             MenuCommand = new DelegateCommand<JNavigationDrawer>(drawer =>
             {
                 if (!_isBack) drawer?.ToggleDrawer();
-                else
+                else if ((_page.FragmentViewModel as BookingFragmentViewModel)?.OnBackButtonPressed() != true)
                 {
-                    _isBack = false;
-                    IconNameMenu = IconMenu;
+                    SetMenuHeader();
                     _page.NextFragment.ShowBookingFragment(BookingFragmentNavigationType.BackFormConfirm);
                 }
             });
@@ -140,12 +144,30 @@ namespace Shared.Business.Components.Home.Main
 
         public ICommand MenuItemTapCommand { get; } = new DelegateCommand(null);
 
+        /// <summary>Menu: the icon opens the drawer; Back and Close: the fragment (or the booking fragment) takes the tap.</summary>
+        public NavigationType NavigationType { get; private set; } = NavigationType.Menu;
+
+        public void SetMenuHeader() => SetHeader(NavigationType.Menu, IconMenu);
+
         /// <summary>The header of a later step: its icon goes back to the booking fragment.</summary>
-        public void SetBackHeader()
+        public void SetBackHeader() => SetHeader(NavigationType.Back, IconBack);
+
+        /// <summary>The header while a route is shown: its icon drops the destination.</summary>
+        public void SetCloseHeader() => SetHeader(NavigationType.Close, IconClose);
+
+        private void SetHeader(NavigationType type, string icon)
         {
-            _isBack = true;
-            IconNameMenu = IconBack;
+            NavigationType = type;
+            _isBack = type != NavigationType.Menu;
+            IconNameMenu = icon;
         }
+    }
+
+    public enum NavigationType
+    {
+        Menu,
+        Back,
+        Close
     }
 
     /// <summary>The alert bar at the top of the page (hidden until there is something to say).</summary>

@@ -36,14 +36,42 @@ namespace Shared.Business.Components.Home.Main
 
         protected MapManager MapManager => ViewModel.MapManager;
 
-        /// <summary>The map stopped at a new centre.</summary>
+        /// <summary>The map stopped at a new centre: it becomes the pickup (its service area, route and address).</summary>
         public virtual void OnRegionChangeCompleted(Position position, Action<bool> callback = null)
+        {
+            ActiveBooked.SrcAddress = new BaAddress { Lat = position.Latitude.Float(), Lng = position.Longitude.Float() };
+            var supported = ViewModel.BookingByRoute?.UpdateLandmarkRouteVehicle(position.Latitude, position.Longitude) ?? true;
+            UpdateSrcLocationAddress(position.Latitude, position.Longitude);
+            callback?.Invoke(supported);
+        }
+
+        /// <summary>A location fix: the first one moves the map there (and so sets the pickup).</summary>
+        public virtual void OnLocationChanged(Position position)
+        {
+            if (ViewModel.IsFirstAutoMoveLocation || ActiveBooked.IsTouchMoveMap) return;
+            ViewModel.IsFirstAutoMoveLocation = true;
+            MapManager.MoveCenterCamera(position);
+        }
+
+        /// <summary>The realtime positions of the cars near the pickup: this app shows none, so there is nothing to stop.</summary>
+        public void StopNearCarRealtime()
         {
         }
 
-        /// <summary>A location fix.</summary>
-        public virtual void OnLocationChanged(Position position)
+        public void ShowLandmarkSupportView(double lat, double lng)
         {
+            ViewModel.Property.IsSupport = true;
+        }
+
+        public void ShowLandmarkNotSupportView()
+        {
+            ViewModel.Property.IsSupport = false;
+        }
+
+        /// <summary>The goods order's confirmation: the confirmation step.</summary>
+        public void ShowConfirmOrderFragment()
+        {
+            ShowConfirmFragment();
         }
 
         protected virtual void DrawStartCustomMarker(Position srcLatLng, bool isMoveCenterCamera = true)
@@ -100,7 +128,7 @@ namespace Shared.Business.Components.Home.Main
             }));
         }
 
-        protected void ShowConfirmFragment()
+        public void ShowConfirmFragment()
         {
             ViewModel.BookingPageViewModel.NextFragment.ShowConfirmFragment(new ConfirmFragmentParam());
         }

@@ -8,9 +8,21 @@ namespace Shared.Business.Components.Home.Main
     public static class BookingUtils
     {
         /// <summary>The "all vehicle types" entry of a route (vehicle id 0), not a real type.</summary>
-        public static bool IsAll(VehicleType vehicleType)
+        public static bool IsAll(this VehicleType vehicleType)
         {
             return vehicleType != null && vehicleType.VehicleId == 0;
+        }
+
+        /// <summary>The pickup and destination of the booking join the places picked before (once each).</summary>
+        public static void AddAddressToHistory()
+        {
+            var active = Storage.SessionStore.ActiveBooked;
+            var known = Storage.Dao.AddressHistoryDao.GetAddressHistory();
+            foreach (var address in new[] { active.SrcAddress, active.DstAddress })
+            {
+                if (address == null || address.IsOrigin() || known.Exists(h => h.FormatAddress == address.FormattedAddress)) continue;
+                Storage.Dao.AddressHistoryDao.InsertAddress(address);
+            }
         }
 
         /// <summary>The vehicle's picture (its image link, else the icon for its seats) and the tint for it.</summary>

@@ -20,7 +20,7 @@ namespace Shared.Business.Components.Home.Main
 
         public MapManager MapManager => BookingPageViewModel?.MapManager;
 
-        public MainProperty Property { get; } = new MainProperty();
+        public BookingFragmentProperty Property { get; protected set; } = new BookingFragmentProperty();
 
         /// <summary>The height of the fragment's header (over the map).</summary>
         public double TopHeight { get; private set; }
@@ -50,16 +50,27 @@ namespace Shared.Business.Components.Home.Main
         }
     }
 
-    /// <summary>What a fragment's views bind: the step view in its footer, the address rows, my-location.</summary>
-    public class MainProperty : BindableBase
+    /// <summary>
+    /// What a fragment's views bind: the step view in its footer, the address rows, my-location,
+    /// the route notice and the booking button (with the cart and company slots of some strategies).
+    /// </summary>
+    public class BookingFragmentProperty : BindableBase
     {
         private View _stepContent;
         private bool _isSupport = true;
+        private bool _showStepContent;
+        private LabelLabelViewModel<string, string, View> _bookingButton;
 
         public View StepContent
         {
             get => _stepContent;
             set => SetProperty(ref _stepContent, value);
+        }
+
+        public bool ShowStepContent
+        {
+            get => _showStepContent;
+            set => SetProperty(ref _showStepContent, value);
         }
 
         /// <summary>The pickup lies in a service area.</summary>
@@ -69,21 +80,38 @@ namespace Shared.Business.Components.Home.Main
             set => SetProperty(ref _isSupport, value);
         }
 
-        public AddressViewModel FromAddressVm { get; set; }
+        public AddressLayoutViewModel FromAddressVm { get; set; }
 
-        public AddressViewModel ToAddressVm { get; set; }
+        public AddressLayoutViewModel ToAddressVm { get; set; }
 
         public ViewViewModel MyLocationViewModel { get; set; }
 
         public ICommand TapMyLocationCommand => MyLocationViewModel?.Command;
+
+        public LabelViewModel RouteNotification { get; set; }
+
+        public LabelLabelViewModel<string, string, View> BookingButton
+        {
+            get => _bookingButton;
+            set => SetProperty(ref _bookingButton, value);
+        }
+
+        public View ShoppingCardView { get; set; }
+
+        public View SelectCompanyButton { get; set; }
+
+        public void SetFromAddressText(string text) => FromAddressVm.Text = text;
+
+        public void SetToAddressText(string text) => ToAddressVm.Text = text;
     }
 
-    /// <summary>An address row: its text, a tap on it and a tap on its right button (clear).</summary>
-    public class AddressViewModel : BindableBase
+    /// <summary>An address row: its text, a tap on it, its right button (clear) and its map marker.</summary>
+    public class AddressLayoutViewModel : BindableBase
     {
         private string _text;
+        private bool _isVisibleRight = true;
 
-        public AddressViewModel(Action command, Action rightCommand = null)
+        public AddressLayoutViewModel(Action command, Action rightCommand = null)
         {
             Command = new DelegateCommand(command, 500);
             RightCommand = new DelegateCommand(rightCommand, 500);
@@ -95,8 +123,17 @@ namespace Shared.Business.Components.Home.Main
             set => SetProperty(ref _text, value);
         }
 
+        public bool IsVisibleRight
+        {
+            get => _isVisibleRight;
+            set => SetProperty(ref _isVisibleRight, value);
+        }
+
+        /// <summary>The image of the row's pin on the map.</summary>
+        public string Marker { get; set; }
+
         public ICommand Command { get; }
 
-        public ICommand RightCommand { get; }
+        public ICommand RightCommand { get; set; }
     }
 }

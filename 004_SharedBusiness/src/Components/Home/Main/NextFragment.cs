@@ -1,11 +1,14 @@
 using Shared.Business.Components.Home.Book;
 using Shared.Business.Components.Home.Confirm;
+using Shared.Core.MVVM;
+using Xamarin.Forms;
 
 namespace Shared.Business.Components.Home.Main
 {
     /// <summary>
     /// The booking page's strategy for the fragment it shows next (a theme derives its own;
-    /// NavigationNextPage.GetBookNextFragment picks it).
+    /// NavigationNextPage.GetBookNextFragment picks it): the quick-booking fragment, then the
+    /// one-screen confirmation.
     /// </summary>
     public partial class NextFragment
     {
@@ -17,14 +20,54 @@ namespace Shared.Business.Components.Home.Main
         /// <summary>The page this strategy drives.</summary>
         public IPageViewModel IPageViewModel { get; }
 
-        /// <summary>The pick-up and vehicle fragment; the shared strategy has none of its own.</summary>
+        /// <summary>The kind of trip the booking button makes (taxi or delivery).</summary>
+        public NextRoute NextRoute { get; set; }
+
+        /// <summary>The pick-up and quick-booking fragment.</summary>
         public virtual void ShowBookingFragment(BookingFragmentNavigationType isBack)
+        {
+            IPageViewModel.ShowView(new BookingNowFragment(), null);
+        }
+
+        /// <summary>The booking confirmation fragment.</summary>
+        public virtual void ShowConfirmFragment(ConfirmFragmentParam param)
+        {
+            IPageViewModel.ShowView(new BookingConfirmFragment(BookingFragmentNavigationType.Load), param);
+        }
+
+        /// <summary>The car search of the booking made (its own job; nothing shows until it lands).</summary>
+        public virtual void ShowViewCarFragment()
         {
         }
 
-        /// <summary>The booking confirmation fragment; the shared strategy has none of its own.</summary>
-        public virtual void ShowConfirmFragment(ConfirmFragmentParam param)
+        public void SetTaxiRoute(BookingPageViewModel pageViewModel)
         {
+            NextRoute = new NextRoute(pageViewModel, false);
         }
+
+        public void SetDeliveryRoute(BookingPageViewModel pageViewModel)
+        {
+            NextRoute = new NextRoute(pageViewModel, true);
+        }
+
+        /// <summary>A view of the booking button of its own (a theme's); none: the fragment's own button.</summary>
+        public virtual View CreateBookingButtonView(LabelLabelViewModel<string, string, View> viewModel)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The kind of trip the booking page makes: a ride or a delivery.</summary>
+    public class NextRoute
+    {
+        public NextRoute(BookingPageViewModel pageViewModel, bool isDelivery = false)
+        {
+            PageViewModel = pageViewModel;
+            IsDelivery = isDelivery;
+        }
+
+        public BookingPageViewModel PageViewModel { get; }
+
+        public bool IsDelivery { get; }
     }
 }

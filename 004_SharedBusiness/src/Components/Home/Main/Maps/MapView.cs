@@ -3,6 +3,12 @@ using Xamarin.Forms.GoogleMaps;
 
 namespace Shared.Business.Components.Home.Main.Maps
 {
+    /// <summary>What hears the map's camera stops (the booking fragment's pickup marker).</summary>
+    public interface ICameraIdledEvent
+    {
+        void CameraIdled(CameraPosition position);
+    }
+
     /// <summary>The booking page's map, with the manager that draws on it and moves its camera.</summary>
     public class MapView : Map
     {
