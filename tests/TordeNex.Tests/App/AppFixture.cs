@@ -50,8 +50,8 @@ namespace TordeNex.Tests.App
         public static string PopupText =>
             string.Join("\n", PopupNavigation.Instance.PopupStack.SelectMany(p => TextScreen.Elements(p)).OfType<Label>().Select(l => l.Text));
 
-        /// <summary>A backend replacement whose server.json is changed by the test.</summary>
-        public static BackendServer StartServer(Action<JObject> settings = null)
+        /// <summary>A backend replacement whose server.json (and synced configs.json) the test changes.</summary>
+        public static BackendServer StartServer(Action<JObject> settings = null, Action<JArray> configs = null)
         {
             var data = Path.Combine(TestSetup.FilesDir, "server-" + Guid.NewGuid().ToString("N"));
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
@@ -63,6 +63,9 @@ namespace TordeNex.Tests.App
             var server = JObject.Parse(File.ReadAllText(Path.Combine(data, "server.json")));
             settings?.Invoke(server);
             File.WriteAllText(Path.Combine(data, "server.json"), server.ToString());
+            var rows = JArray.Parse(File.ReadAllText(Path.Combine(data, "configs.json")));
+            configs?.Invoke(rows);
+            File.WriteAllText(Path.Combine(data, "configs.json"), rows.ToString());
             var backend = BackendServer.Start(dataDir: data, stateDir: Path.Combine(data, "state"));
             Environment.SetEnvironmentVariable(NetStore.HttpSetting, backend.BaseUrl);
             return backend;

@@ -36,12 +36,14 @@ namespace Shared.Business.Components.Home.Main
 
         protected MapManager MapManager => ViewModel.MapManager;
 
-        /// <summary>The map stopped at a new centre: it becomes the pickup (its service area, route and address).</summary>
+        /// <summary>The map stopped at a new centre: it becomes the pickup (its service area, route and, when it moved, its address).</summary>
         public virtual void OnRegionChangeCompleted(Position position, Action<bool> callback = null)
         {
-            ActiveBooked.SrcAddress = new BaAddress { Lat = position.Latitude.Float(), Lng = position.Longitude.Float() };
+            var src = ActiveBooked.SrcAddress;
+            var moved = src == null || !MapUtils.IsBetweenLatlng(src.Lat, src.Lng, position.Latitude, position.Longitude);
+            if (moved) ActiveBooked.SrcAddress = new BaAddress { Lat = position.Latitude.Float(), Lng = position.Longitude.Float() };
             var supported = ViewModel.BookingByRoute?.UpdateLandmarkRouteVehicle(position.Latitude, position.Longitude) ?? true;
-            UpdateSrcLocationAddress(position.Latitude, position.Longitude);
+            if (moved) UpdateSrcLocationAddress(position.Latitude, position.Longitude);
             callback?.Invoke(supported);
         }
 
