@@ -4,6 +4,7 @@
 //   GET  /files/{name}  a file from data/files (for HttpDownloadAction)
 //   GET  /maps/api/place/...  the Google Places replacement (AddressApi.cs)
 // Unknown method or path -> 404 with an empty body; an unreadable request body -> 400.
+// The TCP dispatch channel listens beside it on its own port (TcpApi.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +50,7 @@ namespace TordeNex.Server
         public int Port { get; }
         public string BaseUrl => $"http://127.0.0.1:{Port}/";
 
-        private BackendServer(HttpListener listener, int port, string dataDir, string stateDir)
+        private BackendServer(HttpListener listener, int port, string dataDir, string stateDir, int? tcpPort)
         {
             _listener = listener;
             Port = port;
@@ -60,14 +61,16 @@ namespace TordeNex.Server
             RegisterTripApis();
             RegisterSyncApis();
             RegisterAddressApis();
+            TcpPort = StartTcp(tcpPort ?? _sync.Settings.TcpPort);
             _ = AcceptLoop();
         }
 
         /// <summary>
-        /// Starts listening on http://127.0.0.1:port/ (port 0: a free one). dataDir defaults to data/
+        /// Starts listening on http://127.0.0.1:port/ (port 0: a free one) and for TCP on 127.0.0.1:tcpPort
+        /// (default: server.json "TcpPort"; a free one when that or port is 0). dataDir defaults to data/
         /// beside the program, stateDir to env TORDENEX_SERVER_STATE, else state/ beside the program.
         /// </summary>
-        public static BackendServer Start(int port = 0, string dataDir = null, string stateDir = null)
+        public static BackendServer Start(int port = 0, string dataDir = null, string stateDir = null, int? tcpPort = null)
         {
             dataDir ??= Path.Combine(AppContext.BaseDirectory, "data");
             stateDir ??= Environment.GetEnvironmentVariable(StateSetting);
@@ -79,7 +82,8 @@ namespace TordeNex.Server
                 listener.Prefixes.Add($"http://127.0.0.1:{chosen}/");
                 try { listener.Start(); }
                 catch (HttpListenerException) when (port == 0 && attempt < 5) { listener.Close(); continue; } // taken meanwhile
-                return new BackendServer(listener, chosen, dataDir, stateDir);
+                try { return new BackendServer(listener, chosen, dataDir, stateDir, port == 0 ? 0 : tcpPort); }
+                catch (Exception) { listener.Close(); throw; } // e.g. the TCP port is taken
             }
         }
 
@@ -93,6 +97,7 @@ namespace TordeNex.Server
         {
             if (_listener.IsListening) _listener.Stop();
             _listener.Close();
+            StopTcp();
         }
 
         private static int FreePort()

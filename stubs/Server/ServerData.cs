@@ -85,6 +85,8 @@ namespace TordeNex.Server
         public List<PromotionData> Promotions;
         public List<OrderData> OrderData;
         public List<CardData> Cards;
+        /// <summary>cars.json: the cars TCP dispatch can catch (TcpApi.cs).</summary>
+        public List<CarData> Cars;
         /// <summary>histories.json: past trips by phone number.</summary>
         public Dictionary<string, List<HistoryParserOrder>> Histories;
 
@@ -96,6 +98,7 @@ namespace TordeNex.Server
                 Companies = Read<List<CompanyData>>("companies.json"), VehicleTypes = Read<List<VehicleTypeData>>("vehicletypes.json"),
                 Prices = Read<List<PriceData>>("prices.json"), Promotions = Read<List<PromotionData>>("promotions.json"),
                 OrderData = Read<List<OrderData>>("orderdata.json"), Cards = Read<List<CardData>>("cards.json"),
+                Cars = Read<List<CarData>>("cars.json"),
                 Histories = Read<Dictionary<string, List<HistoryParserOrder>>>("histories.json"),
             };
         }

@@ -7,8 +7,8 @@
 //              "Maintenance" is true (both without rows), else Normal.
 //              Tables: companies.json, vehicletypes.json, prices.json (one fare row per company and
 //              vehicle type, distances sent in metres), feedbacktypes.json, landmarks.json,
-//              routes.json, routevehicles.json, configs.json ("{self}" in a value: this server's address),
-//              highlights.json.
+//              routes.json, routevehicles.json, configs.json (in a value, "{self}": this server's address,
+//              "{tcpport}": its TCP dispatch port), highlights.json.
 //   SyncError  the app's report of a failed sync: printed; the reply is empty.
 //   GetAddress the parts of the nearest address of data/addresses.json within 5 km of the point;
 //              farther (or no point): every part empty.
@@ -31,6 +31,8 @@ namespace TordeNex.Server
         public bool Maintenance;
         /// <summary>An older backend: SyncDataV6 is not served (404), only SyncDataV5.</summary>
         public bool NoSyncDataV6;
+        /// <summary>The TCP dispatch port (0: a free one; Start's tcpPort overrides it).</summary>
+        public int TcpPort;
         public SyncVersions SyncVersions = new SyncVersions();
     }
 
@@ -169,9 +171,11 @@ namespace TordeNex.Server
             reply.Landmarks = Newer("landmarks", v.Landmark, r.LandmarkVersion, _sync.Landmarks);
             reply.Routes = Newer("routes", v.Route, r.RouteVersion, _sync.Routes);
             reply.RouteVehicles = Newer("route vehicles", v.RouteVehicle, r.RouteVehicleVersion, _sync.RouteVehicles);
-            // "{self}" in a value is this server's address (the search services it stands in for).
+            // "{self}" in a value is this server's address (the search services it stands in for),
+            // "{tcpport}" its TCP dispatch port.
             reply.Configs = Newer("configs", v.Config, r.ConfigVersion, _sync.Configs)
-                .Select(c => new ConfigSync { Key = c.Key, Value = c.Value?.Replace("{self}", BaseUrl) }).ToList();
+                .Select(c => new ConfigSync { Key = c.Key, Value = c.Value?.Replace("{self}", BaseUrl).Replace("{tcpport}", TcpPort.ToString()) })
+                .ToList();
             reply.HighLights = Newer("highlights", v.HighLight, r.HighLightVersion, _sync.HighLights);
             log.Note = sent.Count == 0 ? "up to date" : "sent " + string.Join(", ", sent);
             return reply;

@@ -52,10 +52,10 @@ namespace TordeNex.Server
             });
             Json<GetAllCompanyRequest, GetAllCompanyResponse>("GetAllCompany", (r, log) => new GetAllCompanyResponse
             {
-                // Every domain is this server: TCP and HTTP on 127.0.0.1 and its own port.
+                // Every domain is this server: TCP on 127.0.0.1 and its TCP port, HTTP on its own port.
                 Companies = _data.Companies.Select(c => new CompanyItem
                 {
-                    PK_CompanyID = c.Id, CompanyName = c.Name, TCPDomain = "127.0.0.1", TCPPort = Port,
+                    PK_CompanyID = c.Id, CompanyName = c.Name, TCPDomain = "127.0.0.1", TCPPort = TcpPort,
                     HTTPDomain = BaseUrl, WebDomain = BaseUrl, PrimaryColor = c.PrimaryColor, SecondColor = c.SecondColor,
                 }).ToList(),
             });

@@ -253,48 +253,56 @@ namespace Shared.Connect.Http.OrderTrip
         /// Xe máy: CarType = 25
         /// </summary>
         [JsonProperty(PropertyName = "CarType")]
+        [PropertyIndex(Index = 0)]
         public int CarType { get; set; }
 
         /// <summary>
         /// Dành cho Customer APP
         /// </summary>
         [JsonProperty(PropertyName = "Price")]
+        [PropertyIndex(Index = 1)]
         public int Price { get; set; }
 
         /// <summary>
         /// Dành cho Customer APP
         /// </summary>
         [JsonProperty(PropertyName = "MaxPrice")]
+        [PropertyIndex(Index = 2)]
         public int MaxPrice { get; set; }
 
         /// <summary>
         /// Dành cho Partner APP.
         /// </summary>
         [JsonProperty(PropertyName = "DriverPrice")]
+        [PropertyIndex(Index = 3)]
         public int DriverPrice { get; set; }
 
         /// <summary>
         /// Dành cho Partner APP.
         /// </summary>
         [JsonProperty(PropertyName = "DriverMaxPrice")]
+        [PropertyIndex(Index = 4)]
         public int DriverMaxPrice { get; set; }
 
         /// <summary>
         /// Số tiền đi giảm giá đi. 
         /// </summary>
         [JsonProperty(PropertyName = "MoneySale")]
+        [PropertyIndex(Index = 5)]
         public int MoneySale { get; set; }
 
         /// <summary>
         /// % giảm giá đi
         /// </summary>
         [JsonProperty(PropertyName = "PercentSale")]
+        [PropertyIndex(Index = 6)]
         public int PercentSale { get; set; }
 
         /// <summary>
         /// số tiền giảm giá cho tài xế. Thường bằng với tổng MoneySale + PercentSale
         /// </summary>
         [JsonProperty(PropertyName = "ValueSale")]
+        [PropertyIndex(Index = 7)]
         public int ValueSale { get; set; }
 
         /// <summary>
@@ -303,18 +311,21 @@ namespace Shared.Connect.Http.OrderTrip
         /// ⇒ Trong cấu trúc server sau này, có 3-4 loại giảm giá khác nhau, vì vậy server cũng khó đưa ra 1 message format hoàn chỉnh (nếu có 2 loại giảm giá thì format thế nào trong khi trong message chỉ giới hạn 20 ký tự?)
         /// </summary>
         [JsonProperty(PropertyName = "SuggestSaleCode")]
+        [PropertyIndex(Index = 8)]
         public string SuggestSaleCode { get; set; }
 
         /// <summary>
         /// Số %  ăn thêm được nếu xe C(c1,c2,c3) tính phụ thu đi. Thường bằng với tổng ValueAddition + MoneyAddition và sẽ hiển thị lên nút Tăng giá
         /// </summary>
         [JsonProperty(PropertyName = "PercentAddition")]
+        [PropertyIndex(Index = 9)]
         public int PercentAddition { get; set; }
 
         /// <summary>
         /// Số tiền ăn thêm được nếu xe C(c1,c2,c3) tính phụ thu đi
         /// </summary>
         [JsonProperty(PropertyName = "ValueAddition")]
+        [PropertyIndex(Index = 10)]
         public int ValueAddition { get; set; }
 
         /// <summary>
@@ -325,6 +336,7 @@ namespace Shared.Connect.Http.OrderTrip
         /// 3: other format - advanced
         /// </summary>
         [JsonProperty(PropertyName = "PromoteFormat")]
+        [PropertyIndex(Index = 11)]
         public PromoteType PromoteFormat { get; set; }
 
         /// <summary>
@@ -334,24 +346,28 @@ namespace Shared.Connect.Http.OrderTrip
         /// 2: CHỈ XE C
         /// </summary>
         [JsonProperty(PropertyName = "PriceType")]
+        [PropertyIndex(Index = 12)]
         public byte PriceType { get; set; }
 
         /// <summary>
         /// Hiển thị thông điệp nâng cao TÊN HIỂN THỊ + CARTYPE
         /// </summary>
         [JsonProperty(PropertyName = "Description")]
+        [PropertyIndex(Index = 13)]
         public string Description { get; set; }
 
         /// <summary>
         /// Live fee
         /// </summary>
         [JsonProperty(PropertyName = "DebtFee")]
+        [PropertyIndex(Index = 14)]
         public int DebtFee { get; set; }
 
         /// <summary>
         /// IncreaseStatus is a plain int with no mapping here; the server defines its values.
         /// </summary>
         [JsonProperty(PropertyName = "IncreaseStatus")]
+        [PropertyIndex(Index = 15)]
         public int IncreaseStatus { get; set; }
     }
 }

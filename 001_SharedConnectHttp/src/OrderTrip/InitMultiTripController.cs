@@ -1,3 +1,4 @@
+using Shared.Connect.SerializeByte;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Shared.Connect.Constant;
@@ -130,60 +131,79 @@ namespace Shared.Connect.Http.OrderTrip
     public class NewOrderTrip
     {
         [JsonProperty("GoodsPrice")]
+        [PropertyIndex(Index = 0)]
         public int GoodsPrice { get; set; }
         
         [JsonProperty("ToName")]
+        [PropertyIndex(Index = 1)]
         public string ToName { get; set; }
         
         [JsonProperty("ToPhone")]
+        [PropertyIndex(Index = 2)]
         public string ToPhone { get; set; }
         
         [JsonProperty("GoodsTypeId")]
+        [PropertyIndex(Index = 3)]
         public int GoodsTypeId { get; set; }
         
         [JsonProperty("WeightId")]
+        [PropertyIndex(Index = 4)]
         public int WeightId { get; set; }
         
         [JsonProperty("GoodsNote")]
+        [PropertyIndex(Index = 5)]
         public string GoodsNote { get; set; }
         
         [JsonProperty("PaymentGroupType")]
+        [PropertyIndex(Index = 6)]
         public int PaymentGroupType { get; set; }
         
         [JsonProperty("DebtMoney")]
+        [PropertyIndex(Index = 7)]
         public int DebtMoney { get; set; }
         
         [JsonProperty("PaymentMethod")]
+        [PropertyIndex(Index = 8)]
         public int PaymentMethod { get; set; }
         
         [JsonProperty("PaymentMethodName")]
+        [PropertyIndex(Index = 9)]
         public string PaymentMethodName { get; set; }
         
         [JsonProperty("WeightName")]
+        [PropertyIndex(Index = 10)]
         public string WeightName { get; set; }
         
         [JsonProperty("GoodsTypeName")]
+        [PropertyIndex(Index = 11)]
         public string GoodsTypeName { get; set; }
         
         [JsonProperty("ApartmentNumber")]
+        [PropertyIndex(Index = 12)]
         public string ApartmentNumber { get; set; }
 
         [JsonProperty("ServiceId")]
+        [PropertyIndex(Index = 13)]
         public int ServiceId { get; set; }
         
         [JsonProperty("ServiceName")]
+        [PropertyIndex(Index = 14)]
         public string ServiceName { get; set; }
         
         [JsonProperty("ServiceValue")]
+        [PropertyIndex(Index = 15)]
         public int ServiceValue { get; set; }
         
         [JsonProperty("DebtMoneyFee")]
+        [PropertyIndex(Index = 16)]
         public int DebtMoneyFee { get; set; }
         
         [JsonProperty("WeightValue")]
+        [PropertyIndex(Index = 17)]
         public double WeightValue { get; set; }
         
         [JsonProperty("OrderOption")]
+        [PropertyIndex(Index = 18)]
         public string OrderOption { get; set; }
     }
 

@@ -78,10 +78,11 @@ namespace Shared.Business.Components
             await UnitDialog.Get().SetMessage("Wallet not enough").Show();
         }
 
-        /// <summary>No car took the booking: a one-button dialog with the given text.</summary>
-        public virtual async Task ShowNoCarPopup(ViewCarTcpProcess tcpProcess, string str)
+        /// <summary>No car took the booking: the no-car path of the booking's kind (people or goods).</summary>
+        public virtual Task ShowNoCarPopup(ViewCarTcpProcess tcpProcess, string str)
         {
-            await UnitDialog.Get().SetMessage(str).Show();
+            tcpProcess.ShowCancelBookingWhenNoCar(str);
+            return Task.CompletedTask;
         }
 
         /// <summary>The vehicle-type picker.</summary>

@@ -64,6 +64,12 @@ namespace Shared.Business.Storage
 
         public bool IsBookFromHistory { get; set; }
 
+        /// <summary>The next search leaves the favourite companies (JalbeTor's retry with other companies).</summary>
+        public bool IsRetryOtherCompany { get; set; }
+
+        /// <summary>The companies the customer asks first (null: none).</summary>
+        public List<int> CompanyIdsFavorite { get; set; }
+
         /// <summary>The goods order sent with the booking (null: a ride).</summary>
         public OrderTrip OrderTrip { get; set; }
 

@@ -60,6 +60,11 @@ namespace Shared.Business.Storage.Dao
         }
     }
 
+    public static class OrderTripDao
+    {
+        public static bool Update(OrderTrip orderTrip) => DaoHelper.Save(orderTrip);
+    }
+
     public static class ScheduleOrderDao
     {
         /// <summary>How many orders the customer has in the cart.</summary>

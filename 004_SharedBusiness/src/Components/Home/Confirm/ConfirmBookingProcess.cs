@@ -90,13 +90,18 @@ namespace Shared.Business.Components.Home.Confirm
             });
         }
 
-        /// <summary>Books the trip: the pickup and destination go to the history, the car search takes it on.</summary>
         public void ActionBookCar()
+        {
+            BookCar(_view.NextFragment);
+        }
+
+        /// <summary>Books the trip: the pickup and destination go to the history, the car search takes it on.</summary>
+        public static void BookCar(NextFragment nextFragment)
         {
             SharedCache.LastLocation = ActiveBooked.SrcAddress;
             ActiveBooked.State = BookedStep.Start;
             BookingUtils.AddAddressToHistory();
-            _view.NextFragment.ShowViewCarFragment();
+            nextFragment.ShowViewCarFragment();
         }
     }
 

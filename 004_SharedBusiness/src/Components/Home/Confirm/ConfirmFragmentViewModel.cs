@@ -67,8 +67,8 @@ namespace Shared.Business.Components.Home.Confirm
 
         public ICommand NoteCommand => new DelegateCommand(() => ConfirmBookingFragmentProperty.ShowNotePopup(note => NoteViewModel.Text = note), 500);
 
-        /// <summary>Book: the car search takes the booking on (its own job).</summary>
-        public ICommand BookingCarCommand { get; } = new DelegateCommand(null);
+        /// <summary>Book: the car search takes the booking on.</summary>
+        public ICommand BookingCarCommand => new DelegateCommand(() => ConfirmBookingProcess.BookCar(BookingPageViewModel.NextFragment), 500);
 
         protected override void SetContent()
         {

@@ -25,6 +25,10 @@ namespace Shared.Business.Components.Home.Main
             }
         }
 
+        /// <summary>The booking as an order of the customer's cart (to show it again for editing).</summary>
+        public static ScheduleOrder ConvertBookedHistory2ScheduleOrder(Storage.ActiveBookedStore activeBooked) =>
+            new ScheduleOrder { Phone = Storage.SessionStore.User.Phone };
+
         /// <summary>The vehicle's picture (its image link, else the icon for its seats) and the tint for it.</summary>
         public static Tuple<string, Color> GetVehicleResource(VehicleType vehicleType)
         {

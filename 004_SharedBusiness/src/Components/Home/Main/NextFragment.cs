@@ -1,5 +1,7 @@
 using Shared.Business.Components.Home.Book;
+using System.Collections.Generic;
 using Shared.Business.Components.Home.Confirm;
+using Shared.Business.Storage.Bo;
 using Shared.Core.MVVM;
 using Xamarin.Forms;
 
@@ -35,9 +37,23 @@ namespace Shared.Business.Components.Home.Main
             IPageViewModel.ShowView(new BookingConfirmFragment(BookingFragmentNavigationType.Load), param);
         }
 
-        /// <summary>The car search of the booking made (its own job; nothing shows until it lands).</summary>
+        /// <summary>The car search of the booking made.</summary>
         public virtual void ShowViewCarFragment()
         {
+            IPageViewModel.ShowView(new ViewCar.ViewCarFragment(), null);
+        }
+
+        /// <summary>The booking's TCP conversation (a theme may derive its own).</summary>
+        public virtual ViewCar.TcpProcess.ViewCarTcpProcess CreateViewCarTcpProcess(BookingPageViewModel model)
+        {
+            return new ViewCar.TcpProcess.ViewCarTcpProcess(model);
+        }
+
+        /// <summary>The companies that serve the active route: the active region's.</summary>
+        public virtual List<Company> CompaniesByActiveRoute()
+        {
+            var company = Storage.SessionStore.ActiveBooked.Company;
+            return company == null ? new List<Company>() : new List<Company> { company };
         }
 
         public void SetTaxiRoute(BookingPageViewModel pageViewModel)

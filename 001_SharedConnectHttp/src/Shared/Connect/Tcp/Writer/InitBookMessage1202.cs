@@ -6,8 +6,7 @@ using Shared.Connect.Constant;
 using Shared.Connect.Model;
 using System.Collections.Generic;
 using Shared.Core;
-using Shared.Connect.OrderTrip.Model;
-using Shared.Connect.OrderTrip;
+using Shared.Connect.Http.OrderTrip;
 using Shared.Connect.SerializeByte;
 
 namespace Shared.Connect.Tcp.Writer
@@ -117,7 +116,7 @@ namespace Shared.Connect.Tcp.Writer
         public NewOrderTrip NewOrderTrip { get; set; }
 
         [PropertyIndex(Index = 26)]
-        public List<VehiclePriceV3> ChildPricesV3 { get; set; }
+        public List<VehicleWithPriceV3> ChildPricesV3 { get; set; }
 
         [PropertyIndex(Index = 27)]
         public List<string> RequiredPlates { get; set; }

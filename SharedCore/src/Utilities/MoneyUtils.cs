@@ -1,0 +1,10 @@
+using System.Globalization;
+
+namespace Shared.Core.Utilities
+{
+    public static class MoneyUtils
+    {
+        /// <summary>The money in VND as shown ("45,000 VND").</summary>
+        public static string FormatMoney(this int money) => money.ToString("#,0", CultureInfo.InvariantCulture) + " VND";
+    }
+}

@@ -1,0 +1,134 @@
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Shared.Business.Components.Branch.JalbeTor;
+using Shared.Business.Components.Branch.OldUI.Book;
+using Shared.Business.Components.Home.Main;
+using Shared.Business.Components.Home.ViewCar;
+using Shared.Business.Resources;
+using Shared.Business.Storage;
+using Shared.Business.Storage.Bo;
+using Shared.Business.Storage.Constant;
+using Shared.Business.Storage.Dao;
+using Shared.Connect.Tcp.Reader;
+using Shared.Data;
+using TordeNex.AndroidHost;
+using TordeNex.Server;
+using Xunit;
+
+namespace TordeNex.Tests.App
+{
+    /// <summary>Book on the old layout's confirmation: the car search over the TCP channel to the backend replacement.</summary>
+    [Collection("App")]
+    public class CarSearchTests : System.IDisposable
+    {
+        public CarSearchTests(AppFixture app)
+        {
+            AndroidDevice.NetworkAvailable = true;
+            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            UserDao.DeleteAll();
+            BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
+            VersionDataDao.DeleteAll(); // the sync brings this server's TCP port
+        }
+
+        public void Dispose() => VersionDataDao.DeleteAll();
+
+        private static void Tap(string text)
+        {
+            var tapped = false;
+            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
+            Assert.True(tapped, text);
+            Thread.Sleep(600); // commands ignore a second tap within 500 ms
+        }
+
+        private static BookingPageViewModel Page => AppFixture.Page.BindingContext as BookingPageViewModel;
+
+        /// <summary>The app started at the fix, its confirmation open (the pin tapped), with the goods order or not; then Book.</summary>
+        private static BackendServer BookAt(double lat, double lng, OrderTrip order = null)
+        {
+            AndroidDevice.SetLocation(lat, lng);
+            var server = AppFixture.StartServer();
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => Page?.FragmentViewModel is BookingFragmentOldUiViewModel && SessionStore.ActiveBooked.SrcAddress != null);
+            Tap("StartMarkerId");
+            SessionStore.ActiveBooked.OrderTrip = order;
+            Tap(Strings.BookTaxiBtn);
+            return server;
+        }
+
+        [Fact]
+        public void BookShowsTheNearestFreeCarThatTookIt()
+        {
+            using var server = BookAt(10.7726, 106.6981);
+            ViewCarFragmentViewModel search = null;
+            AppFixture.WaitFor(() => (search = Page.FragmentViewModel as ViewCarFragmentViewModel)?.Plate != null);
+            var car = Assert.IsType<CatchedCarMessage2104>(SessionStore.ActiveBooked.VehicleInfo);
+            Assert.Equal(car.Plate, search.Plate);
+            Assert.Contains(car.DriverName, search.Driver);
+            Assert.Equal(BookedStep.CaughtCar, SessionStore.ActiveBooked.State);
+            Assert.False(string.IsNullOrEmpty(SessionStore.ActiveBooked.Id));
+        }
+
+        [Fact]
+        public void NoCarSaysSoAndGoesBackToBooking()
+        {
+            using var server = BookAt(21.0285, 105.8542); // Hanoi: no car within reach
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains("No car is free")); // the operator's words
+            AppFixture.WaitFor(() => Page.FragmentViewModel is BookingFragmentOldUiViewModel);
+        }
+
+        [Fact]
+        public void GoodsOrderStoresTheSenderPaymentAndWithNoCarOffersThreeWays()
+        {
+            var order = new OrderTrip();
+            using (BookAt(10.7726, 106.6981, order))
+            {
+                AppFixture.WaitFor(() => Buttons().Contains(Strings.BookScheduleShowBtn));
+                Assert.True(order.SenderPayment > 0);
+                Assert.StartsWith("TN-", order.ShippingMark);
+                Assert.Equal(order.SenderPayment, DaoHelperLast().SenderPayment);
+                Assert.Contains(order.SenderPayment.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture), AppFixture.PopupText);
+            }
+
+            using (BookAt(21.0285, 105.8542, new OrderTrip()))
+            {
+                AppFixture.WaitFor(() => Buttons().Contains(Strings.BookButtonNew) && Buttons().Contains(Strings.BtnBack));
+                Tap(Strings.BtnBack);
+                AppFixture.WaitFor(() => Page.FragmentViewModel is Shared.Business.Components.Branch.OldUI.Confirm.ConfirmFragmentOldUiViewModel);
+            }
+        }
+
+        [Fact]
+        public void JalbeTorOffersFavouritesOrOthersAndOthersLeaveTheFavourites()
+        {
+            using var server = BookAt(21.0285, 105.8542);
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains("No car is free"));
+            AndroidDevice.RunOnMain(async () => await Shared.Core.Widget.LfPopupPage.DismissAll());
+            var company = SessionStore.ActiveBooked.Company;
+            company.CompanyType = Shared.Business.Constant.CompanyType.Favorite;
+            company.ParentId = 99; // a favourite under a parent: no filtered company
+            var jalbeTor = new JalbeTorProbe(Page);
+            AndroidDevice.RunOnMain(() => jalbeTor.RetryBooking(false, false));
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.NoCarWithFavoriteCompany));
+            Assert.Equal(new[] { company.CompanyKey }, jalbeTor.LastFavourites);
+            Tap(Strings.BtnBookOtherCompany);
+            AppFixture.WaitFor(() => SessionStore.ActiveBooked.IsRetryOtherCompany && jalbeTor.LastFavourites.Count == 0);
+        }
+
+        private sealed class JalbeTorProbe : ViewCarTcpProcessJalbeTor
+        {
+            public JalbeTorProbe(BookingPageViewModel page) : base(page)
+            {
+            }
+
+            public System.Collections.Generic.List<int> LastFavourites { get; private set; }
+
+            public override System.Collections.Generic.List<int> GetFavCompany() => LastFavourites = base.GetFavCompany();
+        }
+
+        private static OrderTrip DaoHelperLast() => BaseRepository.Instance.All<OrderTrip>().ToList().OrderBy(o => o.Id).Last();
+
+        private static System.Collections.Generic.IEnumerable<string> Buttons() =>
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.SelectMany(p => TextScreen.Elements(p)).OfType<Xamarin.Forms.Button>().Select(b => b.Text);
+    }
+}
