@@ -20,5 +20,6 @@ namespace Shared.Business.Resources
         public const string IcRouteTaxi = "ic_route_taxi.png";
         public const string IcRouteDefault = "ic_route_default.png";
         public const string IcMarkerStart = Core.Resources.Images.IcMarkerStart;
+        public const string IcCallCompanyLogo = "ic_call_company_logo.png";
     }
 }

@@ -39,6 +39,8 @@ namespace Shared.Business.Resources
         public const string BookCarinfoPriceStepNextTo = "Over {0} km";
         public const string BookCarsInfo = "Asking {0} cars near you...";
         public const string BookCaughtCar = "A car is coming for you";
+        public const string BookCompanyFavorites = "Favourite companies";
+        public const string BookCompanyTitle = "Companies";
         public const string BookConfirmNetworkError = "No network connection.";
         public const string BookConfirmScheduleButton = "Confirm";
         public const string BookConfirmTitle = "Confirm booking";
@@ -61,6 +63,7 @@ namespace Shared.Business.Resources
         public const string BtnBookOtherCompany = "Try other companies";
         public const string BtnCall = "Call";
         public const string BtnCancel = "Cancel";
+        public const string BtnConfirm = "Confirm";
         public const string BtnContinue = "Continue";
         public const string BtnDismiss = "Not now";
         public const string BtnFinish = "Exit";

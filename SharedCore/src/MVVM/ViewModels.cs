@@ -180,7 +180,7 @@ namespace Shared.Core.MVVM
 
         public BindableLayoutViewModel()
         {
-            ItemTappedCommand = new DelegateCommand<T>(ItemTappedExecute, 500);
+            ListViewTapCommand = new DelegateCommand<T>(ItemTappedExecute, 500);
         }
 
         public string Title
@@ -189,7 +189,7 @@ namespace Shared.Core.MVVM
             set => SetProperty(ref _title, value);
         }
 
-        public DelegateCommand<T> ItemTappedCommand { get; }
+        public DelegateCommand<T> ListViewTapCommand { get; }
 
         public virtual void ItemTappedExecute(T item)
         {

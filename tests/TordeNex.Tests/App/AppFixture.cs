@@ -29,6 +29,8 @@ namespace TordeNex.Tests.App
             Launcher = new Launcher(TextWriter.Null);
             Launcher.Start();
             WaitFor(() => FormsAppCompatActivity.CurrentApplication != null);
+            // With no backend the first start ends at the sync error; a test's restart then races no load.
+            WaitFor(() => PopupText.Contains(Shared.Business.Resources.Strings.SyncDataFail), 30);
             AndroidDevice.WaitForIdle();
         }
 

@@ -1,4 +1,3 @@
-using Shared.Business.Components.Login.EditProfile;
 using Shared.Business.Resources;
 using Shared.Core.Behavior;
 using Shared.Core.Extender;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Shared.Business.Components.Dashboard;
 using Shared.Business.Components.Home.Book;
 using Shared.Business.Components.Home.Main;
 using Shared.Business.Components.Home.ViewCar.TcpProcess;

@@ -66,7 +66,7 @@ namespace Shared.Business.Components.Home.Confirm
                     Text(nameof(VehicleTypeModel.PromotionCode), 12), Text(nameof(VehicleTypeModel.Description), 12)
                 }
             };
-            var tap = new TapGestureRecognizer { Command = viewModel.ItemTappedCommand };
+            var tap = new TapGestureRecognizer { Command = viewModel.ListViewTapCommand };
             tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
             row.GestureRecognizers.Add(tap);
             return row;

@@ -76,6 +76,7 @@ namespace Shared.Business.Components.Home.Main
                     : AppThemeConfigUtils.IsDashboard ? new BookingFragmentByThemeOfDashBoard(this) : new BookingFragmentByTheme(this);
                 InitBookingByRoute();
                 InitRightToLeftView();
+                Property.SelectCompanyButton = NextFragment.BookingTopRightView;
             }
 
             BookingByTheme.SetHeaderView();

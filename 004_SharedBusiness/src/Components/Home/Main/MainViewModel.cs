@@ -60,6 +60,7 @@ namespace Shared.Business.Components.Home.Main
         private bool _isSupport = true;
         private bool _showStepContent;
         private LabelLabelViewModel<string, string, View> _bookingButton;
+        private View _selectCompanyButton;
 
         public View StepContent
         {
@@ -98,7 +99,11 @@ namespace Shared.Business.Components.Home.Main
 
         public View ShoppingCardView { get; set; }
 
-        public View SelectCompanyButton { get; set; }
+        public View SelectCompanyButton
+        {
+            get => _selectCompanyButton;
+            set => SetProperty(ref _selectCompanyButton, value);
+        }
 
         public void SetFromAddressText(string text) => FromAddressVm.Text = text;
 

@@ -66,6 +66,9 @@ namespace Shared.Business.Components.Home.Main
             NextRoute = new NextRoute(pageViewModel, true);
         }
 
+        /// <summary>A view over the top right of the booking map (a theme's; none by default).</summary>
+        public virtual View BookingTopRightView => null;
+
         /// <summary>A view of the booking button of its own (a theme's); none: the fragment's own button.</summary>
         public virtual View CreateBookingButtonView(LabelLabelViewModel<string, string, View> viewModel)
         {

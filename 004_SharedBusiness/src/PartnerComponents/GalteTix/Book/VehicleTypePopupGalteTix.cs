@@ -1,14 +1,12 @@
-using Rg.Plugins.Popup.Pages;
 using Shared.Business.Components.Home.Confirm;
 
 namespace Shared.Business.PartnerComponents.GalteTix.Book
 {
-    /// <summary>The plainest form of the GalteTix vehicle-type popup: a popup with its title.</summary>
-    public class VehicleTypePopupGalteTix : PopupPage
+    /// <summary>The GalteTix vehicle-type picker: the app's picker popup and its view model.</summary>
+    public class VehicleTypePopupGalteTix : VehicleTypePopup
     {
-        public VehicleTypePopupGalteTix(VehicleTypeParam param)
+        public VehicleTypePopupGalteTix(VehicleTypeParam param) : base(param)
         {
-            Title = "Vehicle type";
         }
     }
 }

@@ -1,17 +1,12 @@
-using Xamarin.Forms;
+using Shared.Business.Components.Register;
 
 namespace Shared.Business.PartnerComponents.JalbeTor2023.Register
 {
-    /// <summary>
-    /// The plainest form of the JalbeTor sign in page: a page with its title and the phone number it
-    /// is given.
-    /// </summary>
-    public class SignInJalbeTorPage : ContentPage
+    /// <summary>The JalbeTor sign-in page: the app's sign-in page and its view model, started with the phone number.</summary>
+    public class SignInJalbeTorPage : SignInPage
     {
-        public SignInJalbeTorPage(string phoneNumber)
+        public SignInJalbeTorPage(string phoneNumber) : base(phoneNumber)
         {
-            Title = "Sign in";
-            Content = new Label { Text = phoneNumber };
         }
     }
 }

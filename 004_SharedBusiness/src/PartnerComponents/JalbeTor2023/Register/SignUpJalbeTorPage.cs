@@ -1,17 +1,12 @@
-using Xamarin.Forms;
+using Shared.Business.Components.Register;
 
 namespace Shared.Business.PartnerComponents.JalbeTor2023.Register
 {
-    /// <summary>
-    /// The plainest form of the JalbeTor sign up page: a page with its title and the phone number it
-    /// is given.
-    /// </summary>
-    public class SignUpJalbeTorPage : ContentPage
+    /// <summary>The JalbeTor sign-up page: the app's sign-up form and its view model for the phone number.</summary>
+    public class SignUpJalbeTorPage : SignUpPage
     {
-        public SignUpJalbeTorPage(string phoneNumber)
+        public SignUpJalbeTorPage(string phoneNumber) : base(phoneNumber)
         {
-            Title = "Sign up";
-            Content = new Label { Text = phoneNumber };
         }
     }
 }
