@@ -35,6 +35,9 @@ namespace Shared.Business.Resources
         public static readonly Color ColorYellowMain = Color.FromHex("#FFC107");
         public static readonly Color White = Color.White;
         public static readonly Color ColorRed = Color.FromHex("#E53935");
+        public static readonly Color TextColorGray = Color.FromHex("#757575");
+        /// <summary>A tab that is not the one shown.</summary>
+        public static readonly Color JalbeTorMenuInActive = Color.FromHex("#9E9E9E");
 
     }
 }

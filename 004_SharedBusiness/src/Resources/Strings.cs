@@ -20,6 +20,7 @@ namespace Shared.Business.Resources
         public const string AccountsPatternPhone = "The phone number must be 10 digits.";
         public const string AccountsUserActiveHasCode = "I have a code";
         public const string AccountsUserActiveOk = "Activate";
+        public const string AddFavoritePoint = "Add a favourite place";
         public const string AddressLoadding = "Finding the address...";
         public const string AddressNotLocation = "This place could not be found on the map.";
         public const string Alert = "Notice";
@@ -80,10 +81,18 @@ namespace Shared.Business.Resources
         public const string DeliveryButton = "Order";
         public const string DistanceAb = "{0} km";
         public const string DistanceEstimate = "Distance: {0} km";
+        public const string DoYouWantToQuickBook = "Book a car here now?";
+        public const string EditFavoritePoint = "Edit the place";
+        public const string EnterLocationName = "Name of the place";
         public const string ErrorSameRoute = "The pickup and the destination are the same place.";
+        public const string FavoriteLocationDashboard = "Places";
+        public const string FavouriteAddress = "Favourite places";
         public const string FeedbackHotLineAlertD = "Call the hotline";
+        public const string FooterNotSupportAre = "This area is not served yet.";
         public const string FromAddressHint = "Pickup";
         public const string GpsNotEnabled = "Location (GPS) is turned off. Please turn it on to continue.";
+        public const string Hello = "Hello";
+        public const string HomeDashboard = "Home";
         public const string HoursLeft = "{0} hours left";
         public const string InvalidNetwork = "No network connection.";
         public const string LocationPermissionAlert = "The app needs your location to find your pickup point. Please allow it.";
@@ -94,7 +103,9 @@ namespace Shared.Business.Resources
         public const string OrderWaitDriver = "The driver's details come when the driver takes the order.";
         public const string PermissionSettingsAlert = "The app needs this permission to work. Please allow it in the app settings.";
         public const string PinPoint = "Pinned point";
+        public const string PlacePriorityTitle = "Places for you";
         public const string PopupNewDetail = "Details";
+        public const string Promotion1Dashboard = "Offers";
         public const string PromotionCodeNotApplyTrip = "The promo code {0} does not apply with other companies. Book without it?";
         public const string PromotionEmpty = "No promo code for now.";
         public const string QuickBooking = "Quick booking";
@@ -137,6 +148,7 @@ namespace Shared.Business.Resources
         public const string UpdatingSoftware = "The system is being upgraded. Please try again later, or call us to book a ride.";
         public const string UserAddressDefault = "Address";
         public const string UserAddressDefaultRequired = "Address (required)";
+        public const string UserDashboard = "Account";
         public const string UserDateOfBirthDefault = "Date of birth";
         public const string UserDateOfBirthRequired = "Date of birth (required)";
         public const string UserEmailDefault = "Email";
@@ -157,5 +169,6 @@ namespace Shared.Business.Resources
         public const string ValidateTitle = "Verify code";
         public const string ValidateWait = "You can ask for a new code in (seconds):";
         public const string VsdTitle = "Choose a vehicle";
+        public const string WhereLocation = "Where are you going?";
     }
 }

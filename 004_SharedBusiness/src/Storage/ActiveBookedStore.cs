@@ -100,6 +100,10 @@ namespace Shared.Business.Storage
             return Route?.VehicleTypes ?? new List<VehicleType>();
         }
 
+        /// <summary>The vehicle types of the service area the point lies in (empty: none known yet).</summary>
+        public List<VehicleType> CheckVehicleTypesInRegion(double lat, double lng) =>
+            ActiveRegion != null && Contains(ActiveRegion.Landmark, new Position(lat, lng)) ? Route?.VehicleTypes ?? new List<VehicleType>() : new List<VehicleType>();
+
         public void UpdateRouteBySourceAdd(double lat, double lng, Action callback = null) => UpdateFullByLocation(lat, lng, callback);
 
         public bool IsValidSrcAddress() => IsValid(SrcAddress);

@@ -14,6 +14,30 @@ namespace Shared.Core.Converter
             !(value is bool flag && flag);
     }
 
+    /// <summary>True when the value is a list with at least one item.</summary>
+    public class ListNotEmptyConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is System.Collections.IEnumerable items && items.GetEnumerator().MoveNext();
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+            throw new NotSupportedException();
+    }
+
+    /// <summary>A flag as a colour: Active when on, InActive when off.</summary>
+    public class ActiveColorConverter : IValueConverter
+    {
+        public Color Active { get; set; }
+
+        public Color InActive { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is bool active && active ? Active : InActive;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is Color color && color == Active;
+    }
+
     /// <summary>A row's height from a flag: true gives Auto (the content's height), false none.</summary>
     public class VisibilityGridAutoConverter : IValueConverter
     {

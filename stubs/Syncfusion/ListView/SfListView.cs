@@ -79,6 +79,14 @@ namespace Syncfusion.ListView.XForms
 
         public bool AllowSwiping { get; set; }
 
+        public bool IsScrollingEnabled { get; set; } = true;
+
+        /// <summary>How the rows are laid out (a GridLayout puts SpanCount in a row; shown here one under the other).</summary>
+        public LayoutBase LayoutManager { get; set; }
+
+        /// <summary>The view above the rows.</summary>
+        public DataTemplate HeaderTemplate { get; set; }
+
         /// <summary>The actions a row shows when swiped (bound to the row's item).</summary>
         public DataTemplate RightSwipeTemplate { get; set; }
 
@@ -98,6 +106,7 @@ namespace Syncfusion.ListView.XForms
             _rows.Orientation = horizontal ? StackOrientation.Horizontal : StackOrientation.Vertical;
             _rows.Children.Clear();
             if (ItemsSource == null || ItemTemplate == null) return;
+            if (HeaderTemplate?.CreateContent() is View header) _rows.Children.Add(header);
             foreach (var item in ItemsSource)
             {
                 var content = ItemTemplate.CreateContent();
@@ -119,6 +128,15 @@ namespace Syncfusion.ListView.XForms
             var args = new ItemTappedEventArgs { ItemData = item, ItemType = ItemType.Record };
             if (TapCommand?.CanExecute(args) == true) TapCommand.Execute(args);
         }
+    }
+
+    public abstract class LayoutBase
+    {
+    }
+
+    public class GridLayout : LayoutBase
+    {
+        public int SpanCount { get; set; } = 1;
     }
 
     public class ItemTappedEventArgs : EventArgs

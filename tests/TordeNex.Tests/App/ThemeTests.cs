@@ -53,7 +53,7 @@ namespace TordeNex.Tests.App
                 ["Key"] = "AppStyleConfig", ["Value"] = new JObject { ["Theme"] = theme, ["Style"] = style }.ToString()
             }));
             AppFixture.Restart();
-            AppFixture.WaitFor(() => Page?.FragmentViewModel is BookingNowFragmentViewModel && ready(Page.NextFragment) && SessionStore.ActiveBooked.SrcAddress?.FormattedAddress != null);
+            AppFixture.WaitFor(() => Page?.FragmentViewModel is BookingFragmentViewModel && ready(Page.NextFragment) && SessionStore.ActiveBooked.SrcAddress?.FormattedAddress != null);
             return server;
         }
 
@@ -73,6 +73,35 @@ namespace TordeNex.Tests.App
             Assert.Contains(3, chosen); // with the group row too when it was the only company under it shown
             Assert.Equal(chosen, CompanyDao.All().Where(c => c.CompanyType == CompanyType.Favorite).Select(c => c.CompanyKey).OrderBy(k => k));
             Assert.Equal(chosen, new ViewCarTcpProcessJalbeTor(Page).GetFavCompany().OrderBy(k => k));
+        }
+
+        [Fact]
+        public void CynoVanFavouritePlaceIsAddedFromTheMapUsedAndDeleted()
+        {
+            using var server = StartTheme("CynoVan", next => next is Shared.Business.PartnerComponents.CynoVan.Book.NextFragmentOfXt);
+            Assert.IsType<Shared.Business.PartnerComponents.CynoVan.Book.BookingConfirmOfXtViewModel>(Page.FragmentViewModel);
+            Tap(Strings.FavoriteLocationDashboard);
+            AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.PartnerComponents.CynoVan.HighlightLocation.HighlightLocationPage);
+            var places = (Shared.Business.PartnerComponents.CynoVan.HighlightLocationPageViewModel)AppFixture.Page.BindingContext;
+            Tap(Strings.AddFavoritePoint);
+            Shared.Business.PartnerComponents.CynoVan.HighlightLocation.AddFavouriteLocationModalViewModel add = null;
+            AppFixture.WaitFor(() => (add = AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as Shared.Business.PartnerComponents.CynoVan.HighlightLocation.AddFavouriteLocationModalViewModel)?.ShowActionConfirm == true);
+            AndroidDevice.RunOnMain(() => add.AutoCompleteVm.TextChangeCommand.Execute("landmark"));
+            AppFixture.WaitFor(() => add.AutoCompleteVm.DataSet?.Count == 1);
+            AndroidDevice.RunOnMain(() => add.ItemTapCommand.Execute(new Syncfusion.ListView.XForms.ItemTappedEventArgs { ItemData = add.AutoCompleteVm.DataSet[0] }));
+            AppFixture.WaitFor(() => add.GymAddress?.StartsWith("Landmark 81") == true && add.ShowActionConfirm);
+            Assert.Equal("Landmark 81", add.LocationName.Text);
+            Thread.Sleep(600);
+            AndroidDevice.RunOnMain(() => add.ConfirmAddressCommand.Execute(null));
+            AppFixture.WaitFor(() => places.DataSet?.Count == 1 && AppFixture.App.MainPage.Navigation.ModalStack.Count == 0);
+
+            Tap("Landmark 81");
+            AppFixture.WaitFor(() => SessionStore.ActiveBooked.DstAddress?.FormattedAddress?.StartsWith("Landmark 81") == true);
+            Tap(Strings.FavoriteLocationDashboard);
+            AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.PartnerComponents.CynoVan.HighlightLocation.HighlightLocationPage page
+                                     && (places = (Shared.Business.PartnerComponents.CynoVan.HighlightLocationPageViewModel)page.BindingContext).DataSet?.Count == 1);
+            AndroidDevice.RunOnMain(() => places.DeleteFavouriteCommand.Execute(places.DataSet[0]));
+            AppFixture.WaitFor(() => places.DataSet.Count == 0);
         }
 
         [Fact]

@@ -174,6 +174,8 @@ namespace Shared.Business.Storage.Dao
             }));
         }
 
+        public static List<HighLightAddress> All() => DaoHelper.All<HighLightAddress>();
+
         public static bool DeleteAll() => DaoHelper.DeleteAll<HighLightAddress>();
     }
 }

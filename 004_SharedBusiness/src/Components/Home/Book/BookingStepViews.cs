@@ -11,6 +11,12 @@ using Xamarin.Forms;
 
 namespace Shared.Business.Components.Home.Book
 {
+    /// <summary>What a booking fragment is shown with: how it came (first load, or back from a later step).</summary>
+    public class BookingFragmentParam
+    {
+        public BookingFragmentNavigationType NavigationType { get; set; }
+    }
+
     /// <summary>The booking fragment's route choice: the region's route tabs; a tab tapped becomes the route.</summary>
     public class RouteSelection : ContentView
     {

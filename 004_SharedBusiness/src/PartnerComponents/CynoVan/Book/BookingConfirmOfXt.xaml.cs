@@ -17,5 +17,11 @@ namespace Shared.Business.PartnerComponents.CynoVan.Book
             // after InitializeComponent runs above.
             BindingContext.CastObject<BookingConfirmOfXtViewModel>().UpdateParam(param);
         }
+
+        /// <summary>The header's height keeps the map clear.</summary>
+        private void OnSizeChanged(object sender, System.EventArgs e)
+        {
+            if (sender is View view) BindingContext.CastObject<BookingConfirmOfXtViewModel>().SizeChanged(view.Height, 0, BookingFragmentNavigationType.Load);
+        }
     }
 }

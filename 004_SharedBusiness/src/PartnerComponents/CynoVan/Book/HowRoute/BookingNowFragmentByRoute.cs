@@ -1,10 +1,8 @@
 using Shared.Business.Components.Home.Book;
-using Shared.Business.Components.Home.Book.HowRoute;
+using Shared.Business.Components.Home.Main;
 using Shared.Business.Constant;
-using Shared.Business.Core;
 using Shared.Business.Resources;
 using Shared.Business.Storage.Bo;
-using Shared.Business.Utils;
 using Shared.Core.Dialog;
 using Shared.Core.Extender;
 using Shared.Core.MVVM;
