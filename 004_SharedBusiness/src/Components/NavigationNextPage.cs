@@ -75,7 +75,7 @@ namespace Shared.Business.Components
         /// <summary>The wallet cannot pay for the vehicle types priced: a one-button dialog saying so.</summary>
         public virtual async Task ShowVehicleNotEnoughWalletPopup(List<CheckBeforeBookOrderItem> prices)
         {
-            await UnitDialog.Get().SetMessage("Wallet not enough").Show();
+            await UnitDialog.Get().SetMessage(Strings.WalletNotEnough).Show();
         }
 
         /// <summary>No car took the booking: the no-car path of the booking's kind (people or goods).</summary>

@@ -169,6 +169,7 @@ namespace Shared.Business.Resources
         public const string ValidateTitle = "Verify code";
         public const string ValidateWait = "You can ask for a new code in (seconds):";
         public const string VsdTitle = "Choose a vehicle";
+        public const string WalletNotEnough = "Your wallet does not hold enough for this trip.";
         public const string WhereLocation = "Where are you going?";
     }
 }

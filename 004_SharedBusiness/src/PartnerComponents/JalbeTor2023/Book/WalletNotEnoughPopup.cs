@@ -1,13 +1,14 @@
-using Shared.Core.Widget;
+using Shared.Business.Resources;
+using Shared.Core.Dialog;
 
 namespace Shared.Business.PartnerComponents.JalbeTor2023.Book
 {
-    /// <summary>The plainest form of the JalbeTor 2023 wallet-not-enough popup: a popup with its title.</summary>
-    public class WalletNotEnoughPopup : LfPopupPage
+    /// <summary>The JalbeTor 2023 wallet-not-enough popup: the wallet cannot pay for the trip, and OK.</summary>
+    public class WalletNotEnoughPopup : UnitDialog
     {
         public WalletNotEnoughPopup()
         {
-            Title = "Wallet not enough";
+            SetMessage(Strings.WalletNotEnough);
         }
     }
 }
