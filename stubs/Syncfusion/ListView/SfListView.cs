@@ -123,9 +123,13 @@ namespace Syncfusion.ListView.XForms
             }
         }
 
+        /// <summary>Raised at a row tap (before TapCommand runs).</summary>
+        public event EventHandler<ItemTappedEventArgs> ItemTapped;
+
         private void OnRowTapped(object item)
         {
             var args = new ItemTappedEventArgs { ItemData = item, ItemType = ItemType.Record };
+            ItemTapped?.Invoke(this, args);
             if (TapCommand?.CanExecute(args) == true) TapCommand.Execute(args);
         }
     }

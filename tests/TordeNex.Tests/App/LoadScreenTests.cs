@@ -58,6 +58,35 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
+        public void SyncErrorTitleOpensTheDeveloperPageWhoseCompanySetsTheDomains()
+        {
+            using (AppFixture.StartServer())
+            {
+            }
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.SyncDataFail));
+            using var server = AppFixture.StartServer();
+            NetStore.Current.Http = server.BaseUrl;
+            var tapped = false;
+            AndroidDevice.RunOnMain(() => tapped = TordeNex.AndroidHost.TextScreen.Tap(Strings.Alert));
+            Assert.True(tapped);
+            Shared.Business.ZDeveloper.DeveloperPageViewModel developer = null;
+            AppFixture.WaitFor(() => (developer = (AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.NavigationPage)?.CurrentPage.BindingContext
+                as Shared.Business.ZDeveloper.DeveloperPageViewModel)?.Companies.Count > 0);
+            AndroidDevice.RunOnMain(() => developer.Choose(developer.Companies[1]));
+            Assert.Equal((server.BaseUrl, "127.0.0.1", server.TcpPort), (NetStore.Current.Http, SessionStore.Net.IpAddress, SessionStore.Net.Port));
+
+            Xamarin.Forms.INavigation developerPages = null;
+            AndroidDevice.RunOnMain(() => developerPages = AppFixture.App.MainPage.Navigation.ModalStack.Last().Navigation);
+            AppFixture.WaitFor(() => AppFixture.PopupText.Length == 0); // the toast naming the company
+            AndroidDevice.RunOnMain(() => TordeNex.AndroidHost.TextScreen.Tap("Realtime data"));
+            AppFixture.WaitFor(() => developerPages.NavigationStack.LastOrDefault() is Shared.Business.ZDeveloper.ZRealData);
+            AndroidDevice.RunOnMain(() => TordeNex.AndroidHost.TextScreen.Tap("Danh sách Api được gọi"));
+            AppFixture.WaitFor(() => (developerPages.NavigationStack.LastOrDefault() as Shared.Business.ZDeveloper.ZRealDataDetail)?.Content is Xamarin.Forms.ScrollView view
+                                     && ((Xamarin.Forms.Label)view.Content).Text.Contains("GetAllCompany"));
+        }
+
+        [Fact]
         public void NoNetworkShowsSettingsOrCallDialog()
         {
             AndroidDevice.NetworkAvailable = false;
