@@ -87,6 +87,8 @@ namespace TordeNex.Server
         public List<CardData> Cards;
         /// <summary>cars.json: the cars TCP dispatch can catch (TcpApi.cs).</summary>
         public List<CarData> Cars;
+        /// <summary>helpers.json: the support topics (links relative to this server).</summary>
+        public List<HelperNewResponse> Helpers;
         /// <summary>histories.json: past trips by phone number.</summary>
         public Dictionary<string, List<HistoryParserOrder>> Histories;
 
@@ -98,7 +100,7 @@ namespace TordeNex.Server
                 Companies = Read<List<CompanyData>>("companies.json"), VehicleTypes = Read<List<VehicleTypeData>>("vehicletypes.json"),
                 Prices = Read<List<PriceData>>("prices.json"), Promotions = Read<List<PromotionData>>("promotions.json"),
                 OrderData = Read<List<OrderData>>("orderdata.json"), Cards = Read<List<CardData>>("cards.json"),
-                Cars = Read<List<CarData>>("cars.json"),
+                Cars = Read<List<CarData>>("cars.json"), Helpers = Read<List<HelperNewResponse>>("helpers.json"),
                 Histories = Read<Dictionary<string, List<HistoryParserOrder>>>("histories.json"),
             };
         }

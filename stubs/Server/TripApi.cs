@@ -8,6 +8,7 @@
 //                    with an OrderCode "TN000001"...; a BookId already booked answers its state.
 //   GetMultiTripStatus / UpdateMultiTripStatus  the trips asked for; Update sets OrderState (e.g.
 //                    CustCancel) and Comment on trips not finished yet (group Complete = finished).
+//   GetCustomerHelper (binary)  the support topics of data/helpers.json, their links made absolute (this server).
 //   TrackingLocation by BookCode (OrderCode or BookId): at the pick-up until Delivering, then moving
 //                    towards the destination at the vehicle's speed; at the destination when Done.
 using System;
@@ -28,6 +29,13 @@ namespace TordeNex.Server
         {
             Json<HistoryRequestV3, HistoryResponseV3>("OnlineHistoryV3", History);
             Json<TrackingLocationRequest, TrackingLocationResponse>("TrackingLocation", Tracking);
+            Binary<GetCustomerHelperRequest, GetCustomerHelperResponse>("GetCustomerHelper", (r, log) => new GetCustomerHelperResponse
+            {
+                Helpers = _data.Helpers.Select(h => new HelperNewResponse
+                {
+                    TitleVi = h.TitleVi, TitleEn = h.TitleEn, IconVi = h.IconVi, IconEn = h.IconEn, LinkVi = BaseUrl + h.LinkVi, LinkEn = BaseUrl + h.LinkEn
+                }).ToList()
+            });
             Json<CheckPriceAndSaleOffCodeRequestV4, CheckPriceAndSaleOffCodeResponseV4>("CheckPriceAndSaleOffCodeV4", CheckPriceV4);
             Json<CheckPriceAndSaleOffCodeRequestV5, CheckPriceAndSaleOffCodeResponseV5>("CheckPriceAndSaleOffCodeV5", CheckPrice);
             Json<GetPromotionRequest, List<PromotionCodeV4>>("GetPromotionV4", Promotions);

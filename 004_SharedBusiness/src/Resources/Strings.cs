@@ -123,6 +123,7 @@ namespace Shared.Business.Resources
         public const string SSearchAddressWork = "Search your work address";
         public const string SSearchFromTitle = "Search a pickup";
         public const string SSearchToTitle = "Search a destination";
+        public const string SSupport = "Support";
         public const string SUsePromotion = "Use";
         public const string SUsePromotionAfter = "Used (tap to remove)";
         public const string SearchAddAddress = "Add an address";
@@ -136,6 +137,7 @@ namespace Shared.Business.Resources
         public const string SignInTitle = "Sign in";
         public const string SignUpTitle = "Sign up";
         public const string StrBookingCar = "Book here";
+        public const string SupportEmpty = "No support topic for now.";
         public const string SyncDataFail = "Could not load data from the server. Please try again.";
         public const string TaxiBackMoneyVn = "VND";
         public const string TermsAccept = "I accept the terms of use";

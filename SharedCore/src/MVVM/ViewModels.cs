@@ -173,6 +173,51 @@ namespace Shared.Core.MVVM
         public TModel Model { get; set; }
     }
 
+    /// <summary>
+    /// A list loaded from the network, with its state: the items (SetSuccess), or a message in
+    /// their place (no network, no result, error); IsRefreshing while it loads.
+    /// </summary>
+    public class WaitListViewViewModel<T> : BindableLayoutViewModel<T>
+    {
+        private string _message;
+        private bool _isRefreshing = true;
+
+        public string Message
+        {
+            get => _message;
+            set => SetProperty(ref _message, value);
+        }
+
+        public bool IsRefreshing
+        {
+            get => _isRefreshing;
+            set => SetProperty(ref _isRefreshing, value);
+        }
+
+        protected static bool IsNetConnected() => Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet;
+
+        protected void SetNotNetwork() => SetMessage(Resources.Strings.NotNetwork);
+
+        protected void SetNoResult(string message) => SetMessage(message);
+
+        protected void SetError(string message) => SetMessage(message);
+
+        protected void SetSuccess(ObservableCollection<T> items)
+        {
+            DataSet = items;
+            Message = null;
+        }
+
+        protected void RefreshComplete() => IsRefreshing = false;
+
+        private void SetMessage(string message)
+        {
+            DataSet = new ObservableCollection<T>();
+            Message = message;
+            IsRefreshing = false;
+        }
+    }
+
     /// <summary>A list laid out in place (a bindable layout): its title and items, and the tap on one.</summary>
     public class BindableLayoutViewModel<T> : ListViewViewModel<T>
     {

@@ -12,6 +12,7 @@ namespace Shared.Core.Resources
         public const string BtnOk = "OK";
         public const string BtnCancel = "Cancel";
         public const string BtnSetting = "Settings";
+        public const string NotNetwork = "No network connection.";
 
         /// <summary>Folder (under the app's files folder) that holds the log files.</summary>
         public const string LogFolder = "Logs";

@@ -8,6 +8,8 @@ using Shared.Connect.Http;
 using Shared.Connect.Http.Core;
 using Shared.Core.MVVM;
 using Shared.Core.Resources;
+using Colors = Shared.Core.Resources.Colors;
+using Strings = Shared.Business.Resources.Strings;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Forms;
 
