@@ -97,6 +97,11 @@ namespace Shared.Business.Resources
         public const string InvalidNetwork = "No network connection.";
         public const string LocationPermissionAlert = "The app needs your location to find your pickup point. Please allow it.";
         public const string MaxMoneyStr = "Up to {0} VND";
+        public const string MemberCardNotFound = "No such card for this account.";
+        public const string MemberCardPoints = "{0} points";
+        public const string MemberCardRemainMoney = "Balance: {0}";
+        public const string MemberCardSerial = "Card serial";
+        public const string MemberCardTitle = "Member card";
         public const string NoCarWithFavoriteCompany = "No car of your favourite companies is free now.";
         public const string NoServiceTypeToOrder = "No service can take an order here.";
         public const string NotNetwork = "No network connection. Please check Wi-Fi or mobile data, or call us to book a ride.";

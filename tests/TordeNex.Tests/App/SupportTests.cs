@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TordeNex.Tests.App
 {
-    /// <summary>The support topics (GetCustomerHelper), on a page of their own that no menu of the app opens.</summary>
+    /// <summary>The support topics (GetCustomerHelper) and the member card (CustGetCardDetail), pages that no menu of the app opens.</summary>
     [Collection("App")]
     public class SupportTests
     {
@@ -51,6 +51,37 @@ namespace TordeNex.Tests.App
             Assert.Empty(support.DataSet);
             Assert.Equal(Shared.Core.Resources.Strings.NotNetwork, support.Message);
             AndroidDevice.NetworkAvailable = true;
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task MemberCardShowsItsBalanceAndPaymentsNewestFirstAndAnUnknownSerialIsSaid()
+        {
+            const string phone = "0900000001";
+            using var server = AppFixture.StartServer();
+            Shared.Connect.NetStore.Current.Http = server.BaseUrl;
+            await new Shared.Connect.Http.SignInController().Post(new Shared.Connect.Http.SignInRequest { PhoneNumber = phone });
+            await new Shared.Connect.Http.ValidateController().Post(new Shared.Connect.Http.ValidateRequest { Phone = phone, VerifyCode = server.LastSms(phone)[^4..], Password = "pw" });
+            UserDao.DeleteAll();
+            UserDao.Save(new User { Phone = phone, Password = "pw", IsActive = true });
+            AppFixture.Restart();
+            AppFixture.WaitFor(() => AppFixture.Page.Title == Shared.Business.Resources.StringExtended.AppName);
+            AndroidDevice.RunOnMain(() => AppFixture.App.MainPage.Navigation.PushAsync(new Shared.Business.Components.MemberCard.MemberCardPage()));
+            AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.MemberCard.MemberCardPage);
+            var card = (Shared.Business.Components.MemberCard.MemberCardViewModel)AppFixture.Page.BindingContext;
+
+            AndroidDevice.RunOnMain(() => TextScreen.Type(Shared.Business.Resources.Strings.MemberCardSerial + " TNC-0001"));
+            AndroidDevice.RunOnMain(() => Assert.True(TextScreen.Tap(Shared.Business.Resources.Strings.BtnConfirm)));
+            AppFixture.WaitFor(() => card.DataSet?.Count == 5);
+            Assert.Equal("Nguyen Van A", card.CardName);
+            Assert.Equal("Trip TN-A3", card.DataSet[0].Note); // newest first
+            var failed = card.DataSet.Single(r => r.Status == Shared.Connect.Http.CardStatus.Fail);
+            Assert.Equal(Shared.Core.Resources.Colors.Second, failed.ColorStatus);
+            Assert.Equal(Shared.Core.Resources.Colors.Primary, card.DataSet[0].ColorStatus);
+
+            Thread.Sleep(600);
+            AndroidDevice.RunOnMain(() => TextScreen.Type(Shared.Business.Resources.Strings.MemberCardSerial + " TNC-0002")); // another customer's card
+            AndroidDevice.RunOnMain(() => Assert.True(TextScreen.Tap(Shared.Business.Resources.Strings.BtnConfirm)));
+            AppFixture.WaitFor(() => card.DataSet.Count == 0 && !string.IsNullOrEmpty(card.Message));
         }
     }
 }

@@ -1,6 +1,4 @@
 using Shared.Business.Components.Home.Main.Maps;
-using Shared.Business.Connect.Http;
-using Shared.Business.Connect.NetData;
 using Shared.Business.Resources;
 using Shared.Business.Storage;
 using Shared.Business.Utilities;
@@ -9,12 +7,11 @@ using Shared.Core.Dependency;
 using Shared.Core.Dialog;
 using Shared.Core.Extender;
 using Shared.Core.MVVM;
-using Shared.Core.NavigationManager;
 using Shared.Core.Resources;
 using Shared.Core.Utilities;
-using Shared.Core.View;
 using Xamarin.Forms;
 using Colors = Shared.Core.Resources.Colors;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.MemberCard
 {
@@ -35,7 +32,7 @@ namespace Shared.Business.Components.MemberCard
             this.DriverName = model.DriverName;
             this.VehiclePlate = model.VehiclePlate;
             this.Status = model.Status;
-            this.StrStatus = this.Status.GetEnumDescription();
+            this.StrStatus = this.Status.GetDescription();
             // Failed payments use the secondary colour and their own icon glyph; every other
             // status uses the primary colour and the other glyph.
             this.ColorStatus = model.Status == CardStatus.Fail ? Colors.Second : Colors.Primary;
