@@ -54,10 +54,10 @@ namespace Shared.Business.Components
             return new ContentPage { Title = "Home" };
         }
 
-        /// <summary>The history tab of the dashboard (its own job); until it lands, an empty layout.</summary>
+        /// <summary>The history tab of the dashboard: the customer's trips.</summary>
         public virtual Layout<View> GetDashboardHistoryTabView(bool isVisibleHeader)
         {
-            return new StackLayout();
+            return new History.HistoryView(isVisibleHeader);
         }
 
         /// <summary>The onboarding slides; the default app has none of its own here.</summary>

@@ -92,6 +92,9 @@ namespace Shared.Business.Resources
         public const string FromAddressHint = "Pickup";
         public const string GpsNotEnabled = "Location (GPS) is turned off. Please turn it on to continue.";
         public const string Hello = "Hello";
+        public const string HistoryDelete = "Delete";
+        public const string HistoryEmpty = "No trip yet.";
+        public const string HistoryTitle = "Your trips";
         public const string HomeDashboard = "Home";
         public const string HoursLeft = "{0} hours left";
         public const string InvalidNetwork = "No network connection.";

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TordeNex.Tests.App
 {
-    /// <summary>The support topics (GetCustomerHelper) and the member card (CustGetCardDetail), pages that no menu of the app opens.</summary>
+    /// <summary>The support topics (GetCustomerHelper), the member card (CustGetCardDetail) and the trip history (OnlineHistoryV3), which no menu of the app opens.</summary>
     [Collection("App")]
     public class SupportTests
     {
@@ -53,11 +53,10 @@ namespace TordeNex.Tests.App
             AndroidDevice.NetworkAvailable = true;
         }
 
-        [Fact]
-        public async System.Threading.Tasks.Task MemberCardShowsItsBalanceAndPaymentsNewestFirstAndAnUnknownSerialIsSaid()
+        /// <summary>The server knows the phone with password "pw", and the app starts signed in with it.</summary>
+        private static async System.Threading.Tasks.Task<TordeNex.Server.BackendServer> SignedIn(string phone)
         {
-            const string phone = "0900000001";
-            using var server = AppFixture.StartServer();
+            var server = AppFixture.StartServer();
             Shared.Connect.NetStore.Current.Http = server.BaseUrl;
             await new Shared.Connect.Http.SignInController().Post(new Shared.Connect.Http.SignInRequest { PhoneNumber = phone });
             await new Shared.Connect.Http.ValidateController().Post(new Shared.Connect.Http.ValidateRequest { Phone = phone, VerifyCode = server.LastSms(phone)[^4..], Password = "pw" });
@@ -65,6 +64,25 @@ namespace TordeNex.Tests.App
             UserDao.Save(new User { Phone = phone, Password = "pw", IsActive = true });
             AppFixture.Restart();
             AppFixture.WaitFor(() => AppFixture.Page.Title == Shared.Business.Resources.StringExtended.AppName);
+            return server;
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task HistoryListsTheTripsNewestFirstAndDeleteHidesOne()
+        {
+            using var server = await SignedIn("0900000001");
+            Shared.Business.Components.History.HistoryViewModel history = null;
+            AndroidDevice.RunOnMain(() => history = (Shared.Business.Components.History.HistoryViewModel)Shared.Business.Components.PageMap.NavigationNextPage.GetDashboardHistoryTabView(true).BindingContext);
+            AppFixture.WaitFor(() => history.DataSet?.Count == 3);
+            Assert.Equal(new[] { "TN-A3", "TN-A2", "TN-A1" }, history.DataSet.Select(t => t.BookCode));
+            AndroidDevice.RunOnMain(() => history.DeleteCommand.Execute(history.DataSet[0]));
+            AppFixture.WaitFor(() => history.DataSet.Count == 2);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task MemberCardShowsItsBalanceAndPaymentsNewestFirstAndAnUnknownSerialIsSaid()
+        {
+            using var server = await SignedIn("0900000001");
             AndroidDevice.RunOnMain(() => AppFixture.App.MainPage.Navigation.PushAsync(new Shared.Business.Components.MemberCard.MemberCardPage()));
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.MemberCard.MemberCardPage);
             var card = (Shared.Business.Components.MemberCard.MemberCardViewModel)AppFixture.Page.BindingContext;

@@ -1,17 +1,16 @@
-using Xamarin.Forms;
+using Shared.Business.Components.History;
 
 namespace Shared.Business.PartnerComponents.GalteTix.History
 {
     /// <summary>
-    /// The plainest form of the GalteTix history tab: a view with its title as header, shown when
-    /// isVisibleHeader. Its only caller passes null as the second argument, and nothing tells that
-    /// argument's type, so it is taken as an object and kept unused.
+    /// The GalteTix history tab: the app's history of trips. Its only caller passes null as the
+    /// second argument, and nothing tells that argument's type, so it is taken as an object and
+    /// kept unused.
     /// </summary>
-    public class HistoryTabViewGalteTix : StackLayout
+    public class HistoryTabViewGalteTix : HistoryView
     {
-        public HistoryTabViewGalteTix(bool isVisibleHeader, object option)
+        public HistoryTabViewGalteTix(bool isVisibleHeader, object option) : base(isVisibleHeader)
         {
-            Children.Add(new Label { Text = "History", IsVisible = isVisibleHeader });
         }
     }
 }
