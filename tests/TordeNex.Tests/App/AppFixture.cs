@@ -86,6 +86,15 @@ namespace TordeNex.Tests.App
             AndroidDevice.WaitForIdle();
         }
 
+        /// <summary>Taps the element showing text on the screen, then waits out the commands' 500 ms guard against a second tap.</summary>
+        public static void Tap(string text)
+        {
+            var tapped = false;
+            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
+            Assert.True(tapped, text);
+            Thread.Sleep(600);
+        }
+
         public static void WaitFor(Func<bool> condition, int seconds = 15)
         {
             for (var i = 0; i < seconds * 10 && !condition(); i++) Thread.Sleep(100);

@@ -38,14 +38,6 @@ namespace TordeNex.Tests.App
             return (T)page.FragmentViewModel;
         }
 
-        private static void Tap(string text)
-        {
-            var tapped = false;
-            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
-            Assert.True(tapped, text);
-            Thread.Sleep(600); // commands ignore a second tap within 500 ms
-        }
-
         [Fact]
         public void FirstFixSetsThePickupAndATapOnItsPinOpensTheConfirmFragment()
         {
@@ -63,7 +55,7 @@ namespace TordeNex.Tests.App
 
             SessionStore.ActiveBooked.DstAddress = new Shared.Business.Models.BaAddress { Lat = 10.78f, Lng = 106.7f, FormattedAddress = "Nhà thờ Đức Bà" };
             SessionStore.ActiveBooked.DistanceAb = 2350;
-            Tap("StartMarkerId");
+            AppFixture.Tap("StartMarkerId");
             var confirm = Fragment<ConfirmFragmentOldUiViewModel>(page);
             Assert.Equal(booking.Property.FromAddressVm.Text, confirm.FromAddress);
             Assert.Equal(SessionStore.ActiveBooked.Route.VehicleTypes[0].VehicleId, confirm.ActiveVehicleTypeModel.VehicleType.VehicleId);
@@ -81,10 +73,10 @@ namespace TordeNex.Tests.App
             AppFixture.Restart();
             var booking = Fragment<BookingFragmentOldUiViewModel>(Page());
             var vehicle = booking.VehicleTypeList.First(v => booking.GetPrice(v, SessionStore.ActiveBooked.Company) != null);
-            Tap(booking.VehicleTypeList.First(v => v != vehicle).VehicleName);
-            Tap(vehicle.VehicleName);
+            AppFixture.Tap(booking.VehicleTypeList.First(v => v != vehicle).VehicleName);
+            AppFixture.Tap(vehicle.VehicleName);
             Assert.False(booking.IsVisiblePrice);
-            Tap(vehicle.VehicleName);
+            AppFixture.Tap(vehicle.VehicleName);
             Assert.True(booking.IsVisiblePrice);
             var price = booking.GetPrice(vehicle, SessionStore.ActiveBooked.Company).PriceJsonResult;
             PriceTableViewModel table = null;
@@ -95,7 +87,7 @@ namespace TordeNex.Tests.App
             var taxis = booking.VehicleTypeList.Select(v => v.VehicleName).ToList();
             var other = SessionStore.ActiveBooked.ActiveRegion.Routes.First(r => r.RouteId != SessionStore.ActiveBooked.Route.RouteId);
 
-            Tap(SessionStore.GetDefaultStrings(other.RouteNameVi, other.RouteNameEn));
+            AppFixture.Tap(SessionStore.GetDefaultStrings(other.RouteNameVi, other.RouteNameEn));
             Assert.Equal(other.RouteId, SessionStore.ActiveBooked.Route.RouteId);
             Assert.NotEqual(taxis, booking.VehicleTypeList.Select(v => v.VehicleName).ToList());
         }

@@ -33,14 +33,6 @@ namespace TordeNex.Tests.App
 
         public void Dispose() => VersionDataDao.DeleteAll();
 
-        private static void Tap(string text)
-        {
-            var tapped = false;
-            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
-            Assert.True(tapped, text);
-            Thread.Sleep(600); // commands ignore a second tap within 500 ms
-        }
-
         private static BookingPageViewModel Page => AppFixture.Page.BindingContext as BookingPageViewModel;
 
         /// <summary>The app started at the fix, its confirmation open (the pin tapped), with the goods order or not; then Book.</summary>
@@ -50,9 +42,9 @@ namespace TordeNex.Tests.App
             var server = AppFixture.StartServer();
             AppFixture.Restart();
             AppFixture.WaitFor(() => Page?.FragmentViewModel is BookingFragmentOldUiViewModel && SessionStore.ActiveBooked.SrcAddress != null);
-            Tap("StartMarkerId");
+            AppFixture.Tap("StartMarkerId");
             SessionStore.ActiveBooked.OrderTrip = order;
-            Tap(Strings.BookTaxiBtn);
+            AppFixture.Tap(Strings.BookTaxiBtn);
             return server;
         }
 
@@ -93,7 +85,7 @@ namespace TordeNex.Tests.App
             using (BookAt(21.0285, 105.8542, new OrderTrip()))
             {
                 AppFixture.WaitFor(() => Buttons().Contains(Strings.BookButtonNew) && Buttons().Contains(Strings.BtnBack));
-                Tap(Strings.BtnBack);
+                AppFixture.Tap(Strings.BtnBack);
                 AppFixture.WaitFor(() => Page.FragmentViewModel is Shared.Business.Components.Branch.OldUI.Confirm.ConfirmFragmentOldUiViewModel);
             }
         }
@@ -111,7 +103,7 @@ namespace TordeNex.Tests.App
             AndroidDevice.RunOnMain(() => jalbeTor.RetryBooking(false, false));
             AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.NoCarWithFavoriteCompany));
             Assert.Equal(new[] { company.CompanyKey }, jalbeTor.LastFavourites);
-            Tap(Strings.BtnBookOtherCompany);
+            AppFixture.Tap(Strings.BtnBookOtherCompany);
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.IsRetryOtherCompany && jalbeTor.LastFavourites.Count == 0);
         }
 

@@ -41,14 +41,6 @@ namespace TordeNex.Tests.App
         /// <summary>The next start syncs every table again: the style set here is forgotten.</summary>
         public void Dispose() => VersionDataDao.DeleteAll();
 
-        private static void Tap(string text)
-        {
-            var tapped = false;
-            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
-            Assert.True(tapped, text);
-            Thread.Sleep(600); // commands ignore a second tap within 500 ms
-        }
-
         /// <summary>A backend that knows the phone (password "pw"), the phone signed in, and the app on its quick-booking fragment with the pickup set.</summary>
         private static async Task<BackendServer> SignedInOnQuickBooking()
         {
@@ -68,13 +60,13 @@ namespace TordeNex.Tests.App
         /// <summary>Book on the quick-booking fragment, then the destination picked in the confirmation's row.</summary>
         private static BookingConfirmFragmentViewModel ConfirmTo(string text, string place)
         {
-            Tap(Strings.BookTaxiBtn);
+            AppFixture.Tap(Strings.BookTaxiBtn);
             AppFixture.WaitFor(() => Fragment<BookingConfirmFragmentViewModel>() != null);
-            Tap(Strings.ToAddressHint);
+            AppFixture.Tap(Strings.ToAddressHint);
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.Search.SearchAddressV2Page);
             AndroidDevice.RunOnMain(() => TextScreen.Type(Strings.SSearchToTitle + " " + text));
             AppFixture.WaitFor(() => TextScreen.Elements(AppFixture.Page).OfType<Xamarin.Forms.Label>().Any(l => l.Text == place));
-            Tap(place);
+            AppFixture.Tap(place);
             var confirm = Fragment<BookingConfirmFragmentViewModel>();
             AppFixture.WaitFor(() => confirm.ConfirmBookingProperty.ActiveVehicleTypeModel?.PriceEstimate?.IsVisible == true);
             return confirm;
@@ -94,9 +86,9 @@ namespace TordeNex.Tests.App
             Assert.Equal(NavigationType.Close, confirm.BookingPageViewModel.Header.NavigationType);
 
             var other = SessionStore.ActiveBooked.Route.VehicleTypes.First(t => t.VehicleId != SessionStore.ActiveBooked.VehicleType.VehicleId);
-            Tap(confirm.ConfirmBookingProperty.ActiveVehicleTypeModel.VehicleName);
+            AppFixture.Tap(confirm.ConfirmBookingProperty.ActiveVehicleTypeModel.VehicleName);
             AppFixture.WaitFor(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is VehicleTypePopup);
-            Tap(BookingUtils.GetName(other, SessionStore.Current.Language));
+            AppFixture.Tap(BookingUtils.GetName(other, SessionStore.Current.Language));
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.VehicleType.VehicleId == other.VehicleId);
             Assert.Equal(Shared.Business.Utils.FormatNumber(prices.Single(p => p.CarType == other.VehicleId).Price), Estimate(confirm));
         }
@@ -107,17 +99,17 @@ namespace TordeNex.Tests.App
             using var server = await SignedInOnQuickBooking();
             var confirm = ConfirmTo("landmark", "Landmark 81");
             var before = Estimate(confirm);
-            Tap(Strings.BookPromotionTitle);
+            AppFixture.Tap(Strings.BookPromotionTitle);
             AppFixture.WaitFor(() => AppFixture.Page is PromotionPage page && ((PromotionPageViewModel)page.BindingContext).DataSet?.Count > 0);
-            Tap(Strings.SUsePromotion); // the first code
+            AppFixture.Tap(Strings.SUsePromotion); // the first code
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.IsValidPromotion() && Estimate(confirm) != before);
             var code = SessionStore.ActiveBooked.PromotionStore.Code;
             Assert.Equal(code, confirm.ConfirmBookingProperty.PromotionViewModel.Text);
             Assert.True(confirm.ConfirmBookingProperty.ActiveVehicleTypeModel.ShowOriginPrice);
 
-            Tap(code);
+            AppFixture.Tap(code);
             AppFixture.WaitFor(() => AppFixture.Page is PromotionPage page && ((PromotionPageViewModel)page.BindingContext).DataSet?.Count > 0);
-            Tap(Strings.SUsePromotionAfter);
+            AppFixture.Tap(Strings.SUsePromotionAfter);
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.PromotionStore == null && Estimate(confirm) == before);
         }
 
@@ -127,7 +119,7 @@ namespace TordeNex.Tests.App
             AndroidDevice.SetLocation(10.7725, 106.698); // at Chợ Bến Thành
             using var server = await SignedInOnQuickBooking();
             var confirm = ConfirmTo("cho ben thanh", "Chợ Bến Thành");
-            Tap(Strings.BookTaxiBtn);
+            AppFixture.Tap(Strings.BookTaxiBtn);
             AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.ErrorSameRoute));
             Assert.Empty(AddressHistoryDao.GetAddressHistory()); // not booked
         }
@@ -138,7 +130,7 @@ namespace TordeNex.Tests.App
             using var server = await SignedInOnQuickBooking();
             SessionStore.User.IsActive = false;
             SessionStore.ActiveBooked.PromotionStore = new PromotionStore { Code = "WELCOME20" };
-            Tap(Strings.QuickBooking);
+            AppFixture.Tap(Strings.QuickBooking);
             AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.BookCreateUserAlert));
             Assert.Null(SessionStore.ActiveBooked.PromotionStore);
             Assert.True(SessionStore.ActiveBooked.VehicleType.IsAll() || SessionStore.ActiveBooked.VehicleType == SessionStore.ActiveBooked.Route.VehicleTypes[0]);

@@ -35,14 +35,6 @@ namespace TordeNex.Tests.App
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
         }
 
-        private static void Tap(string text)
-        {
-            var tapped = false;
-            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
-            Assert.True(tapped, text);
-            Thread.Sleep(600); // commands ignore a second tap within 500 ms
-        }
-
         private static void Type(string fieldAndText)
         {
             var typed = false;
@@ -60,7 +52,7 @@ namespace TordeNex.Tests.App
         private static SearchAddressViewModelV2 OpenSearch(string row)
         {
             BookingPage();
-            Tap(row);
+            AppFixture.Tap(row);
             AppFixture.WaitFor(() => AppFixture.Page is SearchAddressV2Page page && ((SearchAddressViewModelV2)page.BindingContext).HomeAddressHistory != null);
             return (SearchAddressViewModelV2)AppFixture.Page.BindingContext;
         }
@@ -84,7 +76,7 @@ namespace TordeNex.Tests.App
             Type(Strings.SSearchToTitle + "  cong xa paris ");
             Assert.Same(found, search.AddressDatas); // the same text again comes from the cache
 
-            Tap("Nhà thờ Đức Bà");
+            AppFixture.Tap("Nhà thờ Đức Bà");
             var booking = BookingPage();
             AppFixture.WaitFor(() => booking.Property.ToAddressVm.Text?.Contains("Công xã Paris") == true);
             Assert.Equal(10.7798, SessionStore.ActiveBooked.DstAddress.Lat, 3);
@@ -103,16 +95,16 @@ namespace TordeNex.Tests.App
             using var server = AppFixture.StartServer();
             AppFixture.Restart();
             var search = OpenSearch(Strings.ToAddressHint);
-            Tap(Strings.SearchAddressHome);
+            AppFixture.Tap(Strings.SearchAddressHome);
             Assert.Equal(FavoriteSearch.Home, search.ViewKind.FavoriteSearch);
             Type(Strings.SSearchAddressHome + " landmark");
             AppFixture.WaitFor(() => search.VisibilityListView);
-            Tap("Landmark 81");
+            AppFixture.Tap("Landmark 81");
 
             search = OpenSearch("icon f002");
             Assert.Equal("720A Điện Biên Phủ, Phường 22, Bình Thạnh, Hồ Chí Minh", search.HomeAddressHistory.AddressDisplay);
             Assert.Empty(search.AddressHistoryPriority); // a home is no favourite
-            Tap("icon f2ed");
+            AppFixture.Tap("icon f2ed");
             AppFixture.WaitFor(() => search.HomeAddressHistory.AddressDisplay == Strings.SearchAddAddress);
         }
 
@@ -122,14 +114,14 @@ namespace TordeNex.Tests.App
             using var server = AppFixture.StartServer();
             AppFixture.Restart();
             OpenSearch("icon f002");
-            Tap("icon f276");
+            AppFixture.Tap("icon f276");
             SearchAddressOnMapModalViewModel map = null;
             AppFixture.WaitFor(() => (map = AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as SearchAddressOnMapModalViewModel) != null);
             AppFixture.WaitFor(() => map.GymAddress?.StartsWith("Chợ Bến Thành") == true && map.ShowActionConfirm);
             AndroidDevice.SetLocation(10.7949, 106.7218);
-            Tap("icon f601"); // my location
+            AppFixture.Tap("icon f601"); // my location
             AppFixture.WaitFor(() => map.GymAddress.StartsWith("Landmark 81"));
-            Tap(Strings.SearchAddressToConfirmFrom);
+            AppFixture.Tap(Strings.SearchAddressToConfirmFrom);
 
             var booking = BookingPage();
             AppFixture.WaitFor(() => booking.Property.FromAddressVm.Text == map.GymAddress && AppFixture.App.MainPage.Navigation.ModalStack.Count == 0);
@@ -155,7 +147,7 @@ namespace TordeNex.Tests.App
             AppFixture.WaitFor(() => AppFixture.Page.Title == Strings.BookAddressTo);
             var map = (SearchAddressOnMapViewModel)AppFixture.Page.BindingContext;
             AppFixture.WaitFor(() => map.GymAddress?.StartsWith("Nhà thờ Đức Bà") == true);
-            Tap(StringUpper.SearchAddressToConfirmTo);
+            AppFixture.Tap(StringUpper.SearchAddressToConfirmTo);
             AppFixture.WaitFor(() => picked != null);
             Assert.Equal(map.GymAddress, picked.FormattedAddress);
             Assert.Equal(10.7798, picked.Lat, 3);

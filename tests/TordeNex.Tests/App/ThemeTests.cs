@@ -35,14 +35,6 @@ namespace TordeNex.Tests.App
         /// <summary>The next start syncs every table again: the theme set here is forgotten.</summary>
         public void Dispose() => VersionDataDao.DeleteAll();
 
-        private static void Tap(string text)
-        {
-            var tapped = false;
-            AndroidDevice.RunOnMain(() => tapped = TextScreen.Tap(text));
-            Assert.True(tapped, text);
-            Thread.Sleep(600); // commands ignore a second tap within 500 ms
-        }
-
         private static BookingPageViewModel Page => AppFixture.Page.BindingContext as BookingPageViewModel;
 
         /// <summary>The app started with the theme; its booking page up once the strategy is the theme's (ready).</summary>
@@ -61,13 +53,13 @@ namespace TordeNex.Tests.App
         public void JalbeTorFavouriteCompaniesAreStoredAndAskedFirst()
         {
             using var server = StartTheme("TordeNex", next => next is JalbeTorNextFragment, style: "JalbeTor"); // JalbeTor is a style bit
-            Tap(Strings.BookTaxiBtn);
+            AppFixture.Tap(Strings.BookTaxiBtn);
             AppFixture.WaitFor(() => Page.FragmentViewModel is BookingConfirmFragmentViewModel);
-            Tap(Strings.BookCompanyTitle);
+            AppFixture.Tap(Strings.BookCompanyTitle);
             AppFixture.WaitFor(() => AppFixture.Page is FavoriteCompanyPage);
             var companies = (FavoriteCompanyViewModel)AppFixture.Page.BindingContext;
-            Tap("TordeNex Express");
-            Tap(Strings.BtnConfirm);
+            AppFixture.Tap("TordeNex Express");
+            AppFixture.Tap(Strings.BtnConfirm);
             AppFixture.WaitFor(() => Page != null);
             var chosen = companies.DataSet.Where(m => m.IsActive).Select(m => m.Company.CompanyKey).OrderBy(k => k).ToList();
             Assert.Contains(3, chosen); // with the group row too when it was the only company under it shown
@@ -80,10 +72,10 @@ namespace TordeNex.Tests.App
         {
             using var server = StartTheme("CynoVan", next => next is Shared.Business.PartnerComponents.CynoVan.Book.NextFragmentOfXt);
             Assert.IsType<Shared.Business.PartnerComponents.CynoVan.Book.BookingConfirmOfXtViewModel>(Page.FragmentViewModel);
-            Tap(Strings.FavoriteLocationDashboard);
+            AppFixture.Tap(Strings.FavoriteLocationDashboard);
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.PartnerComponents.CynoVan.HighlightLocation.HighlightLocationPage);
             var places = (Shared.Business.PartnerComponents.CynoVan.HighlightLocationPageViewModel)AppFixture.Page.BindingContext;
-            Tap(Strings.AddFavoritePoint);
+            AppFixture.Tap(Strings.AddFavoritePoint);
             Shared.Business.PartnerComponents.CynoVan.HighlightLocation.AddFavouriteLocationModalViewModel add = null;
             AppFixture.WaitFor(() => (add = AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as Shared.Business.PartnerComponents.CynoVan.HighlightLocation.AddFavouriteLocationModalViewModel)?.ShowActionConfirm == true);
             AndroidDevice.RunOnMain(() => add.AutoCompleteVm.TextChangeCommand.Execute("landmark"));
@@ -95,9 +87,9 @@ namespace TordeNex.Tests.App
             AndroidDevice.RunOnMain(() => add.ConfirmAddressCommand.Execute(null));
             AppFixture.WaitFor(() => places.DataSet?.Count == 1 && AppFixture.App.MainPage.Navigation.ModalStack.Count == 0);
 
-            Tap("Landmark 81");
+            AppFixture.Tap("Landmark 81");
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.DstAddress?.FormattedAddress?.StartsWith("Landmark 81") == true);
-            Tap(Strings.FavoriteLocationDashboard);
+            AppFixture.Tap(Strings.FavoriteLocationDashboard);
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.PartnerComponents.CynoVan.HighlightLocation.HighlightLocationPage page
                                      && (places = (Shared.Business.PartnerComponents.CynoVan.HighlightLocationPageViewModel)page.BindingContext).DataSet?.Count == 1);
             AndroidDevice.RunOnMain(() => places.DeleteFavouriteCommand.Execute(places.DataSet[0]));
