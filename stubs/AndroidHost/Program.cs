@@ -3,6 +3,7 @@
 // touches from standard input.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -46,7 +47,7 @@ namespace TordeNex.AndroidHost
 
         public void Stop() => _timer?.Dispose();
 
-        /// <summary>The screen as text, read on the main thread.</summary>
+        /// <summary>The screen as text, read on the main thread, under the tray's notifications.</summary>
         public string Screen()
         {
             string text = null;
@@ -56,7 +57,18 @@ namespace TordeNex.AndroidHost
                 Xamarin.Forms.Platform.Android.FormsAppCompatActivity => TextScreen.Render(),
                 var activity => $"== {activity.GetType().Name} =="
             });
+            foreach (var notification in AndroidDevice.Notifications) text = $"(notification {notification})\n" + text;
             return text;
+        }
+
+        /// <summary>A tap on a notification of the tray (by its title): it sends its intent and, if it auto-cancels, leaves the tray.</summary>
+        private static bool TapNotification(string title)
+        {
+            var notification = AndroidDevice.Notifications.LastOrDefault(n => n.Title == title || n.ToString() == title);
+            if (notification == null) return false;
+            if (notification.AutoCancel) AndroidDevice.CancelNotification(notification.Id);
+            notification.ContentIntent?.Send();
+            return true;
         }
 
         /// <summary>Prints the screen when it changed since it was last printed (or always, when forced).</summary>
@@ -87,7 +99,8 @@ namespace TordeNex.AndroidHost
                     Refresh(true);
                     return true;
                 case "tap":
-                    AndroidDevice.RunOnMain(() => ok = TextScreen.Tap(rest));
+                    AndroidDevice.RunOnMain(() => ok = AndroidDevice.CurrentActivity is Xamarin.Forms.Platform.Android.FormsAppCompatActivity && TextScreen.Tap(rest));
+                    ok = ok || TapNotification(rest);
                     break;
                 case "type":
                     AndroidDevice.RunOnMain(() => ok = TextScreen.Type(rest));

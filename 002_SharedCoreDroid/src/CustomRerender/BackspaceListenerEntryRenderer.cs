@@ -5,6 +5,8 @@ using Shared.Core.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(BackspaceListenerEntry), typeof(Shared.Core.Droid.CustomRerender.BackspaceListenerEntryRenderer))]
+
 namespace Shared.Core.Droid.CustomRerender
 {
     public class BackspaceListenerEntryRenderer : JEntryRendered

@@ -29,21 +29,20 @@ using Platform = Xamarin.Essentials.Platform;
 namespace Shared.Core.Droid.Dependency
 {
     /// <summary>
-    /// Android implementation of INativeHelper. It captures the app context, the current
-    /// BaseActivity and the device RAM size once, at construction.
+    /// Android implementation of INativeHelper. It captures the app context and the device RAM
+    /// size once, at construction; the activity is the one in front at each call.
     /// </summary>
     public class NativeHelperAndroid : Shared.Core.Dependency.INativeHelper
     {
         private readonly Context _context;
-        private readonly BaseActivity _activity;
+        // Throws if the current activity is not a BaseActivity.
+        private BaseActivity _activity => (BaseActivity)Platform.CurrentActivity;
         private readonly long _totalMemory;
         private readonly TelephonyManager _telephonyManager;
 
         public NativeHelperAndroid()
         {
             _context = Xamarin.Essentials.Platform.AppContext;
-            // Throws if the current activity is not a BaseActivity.
-            _activity = ((BaseActivity)Platform.CurrentActivity);
             _totalMemory = GetSizeRam();
             _telephonyManager = (TelephonyManager)Xamarin.Essentials.Platform.AppContext.GetSystemService(Context.TelephonyService);
         }

@@ -13,9 +13,11 @@ namespace Shared.Core.FcmApns
         public bool IsForeground { get; set; }
     }
 
-    /// <summary>The phone's notifications: a notification the app gets while it runs.</summary>
+    /// <summary>The phone's notifications: one shown in the tray, and one the app gets while it runs.</summary>
     public interface INotificationManager
     {
+        int PushNotification(NotificationEventArgs notificationEventArgs);
+
         void ReceiveNotification(NotificationEventArgs notificationEventArgs);
     }
 
@@ -29,9 +31,7 @@ namespace Shared.Core.FcmApns
     {
         public static INotificationManager Current => DependencyService.Get<INotificationManager>();
 
-        /// <summary>A push message that came while the app runs; no page of the app lists them yet.</summary>
-        public static void AddNotification(NotificationEventArgs notification)
-        {
-        }
+        /// <summary>A push message that came while the app runs: the tray shows it, as it does for the app in the background.</summary>
+        public static void AddNotification(NotificationEventArgs notification) => Current?.PushNotification(notification);
     }
 }

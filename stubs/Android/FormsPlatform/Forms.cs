@@ -1,6 +1,6 @@
 // Stand-in for the phone API (Xamarin.Forms.Platform.Android, not available here): Forms.Init, which
 // gives Xamarin.Forms its platform services (main looper, timers, named sizes...), the phone idiom,
-// the system resources and every [assembly: Dependency] of the app.
+// the system resources, every [assembly: Dependency] of the app and its exported renderers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +61,7 @@ namespace Xamarin.Forms
                 if (assembly.IsDynamic) continue;
                 foreach (var attribute in assembly.GetCustomAttributes<DependencyAttribute>())
                     register.MakeGenericMethod((Type)implementor.GetValue(attribute)).Invoke(null, null);
+                Registrar.RegisterRenderers(assembly.GetCustomAttributes<HandlerAttribute>().ToArray());
             }
         }
 

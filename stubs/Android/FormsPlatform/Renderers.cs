@@ -128,11 +128,15 @@ namespace Xamarin.Forms.Platform.Android
         private static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> Renderers =
             new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
 
-        /// <summary>The element's renderer; an element shown without a custom one gets a plain renderer.</summary>
+        /// <summary>The element's renderer: the one exported for its type ([assembly: ExportRenderer]), else a plain one.</summary>
         public static IVisualElementRenderer GetRenderer(VisualElement element)
         {
             if (Renderers.TryGetValue(element, out var renderer)) return renderer;
-            renderer = new DefaultRenderer(global::Android.App.AndroidDevice.CurrentActivity ?? global::Android.App.Application.Context);
+            var context = global::Android.App.AndroidDevice.CurrentActivity ?? global::Android.App.Application.Context;
+            var exported = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerTypeForObject(element);
+            renderer = exported != null && typeof(IVisualElementRenderer).IsAssignableFrom(exported)
+                ? (IVisualElementRenderer)Activator.CreateInstance(exported, context)
+                : new DefaultRenderer(context);
             renderer.SetElement(element);
             return renderer;
         }
@@ -161,5 +165,17 @@ namespace Xamarin.Forms.Platform.Android
     {
         public static global::Android.Graphics.Color ToAndroid(this Color self) =>
             new global::Android.Graphics.Color((int)(self.R * 255), (int)(self.G * 255), (int)(self.B * 255), (int)(self.A * 255));
+    }
+}
+
+namespace Xamarin.Forms
+{
+    /// <summary>[assembly: ExportRenderer(typeof(View), typeof(Renderer))]: the renderer Platform.GetRenderer makes for that view.</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
+        {
+        }
     }
 }

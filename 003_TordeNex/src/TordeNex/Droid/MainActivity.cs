@@ -20,6 +20,7 @@ namespace TordeNex.Droid
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            new Xamarin.CommunityToolkit.Initializer.XCTInitCaller().CallInit();
             LoadApplication(new App());
         }
     }

@@ -28,6 +28,7 @@ namespace Android.App
         private static Application _application;
         private static (Activity Caller, Intent Intent, int RequestCode)? _external;
         private static string _packageName;
+        private static int _pushes;
 
         static AndroidDevice()
         {
@@ -374,6 +375,12 @@ namespace Android.App
             lock (Granted) Granted.UnionWith(permissions);
         }
 
+        /// <summary>The user takes permissions back in the app's settings.</summary>
+        public static void Revoke(params string[] permissions)
+        {
+            lock (Granted) Granted.ExceptWith(permissions);
+        }
+
         public static bool IsGranted(string permission)
         {
             if ((int)Build.VERSION.SdkInt < 23) return true;
@@ -501,13 +508,14 @@ namespace Android.App
                 .FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var intent = new Intent(Intent.ActionMain) { ComponentType = launcher };
             foreach (var pair in message.Data) intent.PutExtra(pair.Key, pair.Value);
+            var number = Interlocked.Increment(ref _pushes);
             PostNotification(new Notification
             {
-                Id = -Tray.Count - 1,
+                Id = -number,
                 Title = title,
                 Text = body,
                 AutoCancel = true,
-                ContentIntent = PendingIntent.GetActivity(Application, -1000 - Tray.Count, intent, 0)
+                ContentIntent = PendingIntent.GetActivity(Application, -1000 - number, intent, 0)
             });
         }
 
@@ -527,7 +535,7 @@ namespace Android.App
             Looper.MainLooper.Post(RaiseChanged);
         }
 
-        internal static void CancelNotification(int id)
+        public static void CancelNotification(int id)
         {
             lock (Tray) Tray.RemoveAll(n => n.Id == id);
         }
