@@ -36,6 +36,15 @@ namespace TordeNex.Tests.App
 
         public Launcher Launcher { get; }
 
+        public static readonly string[] LocationPermissions = { "android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION" };
+
+        /// <summary>The phone as a test starts: online, with the location permission.</summary>
+        public static void PhoneOnline()
+        {
+            AndroidDevice.NetworkAvailable = true;
+            AndroidDevice.Grant(LocationPermissions);
+        }
+
         public static TordeNex.App App => (TordeNex.App)FormsAppCompatActivity.CurrentApplication;
 
         /// <summary>The page in front of the navigation (popups aside).</summary>

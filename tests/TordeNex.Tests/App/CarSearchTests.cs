@@ -24,8 +24,7 @@ namespace TordeNex.Tests.App
     {
         public CarSearchTests(AppFixture app)
         {
-            AndroidDevice.NetworkAvailable = true;
-            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            AppFixture.PhoneOnline();
             UserDao.DeleteAll();
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
             VersionDataDao.DeleteAll(); // the sync brings this server's TCP port

@@ -16,8 +16,7 @@ namespace TordeNex.Tests.App
     {
         public LoadScreenTests(AppFixture app)
         {
-            AndroidDevice.NetworkAvailable = true;
-            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            AppFixture.PhoneOnline();
             UserDao.DeleteAll();
         }
 

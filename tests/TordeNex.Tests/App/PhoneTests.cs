@@ -27,14 +27,12 @@ namespace TordeNex.Tests.App
     [Collection("App")]
     public class PhoneTests
     {
-        private static readonly string[] Location = { "android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION" };
         private readonly AppFixture _app;
 
         public PhoneTests(AppFixture app)
         {
             _app = app;
-            AndroidDevice.NetworkAvailable = true;
-            AndroidDevice.Grant(Location);
+            AppFixture.PhoneOnline();
             UserDao.DeleteAll();
         }
 
@@ -101,7 +99,7 @@ namespace TordeNex.Tests.App
             using var server = AppFixture.StartServer();
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
             AndroidDevice.SetLocation(10.7726, 106.6981);
-            AndroidDevice.Revoke(Location);
+            AndroidDevice.Revoke(AppFixture.LocationPermissions);
             AndroidDevice.PermissionAnswer = _ => false;
             try
             {
@@ -109,17 +107,17 @@ namespace TordeNex.Tests.App
                 AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.LocationPermissionAlert));
                 AppFixture.Tap(Shared.Core.Resources.Strings.BtnOk);
                 AppFixture.WaitFor(() => AppFixture.PopupText.Contains(Strings.LocationPermissionAlert));
-                Assert.False(AndroidDevice.IsGranted(Location[0]));
+                Assert.False(AndroidDevice.IsGranted(AppFixture.LocationPermissions[0]));
 
                 AndroidDevice.PermissionAnswer = _ => true;
                 AppFixture.Tap(Shared.Core.Resources.Strings.BtnOk);
                 AppFixture.WaitFor(() => AppFixture.Page.Title == StringExtended.AppName);
-                Assert.True(AndroidDevice.IsGranted(Location[0]));
+                Assert.True(AndroidDevice.IsGranted(AppFixture.LocationPermissions[0]));
             }
             finally
             {
                 AndroidDevice.PermissionAnswer = _ => true;
-                AndroidDevice.Grant(Location);
+                AndroidDevice.Grant(AppFixture.LocationPermissions);
             }
         }
 

@@ -31,8 +31,7 @@ namespace TordeNex.Tests.App
 
         public QuickBookingTests(AppFixture app)
         {
-            AndroidDevice.NetworkAvailable = true;
-            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            AppFixture.PhoneOnline();
             AndroidDevice.SetLocation(10.7726, 106.6981);
             UserDao.DeleteAll();
             VersionDataDao.DeleteAll(); // the sync sends the configs again, with the style below

@@ -17,8 +17,7 @@ namespace TordeNex.Tests.App
     {
         public SupportTests(AppFixture app)
         {
-            AndroidDevice.NetworkAvailable = true;
-            AndroidDevice.Grant("android.permission.ACCESS_FINE_LOCATION", "android.permission.ACCESS_COARSE_LOCATION");
+            AppFixture.PhoneOnline();
             AndroidDevice.SetLocation(10.7726, 106.6981);
             UserDao.DeleteAll();
             BaseRepository.Instance.Add(new User { Phone = "0900000001", IsActive = true });
