@@ -12,7 +12,7 @@ namespace Shared.Connect.Http
         Topup = 2,
         [System.ComponentModel.Description("Đổi điểm")]
         Exchange =3,
-        [System.ComponentModel.Description("Failed")]
+        [System.ComponentModel.Description("Thất bại")]
         Fail = 4
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Shared.Business.Storage;
 using Shared.Business.Storage.Preference;
 using Shared.Core.Dialog;
@@ -16,9 +17,17 @@ namespace Shared.Business.Languages
             set
             {
                 SharedCache.Language = value;
-                SessionStore.Current.Language = value;
+                Apply();
                 Changed?.Invoke(value);
             }
+        }
+
+        /// <summary>The session's names and both Strings tables take the active language (at start and at each pick).</summary>
+        public static void Apply()
+        {
+            var language = Active;
+            SessionStore.Current.Language = language;
+            Resources.Strings.Culture = Core.Resources.Strings.Culture = CultureInfo.GetCultureInfo(language == Language.Vi ? "vi" : "en");
         }
 
         public static string NameOf(Language language) => language == Language.Vi ? "Tiếng Việt" : "English";

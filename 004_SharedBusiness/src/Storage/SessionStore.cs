@@ -56,6 +56,7 @@ namespace Shared.Business.Storage
         {
             User = new User();
             Current = new SessionData();
+            LanguageManager.Apply();
             ActiveBooked = new ActiveBookedStore();
             _minorDomain = false;
             ApplyConfig();

@@ -7,5 +7,14 @@ namespace Shared.Core.Resources
     {
         /// <summary>location-arrow.</summary>
         public const string LocationArrowOne = "\uf124";
+
+        /// <summary>history.</summary>
+        public const string History = "\uf1da";
+
+        /// <summary>id-card.</summary>
+        public const string IdCard = "\uf2c2";
+
+        /// <summary>headset.</summary>
+        public const string Headset = "\uf590";
     }
 }

@@ -101,6 +101,34 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
+        public void PickedLanguageTurnsTheSignInPageAndTheNextIntoItAndOutlivesARestart()
+        {
+            using var server = AppFixture.StartServer();
+            AppFixture.Restart();
+            try
+            {
+                ViewModel<SignInPageViewModel>("Sign in");
+                Tap("English"); // the page's language button opens the picker
+                Tap("Tiếng Việt");
+                ViewModel<SignInPageViewModel>("Đăng nhập");
+                AndroidDevice.RunOnMain(() => Assert.Contains("[Tiếp tục]", TextScreen.Render()));
+                Tap("Đăng ký");
+                ViewModel<SignUpPageViewModel>("Đăng ký");
+
+                AppFixture.Restart();
+                ViewModel<SignInPageViewModel>("Đăng nhập");
+                Tap("Tiếng Việt");
+                Tap("English");
+                ViewModel<SignInPageViewModel>("Sign in");
+                AndroidDevice.RunOnMain(() => Assert.Contains("[Continue]", TextScreen.Render()));
+            }
+            finally
+            {
+                SharedCache.Language = null;
+            }
+        }
+
+        [Fact]
         public async Task KnownPhoneGetsTheCodePageAndOnlyTheRightCodeSignsIn()
         {
             const string phone = "0911000002";

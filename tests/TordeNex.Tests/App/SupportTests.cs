@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TordeNex.Tests.App
 {
-    /// <summary>The support topics (GetCustomerHelper), the member card (CustGetCardDetail) and the trip history (OnlineHistoryV3), which no menu of the app opens.</summary>
+    /// <summary>The support topics (GetCustomerHelper), the member card (CustGetCardDetail) and the trip history (OnlineHistoryV3), which the booking page's drawer opens.</summary>
     [Collection("App")]
     public class SupportTests
     {
@@ -76,6 +76,21 @@ namespace TordeNex.Tests.App
             Assert.Equal(new[] { "TN-A3", "TN-A2", "TN-A1" }, history.DataSet.Select(t => t.BookCode));
             AndroidDevice.RunOnMain(() => history.DeleteCommand.Execute(history.DataSet[0]));
             AppFixture.WaitFor(() => history.DataSet.Count == 2);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task DrawerListsTheHistoryMemberCardAndSupportAndEachOpensItsPageOverBooking()
+        {
+            using var server = await SignedIn("0900000001");
+            foreach (var name in new[] { Shared.Business.Resources.Strings.HistoryTitle, Shared.Business.Resources.Strings.MemberCardTitle, Shared.Business.Resources.Strings.SSupport })
+            {
+                AppFixture.Tap("icon f0c9");
+                AppFixture.Tap(name);
+                AppFixture.WaitFor(() => AppFixture.Page.Title == name);
+                AndroidDevice.Back();
+                AppFixture.WaitFor(() => AppFixture.Page.Title == Shared.Business.Resources.StringExtended.AppName);
+                AndroidDevice.RunOnMain(() => Assert.DoesNotContain(name, TextScreen.Render())); // the drawer closed
+            }
         }
 
         [Fact]

@@ -2,14 +2,19 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Shared.Business.Components.Home.Book;
 using Shared.Business.Components.Home.Main.Maps;
+using Shared.Business.Components.MemberCard;
 using Shared.Business.Components.Register;
+using Shared.Business.Components.Support;
 using Shared.Business.Storage;
 using Shared.Business.Utilities;
 using Shared.Core.JLocation;
 using Shared.Core.MVVM;
+using Shared.Core.Resources;
 using Shared.Core.Widget;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
+using Strings = Shared.Business.Resources.Strings;
 
 namespace Shared.Business.Components.Home.Main
 {
@@ -108,12 +113,14 @@ namespace Shared.Business.Components.Home.Main
         private readonly BookingPageViewModel _page;
         private string _iconNameMenu = IconMenu;
         private bool _isBack;
+        private JNavigationDrawer _drawer;
 
         public HeaderViewModel(BookingPageViewModel page)
         {
             _page = page;
             MenuCommand = new DelegateCommand<JNavigationDrawer>(drawer =>
             {
+                _drawer = drawer;
                 if (!_isBack) drawer?.ToggleDrawer();
                 else if ((_page.FragmentViewModel as BookingFragmentViewModel)?.OnBackButtonPressed() != true)
                 {
@@ -122,6 +129,23 @@ namespace Shared.Business.Components.Home.Main
                 }
             });
             AccountInfoTapCommand = new DelegateCommand(RegisterUtils.ShowAccountPage, 500);
+            DrawerMenus = new ObservableCollection<object>
+            {
+                new DrawerMenuItem(FontAwesome.History, Strings.HistoryTitle, () => new LfContentPage
+                {
+                    Title = Strings.HistoryTitle,
+                    Content = new ScrollView { Content = PageMap.NavigationNextPage.GetDashboardHistoryTabView(false) }
+                }),
+                new DrawerMenuItem(FontAwesome.IdCard, Strings.MemberCardTitle, () => new MemberCardPage()),
+                new DrawerMenuItem(FontAwesome.Headset, Strings.SSupport, () => new SupportPage())
+            };
+            // A row tapped closes the drawer and opens its page over the booking page.
+            MenuItemTapCommand = new DelegateCommand<ItemTappedEventArgs>(args =>
+            {
+                if (!(args?.ItemData is DrawerMenuItem item)) return;
+                if (_drawer != null) _drawer.IsOpen = false;
+                PageMap.Next(item.Page());
+            }, 500);
         }
 
         public string Title => Resources.StringExtended.AppName;
@@ -140,9 +164,10 @@ namespace Shared.Business.Components.Home.Main
 
         public ICommand AccountInfoTapCommand { get; }
 
-        public ObservableCollection<object> DrawerMenus { get; } = new ObservableCollection<object>();
+        /// <summary>The drawer's menu: trip history, member card, support.</summary>
+        public ObservableCollection<object> DrawerMenus { get; }
 
-        public ICommand MenuItemTapCommand { get; } = new DelegateCommand(null);
+        public ICommand MenuItemTapCommand { get; }
 
         /// <summary>Menu: the icon opens the drawer; Back and Close: the fragment (or the booking fragment) takes the tap.</summary>
         public NavigationType NavigationType { get; private set; } = NavigationType.Menu;
@@ -161,6 +186,27 @@ namespace Shared.Business.Components.Home.Main
             _isBack = type != NavigationType.Menu;
             IconNameMenu = icon;
         }
+    }
+
+    /// <summary>A row of the drawer's menu: its icon and name, and the page it opens.</summary>
+    public class DrawerMenuItem
+    {
+        public DrawerMenuItem(string icon, string name, System.Func<Page> page)
+        {
+            DrawerIcon = icon;
+            DrawerNamer = name;
+            Page = page;
+        }
+
+        public string DrawerIcon { get; }
+
+        public string DrawerNamer { get; }
+
+        public Color BackGroundColor => Color.Transparent;
+
+        public Color TextColor => Color.Black;
+
+        public System.Func<Page> Page { get; }
     }
 
     public enum NavigationType
