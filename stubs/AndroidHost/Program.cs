@@ -12,7 +12,7 @@ namespace TordeNex.AndroidHost
 {
     public static class Program
     {
-        private const string Help = "commands: tap TEXT | type FIELD TEXT | back | screen | gps LAT LNG | sms TEXT | push TITLE TEXT | say TEXT | quit";
+        private const string Help = "commands: tap TEXT [#N] | type FIELD TEXT | back | screen | gps LAT LNG | sms TEXT | push TITLE TEXT | say TEXT | photo PATH | quit";
 
         public static int Main(string[] args)
         {
@@ -120,6 +120,11 @@ namespace TordeNex.AndroidHost
                 case "push":
                     var push = rest.Split(' ', 2);
                     AndroidDevice.ReceivePush(push[0], push.Length > 1 ? push[1] : string.Empty, new Dictionary<string, string>());
+                    break;
+                case "photo":
+                    // The picture the phone's photo picker returns from now on.
+                    ok = System.IO.File.Exists(rest);
+                    if (ok) AndroidDevice.GalleryPhoto = System.IO.Path.GetFullPath(rest);
                     break;
                 case "say":
                     var heard = new Intent().PutExtra("query", rest);

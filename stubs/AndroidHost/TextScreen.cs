@@ -49,8 +49,7 @@ namespace TordeNex.AndroidHost
         private static string Describe(Element element) => element switch
         {
             Button b => $"[{b.Text}]",
-            Entry e => $"<{e.Placeholder}: {e.Text}>",
-            Editor e => $"<{e.Placeholder}: {e.Text}>",
+            InputView e => $"<{Fields(e).FirstOrDefault(f => !string.IsNullOrEmpty(f))}: {e.Text}>",
             Label l when Glyph(l.Text) != null => $"[{Glyph(l.Text)}]",
             Label l => string.IsNullOrWhiteSpace(l.Text ?? l.FormattedText?.ToString()) ? null : l.Text ?? l.FormattedText.ToString(),
             ToolbarItem t => $"[{(string.IsNullOrEmpty(t.Text) ? Glyph((t.IconImageSource as FontImageSource)?.Glyph) : t.Text)}]",
@@ -112,12 +111,14 @@ namespace TordeNex.AndroidHost
             }
         }
 
-        /// <summary>Taps the element showing TEXT (an icon: "icon XXXX"): a button, toolbar item or swipe action, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
+        /// <summary>Taps the element showing TEXT (an icon: "icon XXXX"; "TEXT #N": the Nth of them): a button, toolbar item or swipe action, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
         public static bool Tap(string text)
         {
             var page = CurrentPage;
             if (page == null) return false;
-            var target = Elements(page).FirstOrDefault(e => Matches(e, text));
+            var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.+) #(\d+)$");
+            if (nth.Success) text = nth.Groups[1].Value;
+            var target = Elements(page).Where(e => Matches(e, text)).ElementAtOrDefault(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0);
             for (var element = target; element != null; element = element.Parent)
             {
                 switch (element)
@@ -151,16 +152,17 @@ namespace TordeNex.AndroidHost
             return map != null;
         }
 
-        /// <summary>"FIELD TEXT": types TEXT into the entry whose placeholder (spaces and all) or automation id is FIELD.</summary>
+        /// <summary>What names an entry: its placeholder (spaces and all), else its automation id, else its x:Name.</summary>
+        private static string[] Fields(InputView e) => new[] { (e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder, e.AutomationId, e.StyleId };
+
+        /// <summary>"FIELD TEXT": types TEXT into the entry that FIELD names (Fields).</summary>
         public static bool Type(string fieldAndText)
         {
             var page = CurrentPage;
             bool Names(string field) => !string.IsNullOrEmpty(field) && fieldAndText.StartsWith(field + " ", StringComparison.OrdinalIgnoreCase);
-            var entry = page == null ? null : Elements(page).OfType<InputView>().FirstOrDefault(e =>
-                Names(e.AutomationId) || Names((e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder));
+            var entry = page == null ? null : Elements(page).OfType<InputView>().FirstOrDefault(e => Fields(e).Any(Names));
             if (entry == null) return false;
-            var field = Names(entry.AutomationId) ? entry.AutomationId : (entry as Entry)?.Placeholder ?? (entry as Editor)?.Placeholder;
-            entry.Text = fieldAndText.Substring(field.Length + 1);
+            entry.Text = fieldAndText.Substring(Fields(entry).First(Names).Length + 1);
             (entry as Entry)?.SendCompleted();
             return true;
         }

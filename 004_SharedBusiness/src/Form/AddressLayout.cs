@@ -3,12 +3,13 @@ using Shared.Business.Resources;
 
 namespace Shared.Business.Form
 {
-    /// <summary>The pickup row of the newer layouts: the address as text; a tap opens the search.</summary>
+    /// <summary>The pickup row of the newer layouts: the address as text; a tap opens the search. No right icon.</summary>
     public class FromAddressLayout : AddressLayoutOldUi
     {
         public FromAddressLayout() : base(Strings.FromAddressHint)
         {
             IsEdit = false;
+            IsVisibleRight = false;
         }
     }
 

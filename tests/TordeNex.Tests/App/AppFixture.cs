@@ -82,6 +82,20 @@ namespace TordeNex.Tests.App
             return backend;
         }
 
+        /// <summary>The server knows the phone with password "pw", and the app starts signed in with it.</summary>
+        public static async System.Threading.Tasks.Task<BackendServer> SignedIn(string phone)
+        {
+            var server = StartServer();
+            Shared.Connect.NetStore.Current.Http = server.BaseUrl;
+            await new Shared.Connect.Http.SignInController().Post(new Shared.Connect.Http.SignInRequest { PhoneNumber = phone });
+            await new Shared.Connect.Http.ValidateController().Post(new Shared.Connect.Http.ValidateRequest { Phone = phone, VerifyCode = server.LastSms(phone)[^4..], Password = "pw" });
+            Shared.Business.Storage.Dao.UserDao.DeleteAll();
+            Shared.Business.Storage.Dao.UserDao.Save(new Shared.Business.Storage.Bo.User { Phone = phone, Password = "pw", IsActive = true });
+            Restart();
+            WaitFor(() => Page.Title == Shared.Business.Resources.StringExtended.AppName);
+            return server;
+        }
+
         /// <summary>Restarts the app the way its own Restart button does.</summary>
         public static void Restart()
         {

@@ -38,11 +38,10 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
-        public void FirstFixSetsThePickupAndATapOnItsPinOpensTheConfirmFragment()
+        public async System.Threading.Tasks.Task FirstFixSetsThePickupAndATapOnItsPinOpensTheConfirmFragment()
         {
-            using var server = AppFixture.StartServer();
             AndroidDevice.SetLocation(10.7726, 106.6981);
-            AppFixture.Restart();
+            using var server = await AppFixture.SignedIn("0900000001"); // the price check needs an account
             var page = Page();
             var booking = Fragment<BookingFragmentOldUiViewModel>(page);
             AppFixture.WaitFor(() => booking.Property.FromAddressVm.Text?.Contains("Lê Lợi") == true);
@@ -53,15 +52,23 @@ namespace TordeNex.Tests.App
             Assert.Equal(10.7726, Assert.Single(page.MapManager.MapView.Pins).Position.Latitude, 4); // only the first fix sets the pickup
 
             SessionStore.ActiveBooked.DstAddress = new Shared.Business.Models.BaAddress { Lat = 10.78f, Lng = 106.7f, FormattedAddress = "Nhà thờ Đức Bà" };
-            SessionStore.ActiveBooked.DistanceAb = 2350;
             AppFixture.Tap("StartMarkerId");
             var confirm = Fragment<ConfirmFragmentOldUiViewModel>(page);
             Assert.Equal(booking.Property.FromAddressVm.Text, confirm.FromAddress);
             Assert.Equal(SessionStore.ActiveBooked.Route.VehicleTypes[0].VehicleId, confirm.ActiveVehicleTypeModel.VehicleType.VehicleId);
             Assert.True(confirm.IsClearToAddress);
+            AppFixture.WaitFor(() => SessionStore.ActiveBooked.DistanceAb > 0); // measured by the backend's price check
+            AppFixture.WaitFor(() => confirm.DistanceEstimate == string.Format(Strings.DistanceEstimate, (SessionStore.ActiveBooked.DistanceAb / 1000.0).ToString("0.0")));
             AndroidDevice.RunOnMain(() => confirm.RightToAddressCommand.Execute(null));
             Assert.Null(confirm.ToAddress);
             Assert.Equal(string.Format(Strings.DistanceEstimate, 0), confirm.DistanceEstimate);
+
+            // The back key returns to a new booking fragment; the pickup moved to my location keeps one pin.
+            AndroidDevice.Back();
+            Fragment<BookingFragmentOldUiViewModel>(page);
+            AppFixture.Tap("icon f601");
+            AppFixture.WaitFor(() => page.MapManager.MapView.Pins.Any(p => System.Math.Abs(p.Position.Latitude - 10.78) < 1e-4));
+            Assert.Single(page.MapManager.MapView.Pins);
         }
 
         [Fact]

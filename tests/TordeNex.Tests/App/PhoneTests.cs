@@ -45,7 +45,7 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
-        public void PushWhileRunningShowsTheNotificationAndItsTapFromTheBackgroundHandsTheDataToTheApp()
+        public void PushWhileRunningShowsTheNotificationAndItsTapInFrontOrFromTheBackgroundHandsTheDataToTheApp()
         {
             using var server = SignInPage();
             var manager = (NotificationManagerAndroid)DependencyService.Get<INotificationManager>();
@@ -57,15 +57,23 @@ namespace TordeNex.Tests.App
                 AndroidDevice.ReceivePush("Hello", "Your driver is near", new Dictionary<string, string> { ["BookId"] = "42" });
                 AppFixture.WaitFor(() => received.Count == 1 && _app.Launcher.Screen().Contains("(notification Hello: Your driver is near)"));
                 Assert.True(received[0].IsForeground);
+                // Tapped with the app in front, it reaches the running (single-top) activity: the page stays.
+                var page = AppFixture.Page;
+                var activity = AndroidDevice.CurrentActivity;
+                Assert.True(_app.Launcher.Run("tap Hello"));
+                AppFixture.WaitFor(() => received.Count == 2);
+                Assert.Equal("42", received[1].Data["BookId"]);
+                Assert.Same(activity, AndroidDevice.CurrentActivity);
+                Assert.Same(page, AppFixture.Page);
 
                 // A settings screen over the app puts it in the background: the tray gets the push.
                 AndroidDevice.RunOnMain(() => NativeHelperService.Current.OpenWifiSettings(3));
                 AppFixture.WaitFor(() => AndroidDevice.ExternalScreen?.Action == Android.Provider.Settings.ActionWifiSettings);
                 AndroidDevice.ReceivePush("Trip", "Your trip is finished", new Dictionary<string, string> { ["BookId"] = "43" });
-                Assert.Single(received);
+                Assert.Equal(2, received.Count);
                 Assert.True(_app.Launcher.Run("tap Trip"));
-                AppFixture.WaitFor(() => received.Count == 2);
-                Assert.Equal("43", received[1].Data["BookId"]);
+                AppFixture.WaitFor(() => received.Count == 3);
+                Assert.Equal("43", received[2].Data["BookId"]);
                 Assert.DoesNotContain(AndroidDevice.Notifications, n => n.Title == "Trip");
             }
             finally

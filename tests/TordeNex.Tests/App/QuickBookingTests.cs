@@ -56,16 +56,27 @@ namespace TordeNex.Tests.App
         private static T Fragment<T>() where T : class =>
             (AppFixture.Page.BindingContext as BookingPageViewModel)?.FragmentViewModel as T;
 
-        /// <summary>Book on the quick-booking fragment, then the destination picked in the confirmation's row.</summary>
-        private static BookingConfirmFragmentViewModel ConfirmTo(string text, string place)
+        /// <summary>Book on the quick-booking fragment, then the destination picked in the confirmation's row (or, pickedBefore, on the quick-booking fragment before Book).</summary>
+        private static BookingConfirmFragmentViewModel ConfirmTo(string text, string place, bool pickedBefore = false)
         {
-            AppFixture.Tap(Strings.BookTaxiBtn);
-            AppFixture.WaitFor(() => Fragment<BookingConfirmFragmentViewModel>() != null);
+            void Book()
+            {
+                AppFixture.Tap(Strings.BookTaxiBtn);
+                AppFixture.WaitFor(() => Fragment<BookingConfirmFragmentViewModel>() != null);
+            }
+
+            if (!pickedBefore) Book();
             AppFixture.Tap(Strings.ToAddressHint);
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.Search.SearchAddressV2Page);
             AndroidDevice.RunOnMain(() => TextScreen.Type(Strings.SSearchToTitle + " " + text));
             AppFixture.WaitFor(() => TextScreen.Elements(AppFixture.Page).OfType<Xamarin.Forms.Label>().Any(l => l.Text == place));
             AppFixture.Tap(place);
+            if (pickedBefore)
+            {
+                AppFixture.WaitFor(() => Fragment<BookingNowFragmentViewModel>() != null && SessionStore.ActiveBooked.IsValidDstAddress());
+                Book();
+            }
+
             var confirm = Fragment<BookingConfirmFragmentViewModel>();
             AppFixture.WaitFor(() => confirm.ConfirmBookingProperty.ActiveVehicleTypeModel?.PriceEstimate?.IsVisible == true);
             return confirm;
@@ -74,10 +85,10 @@ namespace TordeNex.Tests.App
         private static string Estimate(BookingConfirmFragmentViewModel confirm) => confirm.ConfirmBookingProperty.ActiveVehicleTypeModel.PriceEstimate.Text;
 
         [Fact]
-        public async Task PickedDestinationIsPricedAndAnotherVehicleTypeShowsItsEstimate()
+        public async Task DestinationPickedBeforeIsPricedAtOnceAnotherTypeShowsItsEstimateAndBackDropsTheRoute()
         {
             using var server = await SignedInOnQuickBooking();
-            var confirm = ConfirmTo("landmark", "Landmark 81");
+            var confirm = ConfirmTo("landmark", "Landmark 81", pickedBefore: true);
             var prices = SessionStore.ActiveBooked.ChildPrices;
             Assert.Equal(Shared.Business.Utils.FormatNumber(prices.Single(p => p.CarType == SessionStore.ActiveBooked.VehicleType.VehicleId).Price), Estimate(confirm));
             Assert.True(SessionStore.ActiveBooked.DistanceAb > 3000);
@@ -90,6 +101,12 @@ namespace TordeNex.Tests.App
             AppFixture.Tap(BookingUtils.GetName(other, SessionStore.Current.Language));
             AppFixture.WaitFor(() => SessionStore.ActiveBooked.VehicleType.VehicleId == other.VehicleId);
             Assert.Equal(Shared.Business.Utils.FormatNumber(prices.Single(p => p.CarType == other.VehicleId).Price), Estimate(confirm));
+
+            // The back key takes the route off, as the header's close icon does, and the confirmation stays.
+            AndroidDevice.Back();
+            AppFixture.WaitFor(() => !SessionStore.ActiveBooked.IsValidDstAddress());
+            Assert.NotEqual(NavigationType.Close, confirm.BookingPageViewModel.Header.NavigationType);
+            Assert.Same(confirm, Fragment<BookingConfirmFragmentViewModel>());
         }
 
         [Fact]

@@ -52,24 +52,10 @@ namespace TordeNex.Tests.App
             AndroidDevice.NetworkAvailable = true;
         }
 
-        /// <summary>The server knows the phone with password "pw", and the app starts signed in with it.</summary>
-        private static async System.Threading.Tasks.Task<TordeNex.Server.BackendServer> SignedIn(string phone)
-        {
-            var server = AppFixture.StartServer();
-            Shared.Connect.NetStore.Current.Http = server.BaseUrl;
-            await new Shared.Connect.Http.SignInController().Post(new Shared.Connect.Http.SignInRequest { PhoneNumber = phone });
-            await new Shared.Connect.Http.ValidateController().Post(new Shared.Connect.Http.ValidateRequest { Phone = phone, VerifyCode = server.LastSms(phone)[^4..], Password = "pw" });
-            UserDao.DeleteAll();
-            UserDao.Save(new User { Phone = phone, Password = "pw", IsActive = true });
-            AppFixture.Restart();
-            AppFixture.WaitFor(() => AppFixture.Page.Title == Shared.Business.Resources.StringExtended.AppName);
-            return server;
-        }
-
         [Fact]
         public async System.Threading.Tasks.Task HistoryListsTheTripsNewestFirstAndDeleteHidesOne()
         {
-            using var server = await SignedIn("0900000001");
+            using var server = await AppFixture.SignedIn("0900000001");
             Shared.Business.Components.History.HistoryViewModel history = null;
             AndroidDevice.RunOnMain(() => history = (Shared.Business.Components.History.HistoryViewModel)Shared.Business.Components.PageMap.NavigationNextPage.GetDashboardHistoryTabView(true).BindingContext);
             AppFixture.WaitFor(() => history.DataSet?.Count == 3);
@@ -81,7 +67,7 @@ namespace TordeNex.Tests.App
         [Fact]
         public async System.Threading.Tasks.Task DrawerListsTheHistoryMemberCardAndSupportAndEachOpensItsPageOverBooking()
         {
-            using var server = await SignedIn("0900000001");
+            using var server = await AppFixture.SignedIn("0900000001");
             foreach (var name in new[] { Shared.Business.Resources.Strings.HistoryTitle, Shared.Business.Resources.Strings.MemberCardTitle, Shared.Business.Resources.Strings.SSupport })
             {
                 AppFixture.Tap("icon f0c9");
@@ -96,7 +82,7 @@ namespace TordeNex.Tests.App
         [Fact]
         public async System.Threading.Tasks.Task MemberCardShowsItsBalanceAndPaymentsNewestFirstAndAnUnknownSerialIsSaid()
         {
-            using var server = await SignedIn("0900000001");
+            using var server = await AppFixture.SignedIn("0900000001");
             AndroidDevice.RunOnMain(() => AppFixture.App.MainPage.Navigation.PushAsync(new Shared.Business.Components.MemberCard.MemberCardPage()));
             AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.MemberCard.MemberCardPage);
             var card = (Shared.Business.Components.MemberCard.MemberCardViewModel)AppFixture.Page.BindingContext;

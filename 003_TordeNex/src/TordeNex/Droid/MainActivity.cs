@@ -10,7 +10,7 @@ using Shared.Core.Droid;
 
 namespace TordeNex.Droid
 {
-    [Activity(Theme = "@style/MainTheme")]
+    [Activity(Theme = "@style/MainTheme", LaunchMode = LaunchMode.SingleTop)]
     public class MainActivity : BaseActivity
     {
         /// <summary>

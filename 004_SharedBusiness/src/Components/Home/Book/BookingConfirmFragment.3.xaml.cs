@@ -99,6 +99,9 @@ namespace Shared.Business.Components.Home.Book
         protected override void SetContent()
         {
             base.SetContent();
+            // Opened with the destination already picked (on the quick-booking fragment): priced at
+            // once, as a destination picked here is.
+            if (ActiveBooked.IsValidDstAddress()) _ = CheckPriceAndSaleOffCode(PromotionActionType.PickAddress, true);
         }
 
         protected override void RenderFooterView()

@@ -9,6 +9,7 @@ using Shared.Business.Storage;
 using Shared.Business.Storage.Constant;
 using Shared.Business.Storage.Preference;
 using Shared.Connect.Constant;
+using Shared.Connect.Http.Core;
 using Shared.Connect.Http.OrderTrip;
 using Shared.Core.Model;
 using Shared.Core.MVVM;
@@ -43,20 +44,7 @@ namespace Shared.Business.Components.Home.Confirm
         /// <summary>Prices the trip from pickup to destination; callback(false) when no route or price came back.</summary>
         public async Task CheckPriceAndSaleOffCode(PromotionActionType type, bool isChangeAddress, Action<bool> callback)
         {
-            var user = SessionStore.User;
-            await new CheckPriceAndSaleOffCodeV5Controller()
-                .IsWaiting(true)
-                .OnSubscribe(new CheckPriceAndSaleOffCodeRequestV5
-                {
-                    CompanyId = ActiveBooked.Company?.CompanyKey ?? 0,
-                    SaleCode = ActiveBooked.PromotionStore?.Code,
-                    UserName = user.Phone,
-                    Password = user.Password,
-                    RouterId = ActiveBooked.Route?.RouteId ?? 0,
-                    FromCoordinate = new LatLng { Lat = ActiveBooked.SrcAddress.Lat, Lng = ActiveBooked.SrcAddress.Lng },
-                    ToCoordinate = new LatLng { Lat = ActiveBooked.DstAddress.Lat, Lng = ActiveBooked.DstAddress.Lng },
-                    PromoteUseType = type
-                })
+            await PriceCheck(type)
                 .OnError((code, response) => callback(false))
                 .OnComplete(response =>
                 {
@@ -77,6 +65,25 @@ namespace Shared.Business.Components.Home.Confirm
                     }
 
                     callback(priced);
+                });
+        }
+
+        /// <summary>The backend's price check (CheckPriceAndSaleOffCodeV5) of the trip from pickup to destination.</summary>
+        public static HttpJsonAction<CheckPriceAndSaleOffCodeRequestV5, CheckPriceAndSaleOffCodeResponseV5> PriceCheck(PromotionActionType type)
+        {
+            var user = SessionStore.User;
+            return new CheckPriceAndSaleOffCodeV5Controller()
+                .IsWaiting(true)
+                .OnSubscribe(new CheckPriceAndSaleOffCodeRequestV5
+                {
+                    CompanyId = ActiveBooked.Company?.CompanyKey ?? 0,
+                    SaleCode = ActiveBooked.PromotionStore?.Code,
+                    UserName = user.Phone,
+                    Password = user.Password,
+                    RouterId = ActiveBooked.Route?.RouteId ?? 0,
+                    FromCoordinate = new LatLng { Lat = ActiveBooked.SrcAddress.Lat, Lng = ActiveBooked.SrcAddress.Lng },
+                    ToCoordinate = new LatLng { Lat = ActiveBooked.DstAddress.Lat, Lng = ActiveBooked.DstAddress.Lng },
+                    PromoteUseType = type
                 });
         }
 

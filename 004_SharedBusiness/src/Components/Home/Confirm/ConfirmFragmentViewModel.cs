@@ -1,7 +1,9 @@
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Shared.Business.Components.Branch.OldUI.Book;
 using Shared.Business.Components.Home.Main;
+using Shared.Connect.Constant;
 using Shared.Connect.Http.OrderTrip;
 using Shared.Core.MVVM;
 using Xamarin.Forms;
@@ -103,6 +105,13 @@ namespace Shared.Business.Components.Home.Confirm
     /// <summary>The confirmation step's process; it tells the fragment when the trip's distance (DistanceAb) is known.</summary>
     public class ConfirmProcess : BookingSuperProcess
     {
+        /// <summary>Measures the trip with the backend's price check, as the new confirmation prices it: ActiveBooked.DistanceAb is set and "DistanceAb" sent.</summary>
+        public Task MeasureDistance() => ConfirmBookingProcess.PriceCheck(PromotionActionType.PickAddress).OnComplete(response =>
+        {
+            ActiveBooked.DistanceAb = response.Distance;
+            MessagingCenter.Send(this, "DistanceAb", response.Distance);
+        });
+
         /// <summary>The vehicle type's price less the promo code's discount (empty when not priced).</summary>
         public static string FormatPriceByPromotionOfAllVehicle(Storage.ActiveBookedStore activeBooked, VehicleWithPriceV3 price) =>
             price == null ? string.Empty : Business.Utils.FormatNumber(System.Math.Max(0, price.Price - (activeBooked.IsValidPromotion() ? price.ValueSale : 0)));

@@ -85,6 +85,13 @@ namespace Shared.Business.Components.Home.Main
                 (FragmentViewModel as BookingFragmentViewModel)?.BookingProcess.OnLocationChanged(SessionStore.CurrentLocation);
         }
 
+        /// <summary>Back in front (e.g. after the profile was saved): the drawer's header reads the user again.</summary>
+        public override void OnAppearView()
+        {
+            RaisePropertyChanged(nameof(FullNameAndVersion));
+            RaisePropertyChanged(nameof(PhoneAndVersion));
+        }
+
         public override void OnDestroy()
         {
             var fuse = DependencyService.Get<IFuseLocation>();
@@ -122,11 +129,7 @@ namespace Shared.Business.Components.Home.Main
             {
                 _drawer = drawer;
                 if (!_isBack) drawer?.ToggleDrawer();
-                else if ((_page.FragmentViewModel as BookingFragmentViewModel)?.OnBackButtonPressed() != true)
-                {
-                    SetMenuHeader();
-                    _page.NextFragment.ShowBookingFragment(BookingFragmentNavigationType.BackFormConfirm);
-                }
+                else OnBackButtonPressed();
             });
             AccountInfoTapCommand = new DelegateCommand(RegisterUtils.ShowAccountPage, 500);
             DrawerMenus = new ObservableCollection<object>
@@ -168,6 +171,19 @@ namespace Shared.Business.Components.Home.Main
         public ObservableCollection<object> DrawerMenus { get; }
 
         public ICommand MenuItemTapCommand { get; }
+
+        /// <summary>
+        /// Back (the header's back or close icon, or the back key): the fragment takes it first; a
+        /// later step that leaves it goes back to the booking fragment. False: nothing took it.
+        /// </summary>
+        public bool OnBackButtonPressed()
+        {
+            if ((_page.FragmentViewModel as BookingFragmentViewModel)?.OnBackButtonPressed() == true) return true;
+            if (!_isBack) return false;
+            SetMenuHeader();
+            _page.NextFragment.ShowBookingFragment(BookingFragmentNavigationType.BackFormConfirm);
+            return true;
+        }
 
         /// <summary>Menu: the icon opens the drawer; Back and Close: the fragment (or the booking fragment) takes the tap.</summary>
         public NavigationType NavigationType { get; private set; } = NavigationType.Menu;

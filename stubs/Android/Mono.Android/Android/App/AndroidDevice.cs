@@ -240,6 +240,8 @@ namespace Android.App
 
             var previous = Top();
             var flags = intent.Flags;
+            // A singleTop launch mode in the manifest acts as the SingleTop flag on every start.
+            if (intent.ComponentType.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Content.PM.LaunchMode.SingleTop) flags |= ActivityFlags.SingleTop;
             if (flags.HasFlag(ActivityFlags.ClearTask) && flags.HasFlag(ActivityFlags.NewTask))
             {
                 foreach (var a in Stack.ToList().AsEnumerable().Reverse()) Destroy(a);

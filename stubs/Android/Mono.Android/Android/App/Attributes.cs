@@ -1,5 +1,5 @@
 // Stand-in for the phone API (Mono.Android, not available here): the manifest attributes. The device
-// reads them (MainLauncher, NoHistory, [Application], [Service]/[BroadcastReceiver] + [IntentFilter]).
+// reads them (MainLauncher, NoHistory, LaunchMode, [Application], [Service]/[BroadcastReceiver] + [IntentFilter]).
 using System;
 
 namespace Android.App
@@ -12,6 +12,7 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public string Name { get; set; }
+        public Content.PM.LaunchMode LaunchMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

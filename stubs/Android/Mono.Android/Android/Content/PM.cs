@@ -16,6 +16,13 @@ namespace Android.Content.PM
         Granted = 0
     }
 
+    /// <summary>How a started activity meets a running instance of it (singleTop: the one on top gets OnNewIntent).</summary>
+    public enum LaunchMode
+    {
+        Multiple = 0,
+        SingleTop = 1
+    }
+
     [Flags]
     public enum PackageInfoFlags
     {

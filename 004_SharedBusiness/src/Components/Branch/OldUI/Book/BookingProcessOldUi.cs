@@ -29,7 +29,9 @@ namespace Shared.Business.Components.Branch.OldUI.Book
     public class BookingProcessOldUi : BookingProcess
     {
         private const string StartMarkerId = "StartMarkerId";
-        private Pin _startPin;
+        // Static: the booking fragment (and this process) is made anew after the confirmation or the
+        // search, and its pin must still replace the one on the map.
+        private static Pin _startPin;
         private bool _firstLocation;
 
         public BookingProcessOldUi(BookingFragmentViewModel viewModel) : base(viewModel)

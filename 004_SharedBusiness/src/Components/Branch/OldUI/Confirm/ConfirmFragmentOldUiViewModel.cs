@@ -23,6 +23,8 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
         }
 
         public DelegateCommand<string> SFromAddressChangeCommand { get; set; }
+
+        private readonly ConfirmProcess _confirmProcess = new ConfirmProcess();
         
         
 
@@ -71,6 +73,7 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
             {
                 // IsClearToAddress is only ever set true here, never reset to false.
                 IsClearToAddress = true;
+                _ = _confirmProcess.MeasureDistance();
             }
         }
     }

@@ -16,5 +16,8 @@ namespace Shared.Business.Components.Branch.OldUI.Main
             // XMapView; earlier both are unset.
             BindingContext.CastObject<BookingPageViewModel>().UpdateMapInfo(XMapView);
         }
+
+        /// <summary>The back key goes where the header's back icon goes; when nothing takes it, Android's default (the app closes).</summary>
+        protected override bool OnBackButtonPressed() => BindingContext.CastObject<BookingPageViewModel>().Header.OnBackButtonPressed();
     }
 }
