@@ -111,14 +111,18 @@ namespace TordeNex.AndroidHost
             }
         }
 
-        /// <summary>Taps the element showing TEXT (an icon: "icon XXXX"; "TEXT #N": the Nth of them): a button, toolbar item or swipe action, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
+        /// <summary>Taps the element showing TEXT (an icon: "icon XXXX"; "TEXT #N": the Nth of them) or named TEXT (x:Name): a button, toolbar item or swipe action, or a view with a tap gesture or command around it; else the map pin labelled TEXT.</summary>
         public static bool Tap(string text)
         {
             var page = CurrentPage;
             if (page == null) return false;
             var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.+) #(\d+)$");
             if (nth.Success) text = nth.Groups[1].Value;
-            var target = Elements(page).Where(e => Matches(e, text)).ElementAtOrDefault(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0);
+            var target = Elements(page).Where(e => Matches(e, text) || e.StyleId == text).ElementAtOrDefault(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0);
+            // An input-transparent view passes the tap to the view laid over it (a later child of its grid cell).
+            if (target is View { InputTransparent: true } under && under.Parent is Grid grid)
+                target = grid.Children.Skip(grid.Children.IndexOf(under) + 1).FirstOrDefault(c => Grid.GetRow(c) == Grid.GetRow(under)
+                             && Grid.GetColumn(c) == Grid.GetColumn(under) && c.GestureRecognizers.Count > 0) ?? target;
             for (var element = target; element != null; element = element.Parent)
             {
                 switch (element)

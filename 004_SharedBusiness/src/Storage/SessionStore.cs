@@ -62,15 +62,15 @@ namespace Shared.Business.Storage
             ApplyConfig();
         }
 
+        /// <summary>The text in the session's language: the Vietnamese one, or the English one (else the Vietnamese).</summary>
+        public static string GetDefaultStrings(string vi, string en) =>
+            (Current.Language == Language.Vi || string.IsNullOrWhiteSpace(en) ? vi : en) ?? string.Empty;
+
         /// <summary>
         /// Talks to the company's own domain from now on: the TCP host and port, the HTTP base and
         /// the web domain (Net.Admin); a blank or non-positive part leaves that part as it was.
         /// Config loads no longer change the hosts until the next Init.
         /// </summary>
-        /// <summary>The text in the session's language: the Vietnamese one, or the English one (else the Vietnamese).</summary>
-        public static string GetDefaultStrings(string vi, string en) =>
-            (Current.Language == Language.Vi || string.IsNullOrWhiteSpace(en) ? vi : en) ?? string.Empty;
-
         public static void RegistryMinorDomain(string tcpDomain, int tcpPort, string httpDomain, string webDomain)
         {
             _minorDomain = true;

@@ -99,9 +99,11 @@ namespace Shared.Business.Components.Home.Book
         protected override void SetContent()
         {
             base.SetContent();
-            // Opened with the destination already picked (on the quick-booking fragment): priced at
-            // once, as a destination picked here is.
-            if (ActiveBooked.IsValidDstAddress()) _ = CheckPriceAndSaleOffCode(PromotionActionType.PickAddress, true);
+            // Opened with the destination already picked (on the quick-booking fragment): its pin and
+            // the price at once, as a destination picked here gets.
+            if (!ActiveBooked.IsValidDstAddress()) return;
+            MapManager.DrawEndMarker(ActiveBooked.DstAddress, ActiveBooked.DstAddress.Name, Property.ToAddressVm.Marker);
+            _ = CheckPriceAndSaleOffCode(PromotionActionType.PickAddress, true);
         }
 
         protected override void RenderFooterView()
