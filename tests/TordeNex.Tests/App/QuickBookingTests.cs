@@ -104,8 +104,7 @@ namespace TordeNex.Tests.App
 
             // The back key takes the route off, as the header's close icon does, and the confirmation stays.
             AndroidDevice.Back();
-            AppFixture.WaitFor(() => !SessionStore.ActiveBooked.IsValidDstAddress());
-            Assert.NotEqual(NavigationType.Close, confirm.BookingPageViewModel.Header.NavigationType);
+            AppFixture.WaitFor(() => !SessionStore.ActiveBooked.IsValidDstAddress() && confirm.BookingPageViewModel.Header.NavigationType != NavigationType.Close);
             Assert.Same(confirm, Fragment<BookingConfirmFragmentViewModel>());
         }
 
