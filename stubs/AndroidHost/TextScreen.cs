@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -54,6 +56,7 @@ namespace TordeNex.AndroidHost
             Label l => string.IsNullOrWhiteSpace(l.Text ?? l.FormattedText?.ToString()) ? null : l.Text ?? l.FormattedText.ToString(),
             ToolbarItem t => $"[{(string.IsNullOrEmpty(t.Text) ? Glyph((t.IconImageSource as FontImageSource)?.Glyph) : t.Text)}]",
             ActivityIndicator a => a.IsRunning ? "(waiting...)" : null,
+            WebView { Source: UrlWebViewSource u } w => $"(web {u.Url}){WebPages.GetValue(w, _ => Served(u.Url))}",
             Image i => i.Source is FileImageSource f ? $"(image {f.File})" : i.Source != null ? "(image)" : null,
             Switch s => $"[{(s.IsToggled ? "x" : " ")}]",
             CheckBox c => $"[{(c.IsChecked ? "x" : " ")}]",
@@ -61,6 +64,24 @@ namespace TordeNex.AndroidHost
                       + $"{string.Concat(m.Polylines.Select(l => $"; route of {l.Positions.Count} points"))})",
             _ => null
         };
+
+        /// <summary>Each web view's page, loaded once as a phone's web view loads it.</summary>
+        private static readonly ConditionalWeakTable<WebView, string> WebPages = new ConditionalWeakTable<WebView, string>();
+
+        private static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+
+        /// <summary>The text an address serves, on lines under the web view's; nothing when it can't be read.</summary>
+        private static string Served(string url)
+        {
+            try
+            {
+                return "\n    " + Http.GetStringAsync(url).GetAwaiter().GetResult().Trim().Replace("\r\n", "\n").Replace("\n", "\n    ");
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
 
         /// <summary>An icon font's glyph (one private-use character) as "icon XXXX", else null.</summary>
         private static string Glyph(string text) =>

@@ -34,7 +34,7 @@ namespace TordeNex.Server
 
     public sealed class Trip
     {
-        public string BookId, OrderCode, Mobile, Comment, SaleOffCode;
+        public string BookId, OrderCode, Mobile, Comment, SaleOffCode, DriverName, Plate;
         public int CompanyId, CarType, Price, DistanceMetres, DurationSeconds;
         public Address From, To;
         public bool IsOrderTrip;

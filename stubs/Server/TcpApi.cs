@@ -8,7 +8,7 @@
 //                    is finished or cancelled), whose company is neither in BlockComp nor in the
 //                    account's BlockCompanies, and is in FavComp when that is not empty.
 //                    CarsInfo (2102, CarCount = the candidates) at once; none: OperatorCancel (2151).
-//                    Else the nearest is caught: the trip is stored (OrderCode "TN000001"..., CaughtCar,
+//                    Else the nearest is caught: the trip is stored (OrderCode "TN000001"..., CaughtCar, the car's driver and plate,
 //                    Price = ChildPricesV3's for the car's type, else its company's prices.json fare for
 //                    Distance), and after 300 ms CatchedCar (2104). A goods order (IsOrderTrip) then gets
 //                    OrderTrip (2118: SenderPayment = Price + NewOrderTrip.ServiceValue, ShippingMark =
@@ -159,7 +159,7 @@ namespace TordeNex.Server
             var trip = new Trip
             {
                 BookId = bookId, OrderCode = $"TN{++_state.LastOrderNumber:D6}", Mobile = NormalPhone(m.Phone) ?? m.Phone,
-                CompanyId = car.CompanyId, CarType = car.CarType, From = m.FromAddress, To = m.ToAddress,
+                CompanyId = car.CompanyId, CarType = car.CarType, DriverName = car.Driver, Plate = car.Plate, From = m.FromAddress, To = m.ToAddress,
                 Comment = m.Comment, SaleOffCode = m.Promotion, IsOrderTrip = m.IsOrderTrip, OrderTrip = m.NewOrderTrip,
                 Price = price, DistanceMetres = (int)Math.Round(m.Distance), DurationSeconds = (int)Math.Round(m.Distance / (speed / 3.6)),
                 Status = OrderStatus.CaughtCar, CreatedTime = Now, UpdatedTime = Now,

@@ -1,7 +1,7 @@
 // Stand-in backend: a replacement for the company's server (which can't be had here), for running
 // and testing the app here. The JSON-envelope calls. Calls that carry a phone and password refuse a
 // wrong pair with ErrorCode.InvalidData ("Wrong phone number or password").
-//   OnlineHistoryV3  seeded trips (data/histories.json) + this account's booked trips, newest first,
+//   OnlineHistoryV3  seeded trips (data/histories.json) + this account's booked trips (a caught car's driver and plate), newest first,
 //                    those with BookTime > RecentBookTime or listed in UpdateIDs; DeleteIDs are
 //                    hidden from then on.
 //   InitMultiTrip    stores each trip (BookId as sent, else a new Guid) as SystemReceivedOrder / New
@@ -94,7 +94,7 @@ namespace TordeNex.Server
                 CarTypeId = t.CarType, CarTypeVi = vehicle?.NameVi, CarTypeEn = vehicle?.NameEn, SeatNumber = vehicle?.Seats ?? 0,
                 CreatedTime = t.CreatedTime, BookTime = t.CreatedTime, FromAddress = t.From, ToAddress = t.To,
                 UserNote = t.Comment, PromoCode = t.SaleOffCode, TransportFee = t.Price, Distance = t.DistanceMetres,
-                TotalSecond = t.DurationSeconds, PhoneNumber = t.Mobile,
+                TotalSecond = t.DurationSeconds, PhoneNumber = t.Mobile, NameDrive = t.DriverName, Plate = t.Plate,
                 Status = t.Status switch
                 {
                     OrderStatus.Done => HistoryStatus.Completed,

@@ -10,6 +10,8 @@ using Shared.Business.Storage;
 using Shared.Business.Storage.Bo;
 using Shared.Business.Storage.Constant;
 using Shared.Business.Storage.Dao;
+using Shared.Connect.Http;
+using Shared.Connect.Http.ApiHistory;
 using Shared.Connect.Tcp.Reader;
 using Shared.Data;
 using TordeNex.AndroidHost;
@@ -48,7 +50,7 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
-        public void BookShowsTheNearestFreeCarThatTookIt()
+        public async System.Threading.Tasks.Task BookShowsTheNearestFreeCarThatTookItAndTheTripHistoryKeepsItsDriver()
         {
             using var server = BookAt(10.7726, 106.6981);
             ViewCarFragmentViewModel search = null;
@@ -58,6 +60,11 @@ namespace TordeNex.Tests.App
             Assert.Contains(car.DriverName, search.Driver);
             Assert.Equal(BookedStep.CaughtCar, SessionStore.ActiveBooked.State);
             Assert.False(string.IsNullOrEmpty(SessionStore.ActiveBooked.Id));
+
+            await Connect.Api.Ok(new SignInController(), new SignInRequest { PhoneNumber = "0900000001" });
+            await Connect.Api.Ok(new ValidateController(), new ValidateRequest { Phone = "0900000001", VerifyCode = server.LastSms("0900000001")[^4..], Password = "pw" });
+            var history = await Connect.Api.Ok(new OnlineHistoryV3Controller(), new HistoryRequestV3 { PhoneNumber = "0900000001", Password = "pw" });
+            Assert.Equal((car.DriverName, car.Plate), (history.Histories[0].NameDrive, history.Histories[0].Plate));
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace TordeNex.Tests.App
             Assert.Equal(new[] { "Booking a ride", "Payment" }, support.DataSet.Select(t => t.Title));
             AndroidDevice.RunOnMain(() => Assert.True(TextScreen.Tap("Payment")));
             AppFixture.WaitFor(() => AppFixture.Page is WebViewPage);
-            Assert.Equal(server.BaseUrl + "files/help_payment.txt", ((WebViewPage)AppFixture.Page).Param.WebUrl);
+            AndroidDevice.RunOnMain(() => Assert.Contains($"(web {server.BaseUrl}files/help_payment.txt)\n    Payment: pay the driver", TextScreen.Render()));
 
             AndroidDevice.RunOnMain(() => AppFixture.App.MainPage.Navigation.PopToRootAsync());
             AndroidDevice.NetworkAvailable = false;

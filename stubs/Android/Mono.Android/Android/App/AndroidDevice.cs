@@ -23,7 +23,9 @@ namespace Android.App
         private static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> Receivers =
             new List<(Context, BroadcastReceiver, IntentFilter)>();
         private static readonly List<Notification> Tray = new List<Notification>();
-        private static readonly HashSet<string> Granted = new HashSet<string>();
+        /// <summary>The permissions the user granted, kept with the app's data (permissions.txt) as a phone keeps them across starts.</summary>
+        private static readonly HashSet<string> Granted =
+            new HashSet<string>(File.Exists(PermissionsFile) ? File.ReadAllLines(PermissionsFile) : Array.Empty<string>());
         private static readonly List<Assembly> Assemblies = new List<Assembly>();
         private static Application _application;
         private static (Activity Caller, Intent Intent, int RequestCode)? _external;
@@ -374,14 +376,24 @@ namespace Android.App
 
         public static void Grant(params string[] permissions)
         {
-            lock (Granted) Granted.UnionWith(permissions);
+            lock (Granted)
+            {
+                Granted.UnionWith(permissions);
+                File.WriteAllLines(PermissionsFile, Granted);
+            }
         }
 
         /// <summary>The user takes permissions back in the app's settings.</summary>
         public static void Revoke(params string[] permissions)
         {
-            lock (Granted) Granted.ExceptWith(permissions);
+            lock (Granted)
+            {
+                Granted.ExceptWith(permissions);
+                File.WriteAllLines(PermissionsFile, Granted);
+            }
         }
+
+        private static string PermissionsFile => Path.Combine(FilesDir, "permissions.txt");
 
         public static bool IsGranted(string permission)
         {
