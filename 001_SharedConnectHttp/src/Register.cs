@@ -67,34 +67,32 @@ namespace Shared.Connect.Http
     }
 
     /// <summary>
-    /// The V2 subclass reuses index 7 for Address while the base class already holds Mrs at index
-    /// 7; the shared index keeps both in one slot, so the order they are written in depends on the
-    /// serializer.
+    /// The V2 fields follow the base class's, which end with Mrs at index 7.
     /// </summary>
     public class RegisterRequestV2 : RegisterRequest
     {
         /// <summary>
         /// Device details follow the base fields in index order.
         /// </summary>
-        [PropertyIndex(Index = 7)]
+        [PropertyIndex(Index = 8)]
         public string Address { get; set; }
 
-        [PropertyIndex(Index = 8)]
+        [PropertyIndex(Index = 9)]
         public string IMEI { get; set; }
 
-        [PropertyIndex(Index = 9)]
+        [PropertyIndex(Index = 10)]
         public string Model { get; set; }
 
-        [PropertyIndex(Index = 10)]
+        [PropertyIndex(Index = 11)]
         public string Manufacture { get; set; }
 
-        [PropertyIndex(Index = 11)]
+        [PropertyIndex(Index = 12)]
         public string VersionRelease { get; set; }
 
-        [PropertyIndex(Index = 12)]
+        [PropertyIndex(Index = 13)]
         public string NetworkOperatorName { get; set; }
 
-        [PropertyIndex(Index = 13)]
+        [PropertyIndex(Index = 14)]
         public string Device { get; set; }
     }
 }

@@ -43,9 +43,11 @@ namespace Shared.Core.Droid
             TabLayoutResource = Resource.Layout.Tabbar;
             ToolbarResource = Resource.Layout.Toolbar;
 
-            // These handlers only log, and the static handlers stay attached for the life of the
-            // process.
+            // These handlers only log; the static handlers are attached once for the life of the
+            // process, however often an activity is created.
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
+            TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
             TaskScheduler.UnobservedTaskException += TaskSchedulerOnUnobservedTaskException;
             Window.SetSoftInputMode(SoftInput.StateAlwaysHidden | SoftInput.AdjustPan);
 

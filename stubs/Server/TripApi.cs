@@ -6,8 +6,9 @@
 //                    hidden from then on.
 //   InitMultiTrip    stores each trip (BookId as sent, else a new Guid) as SystemReceivedOrder / New
 //                    with an OrderCode "TN000001"...; a BookId already booked answers its state.
-//   GetMultiTripStatus / UpdateMultiTripStatus  the trips asked for; Update sets OrderState (e.g.
-//                    CustCancel) and Comment on trips not finished yet (group Complete = finished).
+//   GetMultiTripStatus  the trips asked for. UpdateMultiTripStatus sets OrderState (e.g. CustCancel)
+//                    and Comment on trips not finished yet (group Complete = finished) and answers those
+//                    trips, each by its BookId as a Guid.
 //   GetCustomerHelper (binary)  the support topics of data/helpers.json, their links made absolute (this server).
 //   TrackingLocation by BookCode (OrderCode or BookId): at the pick-up until Delivering, then moving
 //                    towards the destination at the vehicle's speed; at the destination when Done.
@@ -45,7 +46,7 @@ namespace TordeNex.Server
                 var account = Require(log, r.Mobile, r.Password);
                 return Statuses(account, r.Trips?.Select(t => t.BookId), r.Lat, r.Lng);
             });
-            Json<UpdateMultiTripStatusRequest, GetMultiTripStatusResponse>("UpdateMultiTripStatus", UpdateTrips);
+            Json<UpdateMultiTripStatusRequest, UpdateMultiTripStatusResponse>("UpdateMultiTripStatus", UpdateTrips);
             Json<OrderDataSyncRequestV2, OrderDataSyncResponseV2>("OrderDataSyncV2", (r, log) =>
             {
                 log.Who = "company " + r.CompanyId;
@@ -159,19 +160,21 @@ namespace TordeNex.Server
             return trip;
         }
 
-        private GetMultiTripStatusResponse UpdateTrips(UpdateMultiTripStatusRequest r, CallLog log)
+        private UpdateMultiTripStatusResponse UpdateTrips(UpdateMultiTripStatusRequest r, CallLog log)
         {
             var account = Require(log, r.Mobile, r.Password);
+            var updated = new List<UpdatedOrderTripsByMobileItem>();
             foreach (var item in r.Trips ?? new List<UpdateMultiTripStatusItem>())
             {
-                if (item.BookId == null || !_state.Trips.TryGetValue(item.BookId, out var trip) || trip.Mobile != account.Phone
+                if (!Guid.TryParse(item.BookId, out var id) || !_state.Trips.TryGetValue(item.BookId, out var trip) || trip.Mobile != account.Phone
                     || Group(trip.Status) == OrderGroupStatus.Complete) continue;
                 trip.Status = item.OrderState;
                 trip.Comment = item.Comment ?? trip.Comment;
                 trip.UpdatedTime = Now;
+                updated.Add(new UpdatedOrderTripsByMobileItem { BookId = id, OrderState = trip.Status, Comment = trip.Comment });
             }
             _state.Save();
-            return Statuses(account, r.Trips?.Select(t => t.BookId), 0, 0);
+            return new UpdateMultiTripStatusResponse { Trips = updated };
         }
 
         private GetMultiTripStatusResponse Statuses(Account account, IEnumerable<string> bookIds, double lat, double lng)

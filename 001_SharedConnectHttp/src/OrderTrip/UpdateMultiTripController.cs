@@ -9,7 +9,7 @@ namespace Shared.Connect.Http.OrderTrip
     /// With no override, the endpoint name comes from the class name minus "Controller", giving
     /// "api/UpdateMultiTripStatus".
     /// </summary>
-    public class UpdateMultiTripStatusController : HttpJsonAction<UpdateMultiTripStatusRequest, GetMultiTripStatusResponse>
+    public class UpdateMultiTripStatusController : HttpJsonAction<UpdateMultiTripStatusRequest, UpdateMultiTripStatusResponse>
     {
         
     }

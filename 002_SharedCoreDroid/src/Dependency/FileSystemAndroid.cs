@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Android;
 using Android.OS;
@@ -99,9 +100,8 @@ namespace Shared.Core.Droid.Dependency
                 }
 
                 var filePath = folderPath + "/" + fileName;
-                // OpenOrCreate plus a seek to the end: an existing file with the same name is
-                // appended to, not replaced.
-                using (var sourceStream = FileIO.Open(filePath, FileMode.OpenOrCreate))
+                // Create: an existing file with the same name is replaced.
+                using (var sourceStream = FileIO.Open(filePath, FileMode.Create))
                 {
                     sourceStream.Seek(0, SeekOrigin.End);
                     await sourceStream.WriteAsync(pngBytes, 0, pngBytes.Length);
@@ -214,13 +214,13 @@ namespace Shared.Core.Droid.Dependency
                     return null;
                 }
 
-                var stream = new FileStream(pathFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+                using var stream = new FileStream(pathFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
 
                 var props = new Properties();
                 props.Load(stream);
                 stream.Close();
                 Logger.Debug("LoadProperties", props.StringPropertyNames());
-                return null;
+                return props.StringPropertyNames().ToDictionary(key => key, props.GetProperty);
             }
             catch (System.Exception)
             {

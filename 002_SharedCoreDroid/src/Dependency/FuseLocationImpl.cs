@@ -191,6 +191,7 @@ namespace Shared.Core.Droid.Dependency
         /// </summary>
         public void StartLocationUpdates(int updateTime)
         {
+            MRequestingLocationUpdates = true;
             CreateLocationRequest(updateTime);
             BuildLocationSettingsRequest();
             var task = _mSettingsClient.CheckLocationSettings(_mLocationSettingsRequest);
@@ -200,8 +201,8 @@ namespace Shared.Core.Droid.Dependency
         }
 
         /// <summary>
-        /// Only acts once MRequestingLocationUpdates is true. Nothing in this class ever sets it to
-        /// true, only to false.
+        /// Only acts once MRequestingLocationUpdates is true: StartLocationUpdates sets it, a failed
+        /// settings check or a finished removal clears it.
         /// </summary>
         public void StopLocationUpdates()
         {

@@ -161,8 +161,9 @@ namespace Shared.Core.Droid.Dependency
             }
 
             var enableBtIntent = new Intent(Android.Provider.Settings.ActionBluetoothSettings);
-            // Started from the application context, not the activity, so no result is delivered
-            // back.
+            // Started from the application context, not the activity, so it needs a new task and
+            // no result is delivered back.
+            enableBtIntent.AddFlags(ActivityFlags.NewTask);
             _context.StartActivity(enableBtIntent);
             return true;
         }
@@ -325,10 +326,11 @@ namespace Shared.Core.Droid.Dependency
             }
         }
 
-        public void FinishActivity()
+        public async void FinishActivity()
         {
-            Task.Delay(3000);
-            _activity.Finish();
+            var activity = _activity;
+            await Task.Delay(3000);
+            activity.Finish();
         }
 
         public bool IsPowerSaveMode()
@@ -573,7 +575,8 @@ namespace Shared.Core.Droid.Dependency
         public int BuildSdkVersion => (int)Build.VERSION.SdkInt;
 
         /// <summary>
-        /// Background location is required only when isBackground is set. Before Marshmallow,
+        /// Background location is required only when isBackground is set, and only from Android 10,
+        /// where it became a permission of its own. Before Marshmallow,
         /// permissions are granted at install, so the check returns true.
         /// </summary>
         public Task<bool> IsLocationPermissions(bool isBackground)
@@ -589,7 +592,7 @@ namespace Shared.Core.Droid.Dependency
                 global::Android.Manifest.Permission.AccessBackgroundLocation,
             };
 
-            if (!isBackground)
+            if (!isBackground || !AndroidVersion.Q)
             {
                 permissions = new[]
                 {

@@ -106,11 +106,11 @@ namespace Shared.Core.Droid.FcmApns
                 }
             }
 
-            // Same request code with UpdateCurrent: all notifications share one PendingIntent, and
-            // its extras become those of the latest push.
-            var pendingIntent = PendingIntent.GetActivity(Application.Context, PendingIntentId, intent, PendingIntentFlags.UpdateCurrent);
+            // Each notification's own request code keeps its own PendingIntent, with its push's
+            // extras.
+            var pendingIntent = PendingIntent.GetActivity(Application.Context, PendingIntentId + _messageId, intent, PendingIntentFlags.UpdateCurrent);
 
-            var builder = new NotificationCompat.Builder(Application.Context)
+            var builder = new NotificationCompat.Builder(Application.Context, ChannelId)
                 .SetContentIntent(pendingIntent)
                 .SetContentTitle(notificationEventArgs.Title)
                 .SetContentText(notificationEventArgs.Message)

@@ -254,10 +254,13 @@ namespace Shared.Core.Droid.FuseLocation
             if (!_isListening)
             {
                 Logger.Debug("stopLocationUpdates: updates never requested, no-op.", null);
+                // A failed settings check ends listening, but the GNSS callback of the start stays.
+                _iGpsStatus.UnregisterGnssStatusCallback(_mLocationManager);
                 return;
             }
 
-            // The listening flag is cleared in OnComplete once removal finishes, not here.
+            // Listening ends here, so a removal that completes after a new start leaves it on.
+            _isListening = false;
             _mFusedLocationClient?.RemoveLocationUpdates(_mLocationCallback)
                 .AddOnCompleteListener(Activity, _stopLocationUpdatesOnComplete);
 
@@ -361,12 +364,10 @@ namespace Shared.Core.Droid.FuseLocation
         }
 
         /// <summary>
-        /// Removal has finished, whatever its outcome, so listening ends and the last status is
-        /// raised again.
+        /// Removal has finished, whatever its outcome, so the last status is raised again.
         /// </summary>
         public void OnComplete(Android.Gms.Tasks.Task task)
         {
-            _isListening = false;
             OnGpsStatusChanged(ClientStatus);
         }
     }

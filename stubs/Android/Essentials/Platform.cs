@@ -192,7 +192,7 @@ namespace Xamarin.Essentials
     {
         public static Task OpenAsync(string uri)
         {
-            AndroidDevice.Application.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri)));
+            AndroidDevice.Application.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri)).AddFlags(ActivityFlags.NewTask));
             return Task.CompletedTask;
         }
     }

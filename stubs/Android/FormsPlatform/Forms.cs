@@ -133,7 +133,8 @@ namespace Xamarin.Forms.Platform.Android
 
         public void OpenUriAction(Uri uri) =>
             global::Android.App.AndroidDevice.Application.StartActivity(
-                new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString())));
+                new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString()))
+                    .AddFlags(global::Android.Content.ActivityFlags.NewTask));
 
         /// <summary>Calls back on the main thread after each interval while the callback returns true.</summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)

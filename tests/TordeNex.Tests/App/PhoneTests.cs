@@ -13,6 +13,7 @@ using Shared.Core.Dependency;
 using Shared.Core.Droid.Dependency;
 using Shared.Core.Droid.FcmApns;
 using Shared.Core.FcmApns;
+using Shared.Core.JLocation;
 using Shared.Core.Utilities;
 using Shared.Core.Widget;
 using Shared.Data;
@@ -57,12 +58,15 @@ namespace TordeNex.Tests.App
                 AndroidDevice.ReceivePush("Hello", "Your driver is near", new Dictionary<string, string> { ["BookId"] = "42" });
                 AppFixture.WaitFor(() => received.Count == 1 && _app.Launcher.Screen().Contains("(notification Hello: Your driver is near)"));
                 Assert.True(received[0].IsForeground);
+                // A later push keeps its own data: the earlier notification still opens with its own.
+                AndroidDevice.ReceivePush("Fare", "Your fare is 52,000", new Dictionary<string, string> { ["BookId"] = "44" });
+                AppFixture.WaitFor(() => received.Count == 2 && _app.Launcher.Screen().Contains("(notification Fare: Your fare is 52,000)"));
                 // Tapped with the app in front, it reaches the running (single-top) activity: the page stays.
                 var page = AppFixture.Page;
                 var activity = AndroidDevice.CurrentActivity;
                 Assert.True(_app.Launcher.Run("tap Hello"));
-                AppFixture.WaitFor(() => received.Count == 2);
-                Assert.Equal("42", received[1].Data["BookId"]);
+                AppFixture.WaitFor(() => received.Count == 3);
+                Assert.Equal("42", received[2].Data["BookId"]);
                 Assert.Same(activity, AndroidDevice.CurrentActivity);
                 Assert.Same(page, AppFixture.Page);
 
@@ -70,10 +74,10 @@ namespace TordeNex.Tests.App
                 AndroidDevice.RunOnMain(() => NativeHelperService.Current.OpenWifiSettings(3));
                 AppFixture.WaitFor(() => AndroidDevice.ExternalScreen?.Action == Android.Provider.Settings.ActionWifiSettings);
                 AndroidDevice.ReceivePush("Trip", "Your trip is finished", new Dictionary<string, string> { ["BookId"] = "43" });
-                Assert.Equal(2, received.Count);
+                Assert.Equal(3, received.Count);
                 Assert.True(_app.Launcher.Run("tap Trip"));
-                AppFixture.WaitFor(() => received.Count == 3);
-                Assert.Equal("43", received[2].Data["BookId"]);
+                AppFixture.WaitFor(() => received.Count == 4);
+                Assert.Equal("43", received[3].Data["BookId"]);
                 Assert.DoesNotContain(AndroidDevice.Notifications, n => n.Title == "Trip");
             }
             finally
@@ -156,6 +160,54 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
+        public async Task BluetoothOffOpensItsSettingsAndBackgroundLocationNeedsNoGrantOfItsOwnBeforeAndroid10()
+        {
+            using var server = SignInPage();
+            AndroidDevice.BluetoothEnabled = false;
+            AndroidDevice.RunOnMain(() => Assert.True(((NativeHelperAndroid)NativeHelperService.Current).OpenBluetoothSettings()));
+            AppFixture.WaitFor(() => AndroidDevice.ExternalScreen?.Action == Android.Provider.Settings.ActionBluetoothSettings);
+            AndroidDevice.Back();
+            AndroidDevice.WaitForIdle();
+
+            Assert.False(await NativeHelperService.Current.IsLocationPermissions(true));
+            AndroidVersion.SdkInt = 28;
+            try
+            {
+                Assert.True(await NativeHelperService.Current.IsLocationPermissions(true));
+            }
+            finally
+            {
+                AndroidVersion.SdkInt = (int)Android.OS.Build.VERSION.SdkInt;
+            }
+        }
+
+        [Fact]
+        public void LocationUpdatesStoppedAndStartedAgainAtOnceKeepComing()
+        {
+            using var server = SignInPage();
+            var fuse = (Shared.Core.Droid.FuseLocation.FuseLocationImpl)DependencyService.Get<IFuseLocation>();
+            var heard = 0.0;
+            Action<IFuseLocation, Xamarin.Essentials.Location> listener = (sender, location) => heard = location.Latitude;
+            fuse.LocationChanged += listener;
+            try
+            {
+                AndroidDevice.RunOnMain(() =>
+                {
+                    fuse.StartLocationUpdates(5000);
+                    fuse.StopLocationUpdates();
+                    fuse.StartLocationUpdates(5000);
+                });
+                AndroidDevice.WaitForIdle();
+                AndroidDevice.SetLocation(10.7801, 106.7002);
+                AppFixture.WaitFor(() => heard == 10.7801);
+            }
+            finally
+            {
+                fuse.LocationChanged -= listener;
+            }
+        }
+
+        [Fact]
         public async Task ScreenshotIsWrittenAsAPngToTheAppsFilesFolder()
         {
             var files = (FileSystemAndroid)DependencyService.Get<IFileSystem>();
@@ -165,6 +217,28 @@ namespace TordeNex.Tests.App
             Assert.StartsWith("content://", await saved.Task);
             var png = File.ReadAllBytes(Path.Combine(AndroidDevice.FilesDir, "external", "DCIM", "trip-receipt.png"));
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
+
+            // Before Android 10 the PNG is a file of its own: saved again under its name, it is replaced.
+            AndroidVersion.SdkInt = 28;
+            try
+            {
+                var sizes = new List<long>();
+                for (var i = 0; i < 2; i++)
+                {
+                    var path = new TaskCompletionSource<string>();
+                    await files.CaptureAndSaveAsync("trip-receipt.png", path.SetResult);
+                    sizes.Add(new FileInfo(await path.Task).Length);
+                }
+                Assert.Equal(sizes[0], sizes[1]);
+            }
+            finally
+            {
+                AndroidVersion.SdkInt = (int)Android.OS.Build.VERSION.SdkInt;
+            }
+
+            var properties = Path.Combine(AndroidDevice.FilesDir, "app.properties");
+            File.WriteAllText(properties, "# app\nhost=127.0.0.1\nport: 5080\n");
+            Assert.Equal(new Dictionary<string, string> { ["host"] = "127.0.0.1", ["port"] = "5080" }, files.LoadProperties(properties));
         }
 
         [Fact]

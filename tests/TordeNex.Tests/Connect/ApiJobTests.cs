@@ -11,7 +11,10 @@ using Shared.Connect.Http.Core;
 using Shared.Connect.Http.OrderTrip;
 using Shared.Connect.Model;
 using Shared.Connect.ZDeveloper;
+using Rg.Plugins.Popup.Services;
+using Shared.Core.Dialog;
 using Shared.Core.Model;
+using Xamarin.Forms;
 using Xunit;
 using static TordeNex.Tests.Connect.Api;
 
@@ -138,7 +141,7 @@ namespace TordeNex.Tests.Connect
                 Mobile = phone, Password = password,
                 Trips = new List<UpdateMultiTripStatusItem> { new UpdateMultiTripStatusItem { BookId = bookId, OrderState = OrderStatus.CustCancel, Comment = "changed plans" } },
             });
-            Assert.Equal((OrderStatus.CustCancel, OrderGroupStatus.Complete), (cancel.Trips.Single().OrderStatus, cancel.Trips[0].OrderGroupStatus));
+            Assert.Equal((Guid.Parse(bookId), OrderStatus.CustCancel, "changed plans"), (cancel.Trips.Single().BookId, cancel.Trips[0].OrderState, cancel.Trips[0].Comment));
             var after = await Ok(new GetMultiTripStatusController(), Ask(bookId, otherId));
             Assert.Equal(new[] { OrderStatus.CustCancel, OrderStatus.SystemReceivedOrder }, after.Trips.Select(t => t.OrderStatus));
         }
@@ -148,6 +151,25 @@ namespace TordeNex.Tests.Connect
         {
             var file = await Ok(new HttpDownloadAction(_fx.Server.BaseUrl + "files/welcome.txt"), new HttpDownloadRequest());
             Assert.StartsWith("Welcome to TordeNex", Encoding.UTF8.GetString(file.Stream));
+        }
+
+        [Fact]
+        public async Task A16_A17_WaitingShowsTheMessageGivenElseASpinner()
+        {
+            var shown = new List<string>();
+            void Seen(object sender, EventArgs e) => shown.AddRange(PopupNavigation.Instance.PopupStack
+                .Select(p => p is WaitDialog ? ((Label)((StackLayout)p.Content).Children[1]).Text : p.GetType().Name));
+            PopupNavigation.Instance.Changed += Seen;
+            try
+            {
+                await Ok(new OrderDataSyncV2Controller().IsWaiting(true), new OrderDataSyncRequestV2 { CompanyId = 3 });
+                await Ok(new HttpDownloadAction(_fx.Server.BaseUrl + "files/welcome.txt").IsWaiting(true).SetWaitingMessage("Downloading"), new HttpDownloadRequest());
+            }
+            finally
+            {
+                PopupNavigation.Instance.Changed -= Seen;
+            }
+            Assert.Equal(new[] { nameof(WaitCircle), "Downloading" }, shown.Distinct());
         }
 
         [Fact]

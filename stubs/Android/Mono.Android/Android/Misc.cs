@@ -1,5 +1,5 @@
 // Stand-in for the phone API (Mono.Android, not available here): Android.Net, Android.Provider,
-// Android.Telephony, Android.Bluetooth and Android.Speech, as the app reads them.
+// Android.Telephony, Android.Bluetooth, Android.Speech and Android.Util, as the app reads them.
 using Android.App;
 using Android.Content;
 
@@ -111,5 +111,15 @@ namespace Android.Speech
         public const string ExtraMaxResults = "android.speech.extra.MAX_RESULTS";
         public const string ExtraResults = "android.speech.extra.RESULTS";
         public const string ExtraSpeechInputMinimumLengthMillis = "android.speech.extras.SPEECH_INPUT_MINIMUM_LENGTH_MILLIS";
+    }
+}
+
+namespace Android.Util
+{
+    public class AndroidRuntimeException : Java.Lang.Exception
+    {
+        public AndroidRuntimeException(string message) : base(message)
+        {
+        }
     }
 }

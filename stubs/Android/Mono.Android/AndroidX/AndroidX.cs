@@ -30,6 +30,8 @@ namespace AndroidX.Core.App
             {
             }
 
+            public Builder(Context context, string channelId) => _notification.ChannelId = channelId;
+
             public Builder SetContentIntent(PendingIntent intent) => Set(() => _notification.ContentIntent = intent);
             public Builder SetContentTitle(string title) => Set(() => _notification.Title = title);
             public Builder SetContentText(string text) => Set(() => _notification.Text = text);

@@ -216,6 +216,9 @@ namespace Android.App
         internal static void StartActivity(Context from, Intent intent, int requestCode)
         {
             if (intent == null) throw new ArgumentNullException(nameof(intent));
+            // Outside an activity (the application context) a start needs a task of its own.
+            if (from != null && !(from is Activity) && !intent.Flags.HasFlag(ActivityFlags.NewTask))
+                throw new Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
             if (intent.ComponentType == null && MissingActions.Contains(intent.Action ?? string.Empty))
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
             // Only activities declared in the manifest ([Activity]) can be started.

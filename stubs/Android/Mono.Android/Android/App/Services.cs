@@ -83,6 +83,7 @@ namespace Android.App
     public sealed class Notification : Java.Lang.Object
     {
         public int Id { get; internal set; }
+        public string ChannelId { get; internal set; }
         public string Title { get; internal set; }
         public string Text { get; internal set; }
         public int SmallIcon { get; internal set; }
@@ -102,8 +103,11 @@ namespace Android.App
             lock (_channels) _channels[channel.Id] = channel;
         }
 
+        /// <summary>From Android 8 a notification whose channel was not created is not posted.</summary>
         public void Notify(int id, Notification notification)
         {
+            lock (_channels)
+                if ((int)OS.Build.VERSION.SdkInt >= 26 && (notification.ChannelId == null || !_channels.ContainsKey(notification.ChannelId))) return;
             notification.Id = id;
             AndroidDevice.PostNotification(notification);
         }
