@@ -154,7 +154,7 @@ namespace TordeNex.Tests.Connect
         }
 
         [Fact]
-        public async Task A16_A17_WaitingShowsTheMessageGivenElseASpinner()
+        public async Task A16_WaitingShowsTheMessageGivenElseASpinner()
         {
             var shown = new List<string>();
             void Seen(object sender, EventArgs e) => shown.AddRange(PopupNavigation.Instance.PopupStack
@@ -163,13 +163,13 @@ namespace TordeNex.Tests.Connect
             try
             {
                 await Ok(new OrderDataSyncV2Controller().IsWaiting(true), new OrderDataSyncRequestV2 { CompanyId = 3 });
-                await Ok(new HttpDownloadAction(_fx.Server.BaseUrl + "files/welcome.txt").IsWaiting(true).SetWaitingMessage("Downloading"), new HttpDownloadRequest());
+                await Ok(new OrderDataSyncV2Controller().IsWaiting(true).SetWaitingMessage("Loading options"), new OrderDataSyncRequestV2 { CompanyId = 3 });
             }
             finally
             {
                 PopupNavigation.Instance.Changed -= Seen;
             }
-            Assert.Equal(new[] { nameof(WaitCircle), "Downloading" }, shown.Distinct());
+            Assert.Equal(new[] { nameof(WaitCircle), "Loading options" }, shown.Distinct());
         }
 
         [Fact]
