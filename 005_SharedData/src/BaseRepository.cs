@@ -178,16 +178,18 @@ public class BaseRepository
 
     public void AddRangeAsync<TEntity>(IEnumerable<TEntity> entities) where TEntity : RealmObject, IRealmEntity
     {
-        // Runs on a new thread without taking _lock and without setting dates; the Realm fetched
-        // there belongs to that thread, and an exception on it is not caught here.
+        // Runs on a new thread without taking _lock and without setting dates; a Realm belongs to
+        // the thread that opened it, so the thread opens its own, and an exception on it is not
+        // caught here.
         new Thread(delegate ()
         {
-            using (var trans = Connection.BeginWrite())
+            using (var realm = new RealmConnection().Connection)
+            using (var trans = realm.BeginWrite())
             {
                 foreach (var entity in entities)
                 {
-                    entity.Id = GetLastId<TEntity>() + 1;
-                    Connection.Add(entity);
+                    entity.Id = (realm.All<TEntity>().ToList().OrderByDescending(x => x.Id).FirstOrDefault()?.Id ?? 0) + 1;
+                    realm.Add(entity);
                 }
                 trans.Commit();
             }

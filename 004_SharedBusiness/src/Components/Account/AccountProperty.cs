@@ -263,7 +263,7 @@ namespace Shared.Business.Components.Account
             // stored user has none.
             if (!DateOfBirth.Model.IsDefault())
             {
-                DateOfBirth.Text = DateOfBirth.Model.ToString(FormatDateOfBirth);
+                DateOfBirth.Text = DateOfBirth.Model.ToString(FormatDateOfBirth, System.Globalization.CultureInfo.InvariantCulture);
                 DateOfBirth.TextColor = Color.Black;
             }
             else
@@ -417,7 +417,7 @@ namespace Shared.Business.Components.Account
                 // Sets Model and Text together so UpdateUserInfo and the shown text stay
                 // consistent; the text color is not changed here.
                 DateOfBirth.Model = dateSelected;
-                DateOfBirth.Text = dateSelected.ToString(FormatDateOfBirth);
+                DateOfBirth.Text = dateSelected.ToString(FormatDateOfBirth, System.Globalization.CultureInfo.InvariantCulture);
             });
 
             return this;

@@ -158,8 +158,8 @@ namespace Shared.Business.Components.Search
 
         /// <summary>
         /// async void: responses are applied in the order they arrive, so a slower request for
-        /// older text can replace newer results. Failures are only logged and leave the current
-        /// list unchanged.
+        /// older text can replace newer results; one arriving after the box was emptied is dropped.
+        /// Failures are only logged and leave the current list unchanged.
         /// </summary>
         private async void SearchAddress(string text)
         {
@@ -167,8 +167,9 @@ namespace Shared.Business.Components.Search
             {
                 var resultPlaceAutoComplete = await ApiProcess.GetPlaceAutocomplete(text, AutoSearchType, Param);
 
-                // A null result is neither cached nor shown.
-                if (resultPlaceAutoComplete is not null)
+                // A null result is neither cached nor shown, nor one that comes after the box was
+                // emptied (its clear button hidden).
+                if (resultPlaceAutoComplete is not null && DeleteAddressViewModel.IsVisible)
                 {
                     _addressCaches.Put(text, resultPlaceAutoComplete);
                     SetSuccess(resultPlaceAutoComplete);

@@ -366,7 +366,7 @@ namespace Shared.Business.Components.Search
             {
                 AutoFitMode = AutoFitMode.Height,
                 SelectionBackgroundColor = Colors.Primary,
-                SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple,
+                SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Single,
                 ItemTemplate = new DataTemplate(CreateAddressTemplate)
             };
             resultListView.SetBinding(SfListView.ItemsSourceProperty, "AddressDatas");

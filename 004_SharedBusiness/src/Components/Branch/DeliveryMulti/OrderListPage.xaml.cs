@@ -13,6 +13,7 @@ namespace Shared.Business.Components.Branch.DeliveryMulti {
 	[Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class OrderListPage : Shared.Core.Widget.LfContentPage {
 		public OrderListPage() {
+			__InitComponentRuntime();
 		}
 
         /// <summary>

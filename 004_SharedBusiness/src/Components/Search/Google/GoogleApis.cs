@@ -37,7 +37,7 @@ namespace Shared.Business.Components.Search.Google {
             var urlString = new StringBuilder();
             urlString.Append(Url(AutoComplete));
             urlString.Append("?key=" + googleKey);
-            urlString.Append("&input=" + searchText);
+            urlString.Append("&input=" + Uri.EscapeDataString(searchText));
             urlString.Append("&language=vi");
             urlString.Append("&components=country:vn");
             urlString.Append("&radius=" + radiusSearch + "");
