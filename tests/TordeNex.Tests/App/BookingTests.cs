@@ -69,6 +69,12 @@ namespace TordeNex.Tests.App
             AppFixture.Tap("icon f601");
             AppFixture.WaitFor(() => page.MapManager.MapView.Pins.Any(p => System.Math.Abs(p.Position.Latitude - 10.78) < 1e-4));
             Assert.Single(page.MapManager.MapView.Pins);
+
+            // Opened again with a distance already measured (and no destination to measure), it shows it in kilometres.
+            SessionStore.ActiveBooked.DistanceAb = 2350;
+            AppFixture.Tap("StartMarkerId");
+            confirm = Fragment<ConfirmFragmentOldUiViewModel>(page);
+            Assert.Equal(string.Format(Strings.DistanceEstimate, 2.35.ToString("0.0")), confirm.DistanceEstimate);
         }
 
         [Fact]
@@ -86,7 +92,11 @@ namespace TordeNex.Tests.App
             Assert.True(booking.IsVisiblePrice);
             var price = booking.GetPrice(vehicle, SessionStore.ActiveBooked.Company).PriceJsonResult;
             PriceTableViewModel table = null;
-            AndroidDevice.RunOnMain(() => table = (PriceTableViewModel)TextScreen.Elements(AppFixture.Page).OfType<PriceTable>().Single().BindingContext);
+            PriceTable view = null;
+            AndroidDevice.RunOnMain(() => table = (PriceTableViewModel)(view = TextScreen.Elements(AppFixture.Page).OfType<PriceTable>().Single()).BindingContext);
+            Assert.Equal(string.Format(Strings.BookCarinfoPriceOpenDetail, Shared.Business.Utils.FormatNumber(price.PriceOpen)), table.PriceOpen);
+            // Its Data bound and cleared again (as the vehicle strip's table is) keeps the fare shown.
+            AndroidDevice.RunOnMain(() => { view.Data = booking.GetPrice(vehicle, SessionStore.ActiveBooked.Company); view.Data = null; });
             Assert.Equal(string.Format(Strings.BookCarinfoPriceOpenDetail, Shared.Business.Utils.FormatNumber(price.PriceOpen)), table.PriceOpen);
             Assert.Equal(string.Format(Strings.BookCarinfoPriceStepNextFrom, price.DistanceLevel1From / 1000d, price.DistanceLevel1To / 1000d), table.DistanceLevel1);
 

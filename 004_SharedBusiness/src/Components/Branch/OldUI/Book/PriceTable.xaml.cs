@@ -46,10 +46,10 @@ namespace Shared.Business.Components.Branch.OldUI.Book
         {
             if (sender.CastObject<View>() is View view)
             {
-                // The +8 covers the column's Margin="4" on top and bottom; the view model height
-                // feeds this same column's HeightRequest, so each size change sets a height 8
-                // above the measured one.
-                BindingContext.CastObject<PriceTableViewModel>().ListPriceHeight = view.Height + 8;
+                // The view model height feeds this same column's HeightRequest; Height leaves out
+                // the column's Margin, so the measured height is kept as it is and the next size
+                // change finds it unchanged.
+                BindingContext.CastObject<PriceTableViewModel>().ListPriceHeight = view.Height;
             }
         }
     }

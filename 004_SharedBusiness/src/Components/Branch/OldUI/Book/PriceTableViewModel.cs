@@ -86,10 +86,12 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
         /// <summary>
         /// Rebuilds all seven table strings from the given price; a null PriceJsonResult falls back
-        /// to an empty one, so the steps still render with default values.
+        /// to an empty one, so the steps still render with default values. A null price (the
+        /// table's Data cleared) leaves the table as it is.
         /// </summary>
         public void Update(Price price)
         {
+            if (price == null) return;
             PriceReturn = Strings.BookCarinfoPricePercent.Formats(price.DownPercent2Ways);
             BeginKm2Ways = Strings.BookCarinfoPriceDistance.Formats(price.BeginKm2Ways);
 

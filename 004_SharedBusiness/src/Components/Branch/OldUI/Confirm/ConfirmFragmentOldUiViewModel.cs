@@ -34,9 +34,8 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
             // The 500 passed with the handler is kept as given; edits reach SFromAddressChange
             // through this command.
             SFromAddressChangeCommand = new DelegateCommand<string>(SFromAddressChange, 500);
-            // At construction the raw DistanceAb is formatted without the kilometre conversion
-            // applied in the message handler.
-            DistanceEstimate = string.Format(Resources.Strings.DistanceEstimate, ActiveBooked.DistanceAb);
+            // At construction DistanceAb is shown in kilometres, as the message handler shows it.
+            DistanceEstimate = string.Format(Resources.Strings.DistanceEstimate, (ActiveBooked.DistanceAb/1000.0).ToString("0.0"));
             MessagingCenter.Subscribe<ConfirmProcess, int>(this, "DistanceAb", (ConfirmProcess sender, int value) =>
             {
                 // DistanceAb is divided by 1000 and shown with one decimal, so 2350 becomes "2.4";
