@@ -103,6 +103,29 @@ namespace TordeNex.Tests.App
             search = OpenSearch("icon f002");
             Assert.Equal("720A Điện Biên Phủ, Phường 22, Bình Thạnh, Hồ Chí Minh", search.HomeAddressHistory.AddressDisplay);
             Assert.Empty(search.AddressHistoryPriority); // a home is no favourite
+
+            // Edited from its swipe action, by a suggestion, a favourite's row or the map, the home changes and no second one is added.
+            Type(Strings.SSearchFromTitle + " cong xa paris");
+            AppFixture.WaitFor(() => search.VisibilityListView);
+            AppFixture.Tap("Nhà thờ Đức Bà");
+            search = OpenSearch("icon f002");
+            AppFixture.Tap("icon f044");
+            Type(Strings.SSearchAddressHome + " landmark");
+            AppFixture.WaitFor(() => search.VisibilityListView);
+            AppFixture.Tap("Landmark 81");
+            search = OpenSearch("icon f002");
+            AppFixture.WaitFor(() => search.AddressHistoryPriority.Count == 1);
+            AppFixture.Tap("icon f044");
+            AppFixture.Tap("Nhà thờ Đức Bà");
+            search = OpenSearch("icon f002");
+            AppFixture.WaitFor(() => search.HomeAddressHistory.AddressDisplay.StartsWith("01 Công xã Paris"));
+            AppFixture.Tap("icon f044");
+            AppFixture.Tap("icon f276");
+            SearchAddressOnMapModalViewModel map = null;
+            AppFixture.WaitFor(() => (map = AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as SearchAddressOnMapModalViewModel)?.ShowActionConfirm == true);
+            AppFixture.Tap(Strings.BookConfirmScheduleButton);
+            search = OpenSearch("icon f002");
+            AppFixture.WaitFor(() => search.HomeAddressHistory.AddressDisplay == map.GymAddress);
             AppFixture.Tap("icon f2ed");
             AppFixture.WaitFor(() => search.HomeAddressHistory.AddressDisplay == Strings.SearchAddAddress);
         }

@@ -326,8 +326,8 @@ namespace Shared.Business.Components.Search
                     };
 
                     // The list is replaced rather than cleared, which raises a change for the
-                    // bound list. When there are no favourites it stays empty, but the visibility
-                    // flag and the list height keep their old values.
+                    // bound list. When there are no favourites it stays empty and its height is
+                    // 0; the visibility flag keeps its old value, as the nearby list shares it.
                     AddressHistoryPriority = new ObservableCollection<AddressPriority>();
 
                     if (favouriteAddresses.Count > 0)
@@ -351,6 +351,10 @@ namespace Shared.Business.Components.Search
                         // Each row is given a fixed 60 units, so 4 favourites make the list 240
                         // high.
                         HeightHistoryList = AddressHistoryPriority.Count * 60;
+                    }
+                    else
+                    {
+                        HeightHistoryList = 0;
                     }
 
                 });
@@ -427,7 +431,8 @@ namespace Shared.Business.Components.Search
                     // InsertFavorite replaces Favourite with Home or Work when the screen is in
                     // that mode.
                     _upsertCustAddressRequest.AddressType = AddressType.Favourite;
-                    _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
+                    // A home or work being edited keeps the Update (and Id) its edit set.
+                    if (ViewKind.FavoriteSearch == FavoriteSearch.None) _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
                     InsertFavorite(address);
                     Param.HandleAddress?.Invoke(address, SearchText);
                 }
@@ -475,7 +480,8 @@ namespace Shared.Business.Components.Search
                 }
             }
             _upsertCustAddressRequest.AddressType = AddressType.Favourite;
-            _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
+            // A home or work being edited keeps the Update (and Id) its edit set.
+            if (ViewKind.FavoriteSearch == FavoriteSearch.None) _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
             InsertFavorite(address);
             // The page is closed before the address is handed to the caller. The save started by
             // InsertFavorite keeps running in the background.
@@ -503,7 +509,8 @@ namespace Shared.Business.Components.Search
                 FormattedAddress = data.IsHistory ? data.FormatAddress : data.FormattedAddress
             };
             _upsertCustAddressRequest.AddressType = AddressType.Favourite;
-            _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
+            // A home or work being edited keeps the Update (and Id) its edit set.
+            if (ViewKind.FavoriteSearch == FavoriteSearch.None) _upsertCustAddressRequest.ActionCommandType = ActionCommandType.Insert;
             InsertFavorite(address);
             OnBack();
             Param.HandleAddress?.Invoke(address, SearchText);
@@ -534,7 +541,8 @@ namespace Shared.Business.Components.Search
             try
             {
                 var itemsSource = await _autoCompleteProcess.GetPlaceAutocomplete(text, _autoSearchType, Param);
-                if (itemsSource != null)
+                // A reply for text that is no longer in the box (typed on or cleared) is dropped.
+                if (itemsSource != null && text == SearchText?.Trim())
                 {
                     AddressDatas = itemsSource;
                     // Only non-null results are cached. Failed requests are logged and retried the
