@@ -114,6 +114,29 @@ namespace TordeNex.Tests.App
             model.ItemTappedExecute(group); // the group turns every company off
             Assert.False(a.IsActive || b.IsActive || group.IsActive);
             Assert.All(companies, c => Assert.Equal(CompanyType.Normal, c.CompanyType));
+
+            // Companies whose group name is missing or blank keep a row each.
+            model.UpdateParam(new System.Collections.Generic.List<Company>
+            {
+                new Company { CompanyKey = 4, Name = "C", ParentId = 1, CompanyOption = new CompanyOption() },
+                new Company { CompanyKey = 5, Name = "D", ParentId = 1, CompanyOption = new CompanyOption() },
+                new Company { CompanyKey = 6, Name = "E", ParentId = 1, CompanyOption = new CompanyOption { GroupName = " " } },
+                new Company { CompanyKey = 7, Name = "F", ParentId = 1, CompanyOption = new CompanyOption { GroupName = " " } }
+            });
+            Assert.Equal(new[] { "C", "D", "E", "F" }, model.DataSet.Select(m => m.Name));
+        }
+
+        [Fact]
+        public void DashboardBackWithAPopupOpenClosesOnlyThePopup()
+        {
+            using var server = StartTheme("TordeNex", next => true, style: "DashboardAndOldUi");
+            var fragment = Page.FragmentViewModel;
+            AndroidDevice.RunOnMain(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Rg.Plugins.Popup.Pages.PopupPage()));
+            AndroidDevice.Back();
+            AppFixture.WaitFor(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any());
+            AndroidDevice.WaitForIdle();
+            Assert.Same(fragment, Page.FragmentViewModel);
+            Assert.Equal(NavigationType.Back, Page.Header.NavigationType);
         }
 
         [Fact]

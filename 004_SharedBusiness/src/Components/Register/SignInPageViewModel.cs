@@ -102,9 +102,9 @@ namespace Shared.Business.Components.Register
                 {
                     long now = DateTime.Now.CurrentSeconds();
                     // A recent code request is reused only if this number matches the stored
-                    // user's phone and the current time is strictly inside the saved window.
-                    // Otherwise a new code is requested.
-                    bool actionWaitTime = SessionStore.User.Phone == PhoneNumber?.Trim() &&
+                    // user's phone (none stored matches nothing) and the current time is strictly
+                    // inside the saved window. Otherwise a new code is requested.
+                    bool actionWaitTime = SessionStore.User?.Phone == PhoneNumber?.Trim() &&
                                           now > sharedTimeWaitSms.StartTime &&
                                           now < sharedTimeWaitSms.EndTime;
 
@@ -219,9 +219,12 @@ namespace Shared.Business.Components.Register
 
         protected void ValidateFormExecute()
         {
-            // Null or empty input returns early, so IsPhoneNumberError keeps whatever it was
-            // before.
-            if (string.IsNullOrEmpty(PhoneNumber)) return;
+            // Null or empty input is not flagged, as whitespace-only input is not.
+            if (string.IsNullOrEmpty(PhoneNumber))
+            {
+                IsPhoneNumberError = false;
+                return;
+            }
 
             if (PhoneNumber.Trim().Any(c => c < '0' || c > '9'))
             {

@@ -44,7 +44,7 @@ namespace Shared.Business.Components.Branch.JalbeTor
         public void UpdateParam(List<Company> list)
         {
             // Companies sharing a non-blank group name collapse into one row, and the first one in
-            // the list is kept. Companies with no group option never compare equal, so each of
+            // the list is kept. Companies with no group name never compare equal, so each of
             // them keeps its own row.
             var data = list.Distinct(new CompanyCompareByGroupName()).Select(c => new FavoriteCompanyModel(c));
 
@@ -214,8 +214,8 @@ namespace Shared.Business.Components.Branch.JalbeTor
 
 
     /// <summary>
-    /// Equality goes by group name only. Two companies without a CompanyOption are never equal
-    /// unless they are the same reference.
+    /// Equality goes by group name only. Two companies without a non-blank group name are never
+    /// equal unless they are the same reference.
     /// </summary>
     public class CompanyCompareByGroupName : IEqualityComparer<Company>
     {
@@ -226,8 +226,8 @@ namespace Shared.Business.Components.Branch.JalbeTor
             if (ReferenceEquals(y, null)) return false;
             if (x.GetType() != y.GetType()) return false;
 
-            if (x.CompanyOption == null) return false;
-            if (y.CompanyOption == null) return false;
+            if (string.IsNullOrWhiteSpace(x.CompanyOption?.GroupName)) return false;
+            if (string.IsNullOrWhiteSpace(y.CompanyOption?.GroupName)) return false;
 
             return x.CompanyOption.GroupName == y.CompanyOption.GroupName;
         }

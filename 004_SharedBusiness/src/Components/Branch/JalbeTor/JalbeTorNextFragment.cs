@@ -61,12 +61,12 @@ namespace Shared.Business.Components.Branch.JalbeTor
             }
 
             // The result is cached on first use and never refreshed, so later changes to
-            // SessionStore.Current.Companies are not reflected. A company passes if any motorbike
-            // route belongs to a different company.
+            // SessionStore.Current.Companies are not reflected. A company passes if no motorbike
+            // route belongs to it.
             return _companyNotMotorBike ?? (_companyNotMotorBike = SessionStore.Current.Companies.FindAll(company =>
             {
-                var route = _routeMotorBike.Find(r => r.CompanyId != company.CompanyKey);
-                return route != null;
+                var route = _routeMotorBike.Find(r => r.CompanyId == company.CompanyKey);
+                return route == null;
             }));
         }
 

@@ -317,7 +317,7 @@ namespace Shared.Business.Components.Home.Book
             if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any())
             {
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
-                return false;
+                return true;
             }
             
             // Leaving the dashboard flow clears destination, second destination and promotion, so
