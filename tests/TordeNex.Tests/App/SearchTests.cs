@@ -56,6 +56,53 @@ namespace TordeNex.Tests.App
             return (SearchAddressViewModelV2)AppFixture.Page.BindingContext;
         }
 
+        /// <summary>The backend's address lookups, the first one answered 800 ms late, while it lives.</summary>
+        private sealed class SlowFirstGeocode : System.IDisposable
+        {
+            private static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient();
+            private readonly System.Net.HttpListener _listener = new System.Net.HttpListener();
+            private readonly string _backend;
+            private int _lookups;
+
+            public SlowFirstGeocode(string backend)
+            {
+                _backend = backend;
+                var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                probe.Start();
+                var url = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}/";
+                probe.Stop();
+                _listener.Prefixes.Add(url);
+                _listener.Start();
+                Shared.Connect.NetStore.Current.Http = url;
+                _ = Task.Run(async () =>
+                {
+                    while (_listener.IsListening)
+                    {
+                        var call = await _listener.GetContextAsync();
+                        _ = Task.Run(async () =>
+                        {
+                            var body = new System.IO.MemoryStream();
+                            await call.Request.InputStream.CopyToAsync(body);
+                            if (call.Request.Url.AbsolutePath.EndsWith("GetAddress") && Interlocked.Increment(ref _lookups) == 1) await Task.Delay(800);
+                            var content = new System.Net.Http.ByteArrayContent(body.ToArray());
+                            content.Headers.TryAddWithoutValidation("Content-Type", call.Request.ContentType);
+                            var reply = await Client.PostAsync(_backend + call.Request.Url.AbsolutePath.TrimStart('/'), content);
+                            var bytes = await reply.Content.ReadAsByteArrayAsync();
+                            call.Response.StatusCode = (int)reply.StatusCode;
+                            await call.Response.OutputStream.WriteAsync(bytes);
+                            call.Response.Close();
+                        });
+                    }
+                });
+            }
+
+            public void Dispose()
+            {
+                Shared.Connect.NetStore.Current.Http = _backend;
+                _listener.Stop();
+            }
+        }
+
         [Fact]
         public void TypedTextFindsPlacesThePickedOneBecomesTheDestinationAndAFavourite()
         {
@@ -140,6 +187,14 @@ namespace TordeNex.Tests.App
             SearchAddressOnMapModalViewModel map = null;
             AppFixture.WaitFor(() => (map = AppFixture.App.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as SearchAddressOnMapModalViewModel) != null);
             AppFixture.WaitFor(() => map.GymAddress?.StartsWith("Chợ Bến Thành") == true && map.ShowActionConfirm);
+            // Panned away and back at once, the first lookup answering last: the address shown is the centre's.
+            using (new SlowFirstGeocode(server.BaseUrl))
+            {
+                AndroidDevice.RunOnMain(() => map.MapManager.MoveCameraToMyLocation(10.7949, 106.7218));
+                AndroidDevice.RunOnMain(() => map.MapManager.MoveCameraToMyLocation(10.7726, 106.6981));
+                Thread.Sleep(1500);
+            }
+            Assert.StartsWith("Chợ Bến Thành", map.GymAddress); // not the late reply for the first pan
             AndroidDevice.SetLocation(10.7949, 106.7218);
             AppFixture.Tap("icon f601"); // my location
             AppFixture.WaitFor(() => map.GymAddress.StartsWith("Landmark 81"));

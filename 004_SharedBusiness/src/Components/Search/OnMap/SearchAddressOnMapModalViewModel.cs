@@ -251,17 +251,20 @@ namespace Shared.Business.Components.Search.OnMap {
 
         /// <summary>
         /// Confirm is hidden until this lookup ends. On error the lat/lng fallback text is shown; a
-        /// blank result shows the pin-point text. Both paths re-enable confirm.
+        /// blank result shows the pin-point text. Both paths re-enable confirm, unless the map has
+        /// moved on since: then a newer lookup is pending and its result is the one shown.
         /// </summary>
         private async void GetAddressFromLocation(double lat, double lng) {
             ShowActionConfirm = false;
             await new GetAddressController()
                 .OnSubscribe(new BaGeocodingRequest { Lat     = lat.Float(), Lng            = lng.Float() })
                 .OnError((i, serialize) => {
+                    if (!_gymPosition.Equals(new Position(lat, lng))) return;
                     GymAddress        = Strings.BookSearchLatLngPoint;
                     ShowActionConfirm = true;
                 })
                 .OnComplete(response => {
+                    if (!_gymPosition.Equals(new Position(lat, lng))) return;
                     var address = UiUtils.GetAddress(response);
                     GymAddress        = string.IsNullOrWhiteSpace(address) ? Strings.PinPoint : address;
                     ShowActionConfirm = true;

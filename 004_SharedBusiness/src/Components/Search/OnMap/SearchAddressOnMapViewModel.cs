@@ -134,7 +134,9 @@ namespace Shared.Business.Components.Search.OnMap
         {
             MapManager.MoveCameraToMyLocation(_gymPosition.Latitude, _gymPosition.Longitude);
             MyLocation = _gymPosition;
-            GymAddress = await GetAddressFromLocation(_gymPosition.Latitude, _gymPosition.Longitude);
+            var result = await GetAddressFromLocation(MyLocation.Latitude, MyLocation.Longitude);
+            // A camera stop meanwhile looks up its own centre, whose result is the one shown.
+            if (_gymPosition.Equals(MyLocation)) GymAddress = result;
         }
 
         /// <summary>
@@ -149,6 +151,8 @@ namespace Shared.Business.Components.Search.OnMap
             if (e?.Position == null) { return; }
             _gymPosition = e.Position.Target;
             var result = await GetAddressFromLocation(_gymPosition.Latitude, _gymPosition.Longitude);
+            // The map moved again meanwhile: the newer lookup's result is the one shown.
+            if (!_gymPosition.Equals(e.Position.Target)) return;
             // An empty lookup result falls back to the pin-point label, so the field is never left
             // blank.
             GymAddress = string.IsNullOrWhiteSpace(result) ? Strings.PinPoint : result;
