@@ -224,6 +224,14 @@ namespace TordeNex.Tests.App
             AppFixture.WaitFor(() => AppFixture.Page.Title == Strings.BookAddressTo);
             var map = (SearchAddressOnMapViewModel)AppFixture.Page.BindingContext;
             AppFixture.WaitFor(() => map.GymAddress?.StartsWith("Nhà thờ Đức Bà") == true);
+            // Panned away and back at once, the first lookup answering last: the address shown is the centre's.
+            using (new SlowFirstGeocode(server.BaseUrl))
+            {
+                AndroidDevice.RunOnMain(() => map.MapManager.MoveCameraToMyLocation(10.7949, 106.7218));
+                AndroidDevice.RunOnMain(() => map.MapManager.MoveCameraToMyLocation(10.7798, 106.699));
+                Thread.Sleep(1500);
+            }
+            Assert.StartsWith("Nhà thờ Đức Bà", map.GymAddress);
             AppFixture.Tap(StringUpper.SearchAddressToConfirmTo);
             AppFixture.WaitFor(() => picked != null);
             Assert.Equal(map.GymAddress, picked.FormattedAddress);
