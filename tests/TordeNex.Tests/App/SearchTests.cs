@@ -67,10 +67,7 @@ namespace TordeNex.Tests.App
             public SlowFirstGeocode(string backend)
             {
                 _backend = backend;
-                var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-                probe.Start();
-                var url = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}/";
-                probe.Stop();
+                var url = Connect.Api.ClosedPortUrl();
                 _listener.Prefixes.Add(url);
                 _listener.Start();
                 Shared.Connect.NetStore.Current.Http = url;

@@ -134,7 +134,7 @@ namespace Shared.Business.Components.Search.OnMap
         {
             MapManager.MoveCameraToMyLocation(_gymPosition.Latitude, _gymPosition.Longitude);
             MyLocation = _gymPosition;
-            var result = await GetAddressFromLocation(MyLocation.Latitude, MyLocation.Longitude);
+            var result = await GetAddressFromLocation(_gymPosition.Latitude, _gymPosition.Longitude);
             // A camera stop meanwhile looks up its own centre, whose result is the one shown.
             if (_gymPosition.Equals(MyLocation)) GymAddress = result;
         }
