@@ -42,9 +42,6 @@ namespace Shared.Connect.Http
 		[PropertyIndex(Index = 2)]
 		public string Name { get; set; }
 
-		/// <summary>
-		/// The property is spelled Avartar as it stands; renaming it would change the field name.
-		/// </summary>
 		[PropertyIndex(Index = 3)]
 		public string Avartar { get; set; }
 	}

@@ -157,7 +157,7 @@ namespace Shared.Connect.Http.Core
                         Log("TAG-API", HttpParams.RequestUri + " Response = " + apiLog.ResponseJson);
                     }
 
-                    var resultData = new HttpResponse<HttpDownloadResponse>
+                    return new HttpResponse<HttpDownloadResponse>
                     {
                         ErrorCode = ErrorCode.NoError,
                         Data = new HttpDownloadResponse
@@ -165,7 +165,6 @@ namespace Shared.Connect.Http.Core
                             Stream = response
                         }
                     };
-                    return resultData;
                 }
                 catch (HttpStatusException ex)
                 {

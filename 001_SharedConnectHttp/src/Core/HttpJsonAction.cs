@@ -150,9 +150,9 @@ namespace Shared.Connect.Http.Core
         protected bool _isWaiting;
         protected string _waitingMessage;
 
-        public HttpJsonAction<TRequest, TResult> IsWaiting(bool b)
+        public HttpJsonAction<TRequest, TResult> IsWaiting(bool isWaiting)
         {
-            _isWaiting = b;
+            _isWaiting = isWaiting;
             return this;
         }
 
@@ -188,14 +188,14 @@ namespace Shared.Connect.Http.Core
             return this;
         }
 
-        public HttpJsonAction<TRequest, TResult> IsError(Predicate<HttpResponse<TResult>> action)
+        public HttpJsonAction<TRequest, TResult> IsError(Predicate<HttpResponse<TResult>> predicate)
         {
-            _isFail = action;
+            _isFail = predicate;
             return this;
         }
-        public HttpJsonAction<TRequest, TResult> IsNoResult(Predicate<HttpResponse<TResult>> action)
+        public HttpJsonAction<TRequest, TResult> IsNoResult(Predicate<HttpResponse<TResult>> predicate)
         {
-            _isNoResult = action;
+            _isNoResult = predicate;
             return this;
         }
 

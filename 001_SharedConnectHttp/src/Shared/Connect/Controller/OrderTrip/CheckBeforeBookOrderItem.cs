@@ -2,7 +2,7 @@ namespace Shared.Connect.Controller.OrderTrip
 {
     /// <summary>
     /// One vehicle type's price from the check before booking (the wallet-not-enough popup gets
-    /// the list). Its fields are not known from the repo yet.
+    /// the list).
     /// </summary>
     public class CheckBeforeBookOrderItem
     {

@@ -88,11 +88,6 @@ namespace Shared.Connect.Tcp.Writer
         [PropertyIndex(Index = 19)]
         public string OldBookId { get; set; }
 
-
-        /// <summary>
-        /// Index 20 follows 19 directly even though the source has a blank gap, so the numbering
-        /// stays contiguous.
-        /// </summary>
         [PropertyIndex(Index = 20)]
         public float Distance { get; set; }
 
