@@ -28,7 +28,7 @@ namespace Shared.Core.Droid.AutoOtpSms
             Logger.Debug("hashKey = " + appHashKey);
             SmsRetrieverClient client =
                 SmsRetriever.GetClient(Xamarin.Essentials.Platform.AppContext);
-            var task = client.StartSmsRetriever();
+            client.StartSmsRetriever();
         }
     }
 }

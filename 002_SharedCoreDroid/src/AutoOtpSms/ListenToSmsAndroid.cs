@@ -54,7 +54,7 @@ namespace Shared.Core.Droid.AutoOtpSms
             if (resultCode == (int)Result.Ok)
             {
                 // ToString is called without a null guard on the lookup result.
-                var message = data?.TryGet("com.google.android.gms.auth.api.phone.EXTRA_SMS_MESSAGE").ToString();
+                var message = data?.TryGet(SmsRetriever.ExtraSmsMessage).ToString();
                 _actionCallback?.Invoke(true, message);
             }
             else if (resultCode == (int)Result.Canceled)

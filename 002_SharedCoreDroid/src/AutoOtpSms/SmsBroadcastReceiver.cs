@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.Gms.Auth.Api.Phone;
 using Android.Gms.Common.Apis;
 using Android.OS;
 using System;
@@ -13,8 +14,8 @@ namespace Shared.Core.Droid.AutoOtpSms
     /// The permission restricts senders to holders of the retriever's SEND permission, which is
     /// required because the receiver is exported.
     /// </summary>
-    [BroadcastReceiver(Enabled = true, Exported = true, Permission = "com.google.android.gms.auth.api.phone.permission.SEND")]
-    [IntentFilter(new[] {"com.google.android.gms.auth.api.phone.SMS_RETRIEVED"})]
+    [BroadcastReceiver(Enabled = true, Exported = true, Permission = SmsRetriever.SendPermission)]
+    [IntentFilter(new[] {SmsRetriever.SmsRetrievedAction})]
     public class SmsBroadcastReceiver : BroadcastReceiver
     {
         private static readonly string[] OtpMessageBodyKeywordSet = {"TAXISERVICE"};
@@ -23,7 +24,7 @@ namespace Shared.Core.Droid.AutoOtpSms
         {
             try
             {
-                if (intent.Action != "com.google.android.gms.auth.api.phone.SMS_RETRIEVED")
+                if (intent.Action != SmsRetriever.SmsRetrievedAction)
                 {
                     return;
                 }
@@ -33,12 +34,12 @@ namespace Shared.Core.Droid.AutoOtpSms
                 {
                     return;
                 }
-                var status = (Statuses) extras.Get("com.google.android.gms.auth.api.phone.EXTRA_STATUS");
+                var status = (Statuses) extras.Get(SmsRetriever.ExtraStatus);
 
                 switch (status.StatusCode)
                 {
                     case CommonStatusCodes.Success:
-                        string message = (string) extras.Get("com.google.android.gms.auth.api.phone.EXTRA_SMS_MESSAGE");
+                        string message = (string) extras.Get(SmsRetriever.ExtraSmsMessage);
                         Log.Logger.Debug("message received");
 
                         // Only messages containing a listed keyword are treated as codes, and the
@@ -79,8 +80,7 @@ namespace Shared.Core.Droid.AutoOtpSms
             var pattern = @"\d+";
             // Only the first run of digits is taken, so "Code 1234, ref 99" yields "1234".
             var match = Regex.Match(text, pattern);
-            var result = match.Value;
-            return result;
+            return match.Value;
         }
     }
 }

@@ -22,10 +22,10 @@ namespace Shared.Core.Droid.Dependency
     {
         private static Context AppContext => Platform.AppContext;
 
-        public bool CheckStatus(string s)
+        public bool CheckStatus(string permission)
         {
             // A permission always counts as granted below Marshmallow.
-            return !AndroidVersion.Marshmallow || AppContext.CheckSelfPermission(s) == Android.Content.PM.Permission.Granted;
+            return !AndroidVersion.Marshmallow || AppContext.CheckSelfPermission(permission) == Android.Content.PM.Permission.Granted;
         }
 
         public bool CheckStatus(IReadOnlyCollection<string> permissions)
@@ -57,12 +57,11 @@ namespace Shared.Core.Droid.Dependency
         /// Only ReadMediaImages is actually requested; any other permission string is reported as
         /// Granted without asking.
         /// </summary>
-        public async Task<Xamarin.Essentials.PermissionStatus> RequestAsync(string s)
+        public async Task<Xamarin.Essentials.PermissionStatus> RequestAsync(string permission)
         {
-            if (s == GooglePermission.ReadMediaImages)
+            if (permission == GooglePermission.ReadMediaImages)
             {
-                var status = await new ReadMediaImages().RequestAsync();
-                return status;
+                return await new ReadMediaImages().RequestAsync();
             }
             return Xamarin.Essentials.PermissionStatus.Granted;
         }

@@ -136,7 +136,7 @@ namespace Shared.Core.Droid.FcmApns
         {
             _manager = (Android.App.NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
             // Notification channels exist only from API 26. Older versions need no channel.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var name = new Java.Lang.String(ChannelName);
                 var channel = new NotificationChannel(ChannelId, name, NotificationImportance.Default)

@@ -38,7 +38,7 @@ namespace Shared.Core.Droid.FcmApns
         public static NotificationEventArgs CreateClickNotification(Bundle b)
         {
             var keySets = b?.KeySet();
-            Logger.Debug("BaseActivity ProcessClickNotification ====================" + (keySets != null ? keySets.Count > 0 : false));
+            Logger.Debug("BaseActivity ProcessClickNotification ====================" + (keySets != null && keySets.Count > 0));
             if (keySets != null && keySets.Count > 0)
             {
                 var d = new Dictionary<string, string>();

@@ -57,10 +57,9 @@ namespace Shared.Core.Droid.FuseLocation
                 return Task.FromResult(false);
             }
 
-            var isGpsEnabled1 = locationManager.IsProviderEnabled(LocationManager.GpsProvider);
-            var isGpsEnabled2 = locationManager.IsProviderEnabled(LocationManager.NetworkProvider);
-            var isGpsEnabled = isGpsEnabled1 || isGpsEnabled2;
-            return Task.FromResult(isGpsEnabled);
+            var isGpsEnabled = locationManager.IsProviderEnabled(LocationManager.GpsProvider);
+            var isNetworkEnabled = locationManager.IsProviderEnabled(LocationManager.NetworkProvider);
+            return Task.FromResult(isGpsEnabled || isNetworkEnabled);
         }
     }
 }
