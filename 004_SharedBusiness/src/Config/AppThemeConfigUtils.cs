@@ -4,9 +4,8 @@ namespace Shared.Business.Config
 {
     /// <summary>
     /// The app's theme, from the config's AppStyleConfig (ConfigParam): the brand theme, by name,
-    /// which picks the partner pages (this file), and the layout bits (ThemeConfigUtils.cs, the
-    /// older class joined into this one). The config is read when the class first loads and again
-    /// at each ResetAppStyleConfig.
+    /// which picks the partner pages (this file), and the layout bits (AppThemeConfigUtils.Layout.cs).
+    /// The config is read when the class first loads and again at each ResetAppStyleConfig.
     /// </summary>
     public static partial class AppThemeConfigUtils
     {

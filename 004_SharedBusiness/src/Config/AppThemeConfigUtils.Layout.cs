@@ -4,8 +4,6 @@ namespace Shared.Business.Config
 {
     /// <summary>
     /// Theme flags tested against the configured style value.
-    /// (This was the class ThemeConfigUtils; it is joined into AppThemeConfigUtils, which the
-    /// program calls, as its layout flags.)
     /// </summary>
     public static partial class AppThemeConfigUtils
     {
