@@ -48,7 +48,7 @@ namespace Shared.Business.Components
             return new ValidateSmsV2Page();
         }
 
-        /// <summary>The home dashboard (its own job); until it lands, an empty page named for it.</summary>
+        /// <summary>The home dashboard: an empty page named for it.</summary>
         public virtual Page GetHomeDashboardTabPage()
         {
             return new ContentPage { Title = "Home" };

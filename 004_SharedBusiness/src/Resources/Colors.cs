@@ -22,12 +22,12 @@ namespace Shared.Business.Resources
         public static readonly Color PrimaryVeryDark = Color.FromHex("#D80E10");
         public static readonly Color PrimaryLight = Shared.Core.Resources.Colors.PrimaryLight;
 
-        /// <summary>
-        /// Background of the booking button, which draws white text and icon over it.
-        /// </summary>
         public static readonly Color ColorBlackFull = Color.Black;
         /// <summary>The text of an empty date field.</summary>
         public static readonly Color GalteTixColorGray = Color.FromHex("#989898");
+        /// <summary>
+        /// Background of the booking button, which draws white text and icon over it.
+        /// </summary>
         public static readonly Color BookingButton = Color.FromHex("#ffc800");
         public static readonly Color BookingButtonDark = Color.FromHex("#FF8F00");
         public static readonly Color TextColorDark = Color.FromHex("#212121");

@@ -1,8 +1,7 @@
 namespace Shared.Business.Resources
 {
     /// <summary>
-    /// The app's fixed web links. Nothing in the repo or its config gives their values, so each
-    /// is empty.
+    /// The app's fixed web links; each is empty.
     /// </summary>
     public static class ConfigSystem
     {

@@ -29,9 +29,6 @@ namespace Shared.Business.Utilities
             return string.Join(", ", parts);
         }
 
-        /// <summary>
-        /// Reports the app's version. The backend has no call for it, so it goes to the log.
-        /// </summary>
         /// <summary>The place picked as one line: its name, then its address (when they differ).</summary>
         public static string UpdateAddress(Shared.Connect.Model.Address address)
         {
@@ -59,6 +56,9 @@ namespace Shared.Business.Utilities
             return days <= 0 ? Resources.Strings.DateToday : days == 1 ? Resources.Strings.DateYesterday : string.Format(Resources.Strings.DateDaysAgo, days);
         }
 
+        /// <summary>
+        /// Reports the app's version. The backend has no call for it, so it goes to the log.
+        /// </summary>
         public static void SendVersionApp()
         {
             Logger.WriteFile("Version app",

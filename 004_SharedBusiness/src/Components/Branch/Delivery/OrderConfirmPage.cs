@@ -6,7 +6,7 @@ namespace Shared.Business.Components.Branch.Delivery
 {
     /// <summary>
     /// The multi-delivery order's confirmation, opened with what to do when the order goes to the
-    /// cart or is booked now. Its form is the multi-delivery job's (OrderListPage, InitMultiTrip).
+    /// cart or is booked now.
     /// </summary>
     public class OrderConfirmPage : LfContentPage
     {

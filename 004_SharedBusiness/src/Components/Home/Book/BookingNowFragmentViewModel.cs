@@ -18,8 +18,6 @@ namespace Shared.Business.Components.Home.Book
         public DelegateCommand BookingNowCommand { get; set; }
         public BookingNowFragmentViewModel()
         {
-            // The 500L argument is passed with the command, likely an interval against repeated
-            // taps.
             BookingNowCommand = new DelegateCommand(BookingNow, 500L);
         }
 

@@ -50,8 +50,6 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
         public RouteSelectionTabsVm()
         {
-            // The 500 passed with the handler is kept as given; its meaning lies in
-            // DelegateCommand.
             ListRouteTapCommand = new DelegateCommand<object>(ListRouteTapExecute, 500);
             GetRouteList();
         }

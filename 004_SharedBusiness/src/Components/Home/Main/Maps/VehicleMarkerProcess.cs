@@ -6,8 +6,8 @@ namespace Shared.Business.Components.Home.Main.Maps
     public static class VehicleMarkerProcess
     {
         /// <summary>
-        /// Prepares the marker icons of this launch's vehicle types; the map that draws them is the
-        /// booking job's, so there is nothing to prepare yet.
+        /// Prepares the marker icons of this launch's vehicle types; nothing draws them, so there is
+        /// nothing to prepare.
         /// </summary>
         public static Task InitMarkerResource() => Task.CompletedTask;
     }
