@@ -154,7 +154,7 @@ namespace Shared.Business.Config
             string synced;
             lock (Gate)
             {
-                if (!_settings.TryGetValue(key, out synced) || synced == null) synced = null;
+                _settings.TryGetValue(key, out synced);
             }
 
             if (synced == null) return AppConfig[key];

@@ -257,7 +257,7 @@ namespace Shared.Business.Components.Account
             // not be turned into the epoch date.
             if (user.DateOfBirth > 0)
             {
-                DateOfBirth.Model = ((long) user.DateOfBirth).Second2DateTime();               
+                DateOfBirth.Model = user.DateOfBirth.Second2DateTime();               
             }
             // Checks Model rather than the user value, so a date picked earlier still shows if the
             // stored user has none.

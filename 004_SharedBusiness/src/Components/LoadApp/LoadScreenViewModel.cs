@@ -206,8 +206,7 @@ namespace Shared.Business.Components.LoadApp
 
         private async Task SyncData()
         {
-            var enable = await PermissionUtils.IsLocationPermission();
-            if (enable) await LocationUpdateChanged.StartLocationUpdateWhenEnableGps();
+            if (await PermissionUtils.IsLocationPermission()) await LocationUpdateChanged.StartLocationUpdateWhenEnableGps();
             // The minor host must be registered before the version is sent and the sync request is
             // made, so both go to the company's own domain when one is stored.
             SetMinorHost();
@@ -543,7 +542,7 @@ namespace Shared.Business.Components.LoadApp
                 // The next-page strategy must be set before the partner check, which opens the
                 // next page.
                 InitNextPage();
-                CheckUpdateFromThirtyPartner();
+                ShowNextPageByPartner();
             }
             catch(Exception e)
             {
@@ -560,15 +559,13 @@ namespace Shared.Business.Components.LoadApp
             Waiting.IsVisible = false;
             if (SessionStore.User.IsRegister())
             {
-                var permission = await PermissionUtils.IsLocationPermission();
-                if (!permission)
+                if (!await PermissionUtils.IsLocationPermission())
                 {
                     PageMap.ShowAlertLocationPermissionPage();
                     return;
                 }
 
-                var enable = await FuseLocationService.EnableGps();
-                if (!enable)
+                if (!await FuseLocationService.EnableGps())
                 {
                     if (_popupEnableGps == null)
                     {
@@ -580,8 +577,7 @@ namespace Shared.Business.Components.LoadApp
                             .SetAcceptLabel(Core.Resources.Strings.BtnSetting)
                             .SetAcceptAction(async page =>
                             {
-                                var enableGps = await FuseLocationService.EnableGps();
-                                if (enableGps)
+                                if (await FuseLocationService.EnableGps())
                                 {
                                     await LocationUpdateChanged.StartLocationUpdateWhenEnableGps();
                                     PageMap.ToMainBooking();
@@ -613,7 +609,7 @@ namespace Shared.Business.Components.LoadApp
             }
         }
 
-        private void CheckUpdateFromThirtyPartner()
+        private void ShowNextPageByPartner()
         {
             LoadScreenByStaxi showNextPage = SessionStore.Option.IsTaxiG7
                 ? new LoadScreenByCaro(this)
@@ -752,8 +748,7 @@ namespace Shared.Business.Components.LoadApp
             SessionStore.Current.VehicleTypes = VehicleTypeDao.All();
 
             var landmarks = LandmarkDao.All();
-            var routeReadonlyCollection = RouteDao.All();
-            var routes = routeReadonlyCollection?.ToList();
+            var routes = RouteDao.All()?.ToList();
             var routeVehicleTypes = RouteVehicleDao.All();
 
             // Builds one region per landmark, keyed by landmark id; landmarks without any route
@@ -770,9 +765,9 @@ namespace Shared.Business.Components.LoadApp
                 // If no route of the landmark is marked active, the first one is activated so
                 // every region has an active route; this happens before sorting, so it is the
                 // first in stored order, not the lowest RouteOrder.
-                var find = region.Routes.Find(route => route.IsActive);
+                var activeRoute = region.Routes.Find(route => route.IsActive);
 
-                if (find == null)
+                if (activeRoute == null)
                 {
                     region.Routes[0].IsActive = true;
                 }
@@ -813,8 +808,8 @@ namespace Shared.Business.Components.LoadApp
                     result.Sort((type, vehicleType) => Utils.Increase(type.Orders, vehicleType.Orders));
                     // When no vehicle type is active and none is the "all" entry, the first one by
                     // order is activated so a non-empty route always has a selection.
-                    var find1 = result.FindIndex(vehicleType => vehicleType.IsActive||BookingUtils.IsAll(vehicleType));
-                    if (find1 == -1 && result.Count > 0) result[0].IsActive = true;
+                    var activeIndex = result.FindIndex(vehicleType => vehicleType.IsActive||BookingUtils.IsAll(vehicleType));
+                    if (activeIndex == -1 && result.Count > 0) result[0].IsActive = true;
                     route.VehicleTypes = result;
                 }
 
@@ -952,7 +947,7 @@ namespace Shared.Business.Components.LoadApp
         private SyncDataV6Response ConvertBaWay2SyncDataV6Response(SyncDataBaWayResponse response)
         {
             if (response == null) return null;
-            var responseV6 = new SyncDataV6Response
+            return new SyncDataV6Response
             {
                 Companies = response.Companies,
                 Configs = response.Configs,
@@ -985,7 +980,6 @@ namespace Shared.Business.Components.LoadApp
                 RouteVehicleVersion = response.RouteVehicleVersion,
                 VehicleTypeVersion = response.VehicleTypeVersion,
             };
-            return responseV6;
         }
 
         /// <summary>
@@ -1027,7 +1021,7 @@ namespace Shared.Business.Components.LoadApp
                 return new[] { "android.permission.WRITE_EXTERNAL_STORAGE" };
             }
 
-            private async void ShowPermissionLocationFail(string msg)
+            private async void ShowPermissionFail(string msg)
             {
                 await LfPopupPage.DismissAll();
                 await UnitDialog.Get()
@@ -1051,7 +1045,7 @@ namespace Shared.Business.Components.LoadApp
                     // The short delay lets the system permission dialog close before the settings
                     // popup is shown.
                     await Task.Delay(500);
-                    ShowPermissionLocationFail(Strings.PermissionSettingsAlert);
+                    ShowPermissionFail(Strings.PermissionSettingsAlert);
                 }
             }
         }

@@ -21,8 +21,7 @@ namespace Shared.Business.Components.Permissions
         /// </summary>
         public static async Task<bool> IsLocationPermission()
         {
-            var isLocationPermission = await NativeHelperService.IsLocationPermissions();
-            return isLocationPermission;
+            return await NativeHelperService.IsLocationPermissions();
         }
         
         /// <summary>

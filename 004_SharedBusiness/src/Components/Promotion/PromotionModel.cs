@@ -79,7 +79,7 @@ namespace Shared.Business.Components.Promotion
             // The label and colour differ when this promotion's code matches the one already
             // applied to the active booking.
             StrPromotion = SessionStore.ActiveBooked.PromotionStore?.Code == code.Code ? Strings.SUsePromotionAfter : Strings.SUsePromotion;
-            TextColorPromotion = (Color)(SessionStore.ActiveBooked.PromotionStore?.Code == code.Code ? Colors.Primary : Shared.Business.Resources.Colors.ColorRed);
+            TextColorPromotion = SessionStore.ActiveBooked.PromotionStore?.Code == code.Code ? Colors.Primary : Shared.Business.Resources.Colors.ColorRed;
             TapPromotionCommand = new DelegateCommand(SelectPromotion, 500);
         }
 

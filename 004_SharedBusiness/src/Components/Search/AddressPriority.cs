@@ -30,7 +30,7 @@ namespace Shared.Business.Components.Search
             IsHistory = true;
             // An AddressType of 1 marks a favourite, which gets a yellow star; all others get
             // white.
-            IsFavorite = model.AddressType == 1;
+            IsFavorite = model.AddressType == (int)Shared.Connect.Http.AddressType.Favourite;
             StarColor = IsFavorite ? Colors.ColorYellowMain : Colors.White;
         }
 

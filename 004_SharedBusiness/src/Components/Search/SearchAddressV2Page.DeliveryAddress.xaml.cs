@@ -55,7 +55,7 @@ namespace Shared.Business.Components.Search
                 // tapped.
                 tapStar.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 
-                JIcon starIcon = new JIcon{ FontFamily = string.Format(RS.FontFamily.FontAwesome5ProLight), Size = 24, TextIcon = "\uF005" , HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center};
+                JIcon starIcon = new JIcon{ FontFamily = RS.FontFamily.FontAwesome5ProLight, Size = 24, TextIcon = "\uF005" , HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center};
                 // The star colour comes from each item's StarColor, so starring a place can change
                 // its icon colour.
                 starIcon.SetBinding(Label.TextColorProperty, "StarColor");
@@ -90,7 +90,7 @@ namespace Shared.Business.Components.Search
                         tapRemove
                     },
                     Children = {
-                    new JIcon{ FontFamily = string.Format(RS.FontFamily.FontAwesome5ProLight), Size = 24, Color = Color.White, TextIcon = "\uF2ED", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center}
+                    new JIcon{ FontFamily = RS.FontFamily.FontAwesome5ProLight, Size = 24, Color = Color.White, TextIcon = "\uF2ED", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center}
                 }
                 };
 

@@ -279,7 +279,6 @@ namespace Shared.Business.Components.Search
                 .OnSubscribe(_upsertCustAddressRequest)
                 .OnError((e, r) =>
                 {
-                    var errorCode = e;
                 })
                 .OnComplete(s =>
                 {

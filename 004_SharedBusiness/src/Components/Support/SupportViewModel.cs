@@ -71,7 +71,7 @@ namespace Shared.Business.Components.Support
                 {
                     SetNoResult(Strings.SupportEmpty);
                 })
-                .OnError((i, response) =>
+                .OnError((code, response) =>
                 {
                     SetError(Strings.SupportEmpty);
                 })

@@ -163,7 +163,7 @@ namespace Shared.Business.Components.Branch.JalbeTor
 
             IsActive = company.CompanyType == Constant.CompanyType.Favorite;
 
-            IsParent = company.ParentId == 0;
+            IsParent = company.ParentId == FavoriteCompanyViewModel.ParentId;
         }
 
         #endregion

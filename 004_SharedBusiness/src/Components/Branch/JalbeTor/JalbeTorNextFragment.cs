@@ -53,21 +53,13 @@ namespace Shared.Business.Components.Branch.JalbeTor
 
             if (routeActive != null)
             {
-                return SessionStore.Current.Companies.FindAll(company =>
-                {
-                    var route = _routeMotorBike.Find(r => r.CompanyId == company.CompanyKey);
-                    return route != null;
-                });
+                return SessionStore.Current.Companies.FindAll(company => _routeMotorBike.Find(r => r.CompanyId == company.CompanyKey) != null);
             }
 
             // The result is cached on first use and never refreshed, so later changes to
             // SessionStore.Current.Companies are not reflected. A company passes if no motorbike
             // route belongs to it.
-            return _companyNotMotorBike ?? (_companyNotMotorBike = SessionStore.Current.Companies.FindAll(company =>
-            {
-                var route = _routeMotorBike.Find(r => r.CompanyId == company.CompanyKey);
-                return route == null;
-            }));
+            return _companyNotMotorBike ?? (_companyNotMotorBike = SessionStore.Current.Companies.FindAll(company => _routeMotorBike.Find(r => r.CompanyId == company.CompanyKey) == null));
         }
 
         public override ViewCarTcpProcess CreateViewCarTcpProcess(BookingPageViewModel model)

@@ -31,7 +31,7 @@ namespace Shared.Business.Components.Branch.JalbeTor
         protected override void CancelBookingWhenNoCar(OperatorCancelMessage2151 cancelMessage = null)
         {
             var hasFilterCompany = SessionStore.Current.Companies.Find
-                                 (company => company.CompanyType != Constant.CompanyType.Normal && company.ParentId == 0) != null;
+                                 (company => company.CompanyType != Constant.CompanyType.Normal && company.ParentId == FavoriteCompanyViewModel.ParentId) != null;
 
             if (hasFilterCompany || _favCompany == null || _favCompany.Count == 0)
             {

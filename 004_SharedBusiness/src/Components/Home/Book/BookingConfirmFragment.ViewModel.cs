@@ -155,12 +155,12 @@ namespace Shared.Business.Components.Home.Book
             }
 
             await ConfirmBookingProcess.CheckPriceAndSaleOffCode(type, isChangeAddress,
-                b =>
+                priced =>
                 {
                     // A false result means no price or route came back, so the header is left
                     // unchanged. The close header is set only for a usable result, and that header
                     // is what OnBackButtonPressed checks to go back to destination selection.
-                    if (!b)
+                    if (!priced)
                     {
                         Toast.Show(Strings.BookPolylineNull);
                         return;
@@ -214,7 +214,7 @@ namespace Shared.Business.Components.Home.Book
             BookingButton = new LabelLabelViewModel<string, string, Xamarin.Forms.View>(() => BookingTrip()) { Text = Strings.BookTaxiBtn };
         }
 
-        public override void BookingTrip(ScheduleOrder t = null)
+        public override void BookingTrip(ScheduleOrder oldOrder = null)
         {
             // A booking is refused when a destination exists and source and destination fall
             // within the range MapUtils.IsBetweenLatlng treats as the same place.
@@ -434,7 +434,7 @@ namespace Shared.Business.Components.Home.Book
             BookingButton.Model = viewModel.NextFragment.CreateBookingButtonView(BookingButton);
         }
 
-        public virtual void BookingTrip(ScheduleOrder t = null)
+        public virtual void BookingTrip(ScheduleOrder oldOrder = null)
         {
             ViewModel.BookingProcess.ShowConfirmFragment();
         }
@@ -473,7 +473,7 @@ namespace Shared.Business.Components.Home.Book
             BookingButton.Model = viewModel.NextFragment.CreateBookingButtonView(BookingButton);
         }
 
-        public override void BookingTrip(ScheduleOrder t = null)
+        public override void BookingTrip(ScheduleOrder oldOrder = null)
         {
             var vehicles = ActiveBooked.GetVehiclesInRoute();
             // A null or empty vehicle list for the route means no service can take the order, so
@@ -548,11 +548,11 @@ namespace Shared.Business.Components.Home.Book
             };
         }
 
-        public override void BookingTrip(ScheduleOrder t = null)
+        public override void BookingTrip(ScheduleOrder oldOrder = null)
         {
             PageMap.Next(new Components.Branch.Delivery.OrderConfirmPage(new ConfirmFragmentParam
             {
-                OldScheduleOrder = t,
+                OldScheduleOrder = oldOrder,
                 AddToCard = async (type, order) =>
                 {
                     // After adding to the cart, the confirm page is popped first, so the order

@@ -15,10 +15,10 @@ namespace Shared.Business.Components.Home.Book
         /// </summary>
         private BookingFragmentNavigationType _fragmentNavigationType;
 
-        public BookingConfirmFragment(BookingFragmentNavigationType isBack)
+        public BookingConfirmFragment(BookingFragmentNavigationType navigationType)
         {
             InitializeComponent();
-            _fragmentNavigationType = isBack;
+            _fragmentNavigationType = navigationType;
         }
 
         private void VisualElement_OnSizeChanged(object sender, EventArgs e)

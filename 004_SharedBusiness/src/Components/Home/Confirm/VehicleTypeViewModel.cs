@@ -44,13 +44,13 @@ namespace Shared.Business.Components.Home.Confirm
                 {
                     // Find may return null when no price exists for this car type; the promotion
                     // code and description then come out null.
-                    VehicleWithPriceV3 priceTemp = ActiveBooked.ChildPrices.Find(item => item.CarType == vehicle.VehicleId);
-                    string priceEstimate = ConfirmProcess.FormatPriceByPromotionOfAllVehicle(ActiveBooked, priceTemp);
-                    string originEstimate = ConfirmProcess.FormatPriceOfAllVehicle(ActiveBooked, priceTemp);
+                    VehicleWithPriceV3 price = ActiveBooked.ChildPrices.Find(item => item.CarType == vehicle.VehicleId);
+                    string priceEstimate = ConfirmProcess.FormatPriceByPromotionOfAllVehicle(ActiveBooked, price);
+                    string originEstimate = ConfirmProcess.FormatPriceOfAllVehicle(ActiveBooked, price);
                     // DistanceAb is in metres and is shown in km with one decimal place, e.g.
                     // 12345 becomes "12.3".
                     var distance = (ActiveBooked.DistanceAb / 1000d).ToString("0.0");
-                    var item = new VehicleTypeModel(vehicle)
+                    return new VehicleTypeModel(vehicle)
                     {
                         PriceEstimate = new LabelLabelViewModel(null)
                         {
@@ -61,10 +61,9 @@ namespace Shared.Business.Components.Home.Confirm
                         OriginPrice = originEstimate,
                         Distance = string.Format(Strings.DistanceAb, distance),
                         ShowOriginPrice = ActiveBooked.IsValidPromotion() && ActiveBooked.DistanceAb > 0,
-                        PromotionCode = priceTemp?.SuggestSaleCode,
-                        Description = priceTemp?.Description
+                        PromotionCode = price?.SuggestSaleCode,
+                        Description = price?.Description
                     };
-                    return item;
                 }).ToObservableCollection();
             }
         }
@@ -73,15 +72,15 @@ namespace Shared.Business.Components.Home.Confirm
         /// Makes sure a PromotionStore exists and refreshes it for the newly chosen vehicle before
         /// the accept callback runs.
         /// </summary>
-        public override void ItemTappedExecute(VehicleTypeModel t)
+        public override void ItemTappedExecute(VehicleTypeModel item)
         {
-            ActiveBooked.VehicleType = t.Model;
+            ActiveBooked.VehicleType = item.Model;
             if (ActiveBooked.PromotionStore == null)
             {
                 ActiveBooked.PromotionStore = new PromotionStore();
             }
             ActiveBooked.PromotionStore.Update();
-            VehicleTypeParam.AcceptAction?.Invoke(t);
+            VehicleTypeParam.AcceptAction?.Invoke(item);
             HideTypeCar();
         }
         

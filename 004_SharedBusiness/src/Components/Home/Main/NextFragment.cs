@@ -26,7 +26,7 @@ namespace Shared.Business.Components.Home.Main
         public NextRoute NextRoute { get; set; }
 
         /// <summary>The pick-up and quick-booking fragment.</summary>
-        public virtual void ShowBookingFragment(BookingFragmentNavigationType isBack)
+        public virtual void ShowBookingFragment(BookingFragmentNavigationType navigationType)
         {
             IPageViewModel.ShowView(new BookingNowFragment(), null);
         }

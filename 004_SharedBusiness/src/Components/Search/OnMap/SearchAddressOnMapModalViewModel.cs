@@ -186,9 +186,9 @@ namespace Shared.Business.Components.Search.OnMap {
         /// </summary>
         public void UpdateParam(SearchAddressPageParams pageParams, MapView xMap) {
             Param = pageParams;
-            var siFrom = Param.Source == SourceSearch.From;
+            var isFrom = Param.Source == SourceSearch.From;
             if (Param.FavoriteSearch == FavoriteSearch.None) {
-                if (siFrom) {
+                if (isFrom) {
                     HeaderTitle = Strings.BookAddressFrom;
                     ConfirmTitle = Strings.SearchAddressToConfirmFrom;
                     SetFromResource();
@@ -203,7 +203,7 @@ namespace Shared.Business.Components.Search.OnMap {
                 HeaderTitle = SearchUtils.AddressTypeNameDic.Select(pair => pair.Value)
                     .FirstOrDefault(pair => pair.FavoriteSearch == Param.FavoriteSearch)?.AddressTypeName ?? Strings.SearchAddressHome;
                 ConfirmTitle = Strings.BookConfirmScheduleButton;
-                if (siFrom) {
+                if (isFrom) {
                     SetFromResource();
                 } else {
                     SetEndResource();

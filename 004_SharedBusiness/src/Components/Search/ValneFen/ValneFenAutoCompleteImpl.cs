@@ -36,7 +36,7 @@ namespace Shared.Business.Components.Search.ValneFen {
                     return response.Data[0].ToBaAddressBySearchStr(key);
                 }
             } catch (Exception e) {
-                Logger.Debug((object)"BACHK_SearchAddress_Error: ", e);
+                Logger.Debug("BACHK_SearchAddress_Error: ", e);
             }
             return null;
         }

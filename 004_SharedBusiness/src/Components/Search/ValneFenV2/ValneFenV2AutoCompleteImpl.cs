@@ -38,7 +38,7 @@ namespace Shared.Business.Components.Search.ValneFenV2 {
                 },
                 Body = new SearchViewRequest {
                     Keys     = key,
-                    Distance = (int)param.Source == (int)SourceSearch.From ? type.Distance : type.ToDistance,
+                    Distance = param.Source == SourceSearch.From ? type.Distance : type.ToDistance,
                     Size     = type.Size,
                     Lat      = latLng.Lat,
                     Lng      = latLng.Lng
@@ -88,10 +88,10 @@ namespace Shared.Business.Components.Search.ValneFenV2 {
         /// KindName.
         /// </summary>
         private BaAddress ConvertBaAddress(SearchAddressModel model) {
-            var lola = model.GetFirstCoords();
+            var coords = model.GetFirstCoords();
             return new BaAddress {
-                Lat = (float)lola.Lat,
-                Lng = (float)lola.Lng,
+                Lat = (float)coords.Lat,
+                Lng = (float)coords.Lng,
                 Name = model.Name,
                 FormattedAddress = model.Address,
                 KindName = model.Searchstr

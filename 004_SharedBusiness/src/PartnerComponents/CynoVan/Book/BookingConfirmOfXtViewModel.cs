@@ -112,9 +112,9 @@ namespace Shared.Business.PartnerComponents.CynoVan.Book
         {
         }
 
-        public override void ShowBookingFragment(BookingFragmentNavigationType isBack)
+        public override void ShowBookingFragment(BookingFragmentNavigationType navigationType)
         {
-            IPageViewModel.ShowView(new BookingConfirmOfXt(new BookingFragmentParam { NavigationType = isBack }), null);
+            IPageViewModel.ShowView(new BookingConfirmOfXt(new BookingFragmentParam { NavigationType = navigationType }), null);
         }
     }
 }

@@ -37,11 +37,11 @@ namespace Shared.Business.Components.Branch.OldUI.Book
     public class BookingFragmentOldUiViewModel : BookingFragmentViewModel
     {
         private const int VehicleTypeMaxItem = 3;
-        private ObservableCollection<VehicleTypeModel> _vehicleType;
+        private ObservableCollection<VehicleTypeModel> _vehicleTypeList;
         public ObservableCollection<VehicleTypeModel> VehicleTypeList
         {
-            get => _vehicleType;
-            set => SetProperty(ref _vehicleType, value);
+            get => _vehicleTypeList;
+            set => SetProperty(ref _vehicleTypeList, value);
         }
 
         
@@ -154,7 +154,7 @@ namespace Shared.Business.Components.Branch.OldUI.Book
             // With no vehicle types, the previous width and list are kept as they were.
             if (ActiveBooked.Route.VehicleTypes.IsEmpty()) return;
             VehicleTypeWidth = CalcWidth(ActiveBooked.Route.VehicleTypes.Count);
-            VehicleTypeList = ActiveBooked.Route.VehicleTypes.Select(type => new VehicleTypeModel(type)).ToObservableCollection(); ;
+            VehicleTypeList = ActiveBooked.Route.VehicleTypes.Select(type => new VehicleTypeModel(type)).ToObservableCollection();
         }
 
         private void VehicleTypeTapItem(object obj)
@@ -164,10 +164,10 @@ namespace Shared.Business.Components.Branch.OldUI.Book
                 if (args.ItemData == null) return;
 
                 var item = (VehicleTypeModel)args.ItemData;
-                // c decides whether the fare is requested: for a newly chosen item it keeps the
-                // current IsVisiblePrice, and for a second tap on the active item it is the
+                // showPrice decides whether the fare is requested: for a newly chosen item it keeps
+                // the current IsVisiblePrice, and for a second tap on the active item it is the
                 // inverse of IsVisiblePrice.
-                var c = IsVisiblePrice;
+                var showPrice = IsVisiblePrice;
                 // Choosing a new item clears every other slot so that exactly one is active at a
                 // time.
                 if (!item.IsActive)
@@ -182,10 +182,10 @@ namespace Shared.Business.Components.Branch.OldUI.Book
                 else
                 {
                     ActiveBooked.VehicleType = item.VehicleType;
-                    c = !IsVisiblePrice;
+                    showPrice = !IsVisiblePrice;
                 }
 
-                if (!c) return;
+                if (!showPrice) return;
                 var price = GetPrice(item, ActiveBooked.Company);
                 // No matching fare means nothing is sent and IsVisiblePrice stays unchanged.
                 if (price == null) return;
@@ -226,7 +226,7 @@ namespace Shared.Business.Components.Branch.OldUI.Book
             if (type == null || company == null || company.CompanyKey <= 0 || type.IsVisiblePrice) return null;
             // Takes the first stored fare for this company whose vehicle list holds the tapped
             // vehicle's id.
-            var price = SessionStore.Current.Prices.Find(price1 => price1.CompanyId == company.CompanyKey && price1.ListVehicleTypes.Any(i => i == type.VehicleType.VehicleId));
+            var price = SessionStore.Current.Prices.Find(entry => entry.CompanyId == company.CompanyKey && entry.ListVehicleTypes.Any(i => i == type.VehicleType.VehicleId));
             Logger.Debug("GetPrice ====", price);
             return price;
         }

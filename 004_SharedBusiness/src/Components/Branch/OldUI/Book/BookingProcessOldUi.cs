@@ -179,8 +179,7 @@ namespace Shared.Business.Components.Branch.OldUI.Book
         {
             // Clearing the touch flag first lets location updates drive the pickup again.
             BookingSuperProcess.ActiveBooked.IsTouchMoveMap = false;
-            var isGPS = await FuseLocationService.Current.EnableGps();
-            if (!isGPS)
+            if (!await FuseLocationService.Current.EnableGps())
             {
                 // If GPS cannot be turned on, the location settings are opened and the camera is
                 // left where it is.
@@ -191,8 +190,8 @@ namespace Shared.Business.Components.Branch.OldUI.Book
             await MapManager.BearCamera( BookingSuperProcess.ActiveBooked.SrcAddress.Lat, BookingSuperProcess.ActiveBooked.SrcAddress.Lng);
             // When the current location is close to the stored pickup, only the camera moves;
             // otherwise the pickup, route and vehicles are reloaded from the current location.
-            if (MapUtils.IsBetweenLatlng((double) BookingSuperProcess.ActiveBooked.SrcAddress.Lat,
-                (double) BookingSuperProcess.ActiveBooked.SrcAddress.Lng, SessionStore.CurrentLat,
+            if (MapUtils.IsBetweenLatlng(BookingSuperProcess.ActiveBooked.SrcAddress.Lat,
+                BookingSuperProcess.ActiveBooked.SrcAddress.Lng, SessionStore.CurrentLat,
                 SessionStore.CurrentLng))
             {
                 await MapManager.MoveCameraAsync(new Position(SessionStore.CurrentLat, SessionStore.CurrentLng));

@@ -36,7 +36,7 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
         #region Instance Properties
 
-        private ObservableCollection<VehicleTypeModel> _vehicleType;
+        private ObservableCollection<VehicleTypeModel> _vehicleTypeList;
         private int _vehicleTypeWidth;
         private bool _isEditToAddress;
         private bool _isVisiblePrice;
@@ -52,10 +52,10 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
         public ObservableCollection<VehicleTypeModel> VehicleTypeList
         {
-            get => _vehicleType;
+            get => _vehicleTypeList;
             set
             {
-                SetProperty(ref _vehicleType, value);
+                SetProperty(ref _vehicleTypeList, value);
             }
         }
 
@@ -198,10 +198,10 @@ namespace Shared.Business.Components.Branch.OldUI.Book
 
             // Takes the first price entry for this company whose vehicle list contains the type's
             // VehicleId. Later matches are ignored, and null comes back when none match.
-            var entries = SessionStore.Current.Prices.Find(price1 => price1.CompanyId == company.CompanyKey && price1.ListVehicleTypes.Any(i => i == type.VehicleType.VehicleId));
-            Logger.Debug("GetPrice ====", entries);
+            var price = SessionStore.Current.Prices.Find(entry => entry.CompanyId == company.CompanyKey && entry.ListVehicleTypes.Any(i => i == type.VehicleType.VehicleId));
+            Logger.Debug("GetPrice ====", price);
 
-            return entries;
+            return price;
         }
 
         #endregion

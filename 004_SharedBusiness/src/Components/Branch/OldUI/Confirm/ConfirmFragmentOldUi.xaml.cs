@@ -30,19 +30,19 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
 
         private void Footer_OnSizeChanged(object sender, EventArgs e)
         {
-           var gr = sender.CastObject<View>();
+           var view = sender.CastObject<View>();
            // A sender that is not a View is ignored.
-           if(gr==null)return;
-           _bottom = gr.Height;
+           if(view==null)return;
+           _bottom = view.Height;
 
            OnChange();
         }
 
         private void Header_OnSizeChanged(object sender, EventArgs e)
         {
-            var gr = sender.CastObject<View>();
-            if(gr==null)return;
-            _top = gr.Height;
+            var view = sender.CastObject<View>();
+            if(view==null)return;
+            _top = view.Height;
 
             OnChange();
         }

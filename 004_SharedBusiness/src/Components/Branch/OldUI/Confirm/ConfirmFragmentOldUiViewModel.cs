@@ -31,8 +31,6 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
         
         public ConfirmFragmentOldUiViewModel() : base()
         {
-            // The 500 passed with the handler is kept as given; edits reach SFromAddressChange
-            // through this command.
             SFromAddressChangeCommand = new DelegateCommand<string>(SFromAddressChange, 500);
             // At construction DistanceAb is shown in kilometres, as the message handler shows it.
             DistanceEstimate = string.Format(Resources.Strings.DistanceEstimate, (ActiveBooked.DistanceAb/1000.0).ToString("0.0"));
@@ -40,8 +38,7 @@ namespace Shared.Business.Components.Branch.OldUI.Confirm
             {
                 // DistanceAb is divided by 1000 and shown with one decimal, so 2350 becomes "2.4";
                 // the message's own value is ignored and ActiveBooked is read instead.
-                var dis = (ActiveBooked.DistanceAb/1000.0).ToString("0.0");
-                DistanceEstimate = string.Format(Resources.Strings.DistanceEstimate, dis);
+                DistanceEstimate = string.Format(Resources.Strings.DistanceEstimate, (ActiveBooked.DistanceAb/1000.0).ToString("0.0"));
             });
         }
 

@@ -10,7 +10,7 @@ namespace Shared.Business.Components.Branch.OldUI.Main
         {
         }
 
-        public override void ShowBookingFragment(Home.Book.BookingFragmentNavigationType isBack)
+        public override void ShowBookingFragment(Home.Book.BookingFragmentNavigationType navigationType)
         {
             // The navigation type is ignored, so going back and going forward both show a new
             // older-layout booking screen.

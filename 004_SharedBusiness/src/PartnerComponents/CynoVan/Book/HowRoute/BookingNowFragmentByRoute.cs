@@ -34,7 +34,7 @@ namespace Shared.Business.PartnerComponents.CynoVan.Book.HowRoute
             };
         }
 
-        public override void BookingTrip(ScheduleOrder t = null)
+        public override void BookingTrip(ScheduleOrder oldOrder = null)
         {
             var vehicleTypes = ActiveBooked.CheckVehicleTypesInRegion(ActiveBooked.SrcAddress.Lat, ActiveBooked.SrcAddress.Lng);
 
