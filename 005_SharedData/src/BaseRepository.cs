@@ -93,7 +93,7 @@ public class BaseRepository
                 {
                     // The factory runs inside the write transaction, so it may read or build
                     // managed objects before the id is assigned.
-                    var entity = (func.Invoke());
+                    var entity = func.Invoke();
                     entity.Id = GetLastId<TEntity>() + 1;
                     entity.CreateDate = DateTimeOffset.Now;
                     entity.UpdateDate = entity.CreateDate;
@@ -269,7 +269,7 @@ public class BaseRepository
                 TEntity c;
                 using (var trans = Connection.BeginWrite())
                 {
-                    var entity = (func.Invoke());
+                    var entity = func.Invoke();
 
                     entity.UpdateDate = DateTimeOffset.Now;
                     c = Connection.Add(entity, true);
@@ -306,7 +306,7 @@ public class BaseRepository
                     {
                         // Null items are skipped rather than failing the whole batch.
                         if (model == null) continue;
-                        var entity = (func.Invoke(model));
+                        var entity = func.Invoke(model);
 
                         entity.UpdateDate = DateTimeOffset.Now;
                         // Only a missing CreateDate is filled, taken from the model's own
@@ -403,7 +403,7 @@ public class BaseRepository
                 using (var trans = Connection.BeginWrite())
                 {
                     // Removes only the first match, not every record the predicate selects.
-                    var entity = ((Connection.All<TEntity>())?.FirstOrDefault(predicate));
+                    var entity = Connection.All<TEntity>()?.FirstOrDefault(predicate);
                     if (entity != null)
                     {
                         Connection.Remove(entity);
@@ -525,7 +525,7 @@ public class BaseRepository
     {
         lock (_lock)
         {
-            return ((Connection.All<TEntity>())?.Any() == true);
+            return Connection.All<TEntity>()?.Any() == true;
         }
     }
 
@@ -536,7 +536,7 @@ public class BaseRepository
     {
         lock (_lock)
         {
-            return ((Connection.All<TEntity>())?.Any(predicate) == true);
+            return Connection.All<TEntity>()?.Any(predicate) == true;
         }
     }
 
@@ -549,10 +549,10 @@ public class BaseRepository
         {
             // Loads the whole table into memory to find the largest id, so cost grows with the
             // table size.
-            var list = (Connection.All<TEntity>())?.ToList();
+            var list = Connection.All<TEntity>()?.ToList();
             if (list != null && list.Count > 0)
             {
-                return ((list.OrderByDescending(x => x.Id)).First()).Id;
+                return list.OrderByDescending(x => x.Id).First().Id;
             }
             return 0;
         }
@@ -635,7 +635,7 @@ public class BaseRepository
             {
                 // The query is lazy, so a predicate Realm cannot translate fails when enumerated,
                 // outside this try block.
-                return (Connection.All<TEntity>()).Where(predicate);
+                return Connection.All<TEntity>().Where(predicate);
             }
             catch (Exception e)
             {
@@ -648,14 +648,14 @@ public class BaseRepository
     /// <summary>
     /// Check điều kiện truyền vào và convert kết quả trả về
     /// </summary>
-    public TDest FirstOrDefault<TSource, TDest>(Func<TSource, bool> expression)
+    public TDest FirstOrDefault<TSource, TDest>(Func<TSource, bool> predicate)
         where TSource : RealmObject, IRealmEntity where TDest : IRealmMap<TSource>, new()
     {
         // A plain delegate, not an expression, so every record is read and tested in memory.
-        var list = All<TSource>()?.FirstOrDefault(expression);
-        if (list == null) return default;
+        var entity = All<TSource>()?.FirstOrDefault(predicate);
+        if (entity == null) return default;
         var model = new TDest();
-        model.ConvertFrom(list);
+        model.ConvertFrom(entity);
         return model;
     }
 
