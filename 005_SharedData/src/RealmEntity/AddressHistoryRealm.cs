@@ -19,7 +19,7 @@ public class AddressHistoryRealm : RealmObject, IRealmEntity
     public string FormatAddress { get; set; }
     public int AddressType { get; set; }
     /// <summary>
-    /// Not changed anywhere in the repository; callers are responsible for keeping it current.
+    /// Nothing here changes it; callers are responsible for keeping it current.
     /// </summary>
     public int UsedCount { get; set; }
 
