@@ -68,6 +68,26 @@ namespace TordeNex.Tests.App
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task APromoCodePickedOnTheConfirmationIsCheckedAndGoesOutWithTheBooking()
+        {
+            AndroidDevice.SetLocation(10.7726, 106.6981);
+            using var server = await AppFixture.SignedIn("0900000001"); // the price check needs an account
+            AppFixture.WaitFor(() => Page?.FragmentViewModel is BookingFragmentOldUiViewModel && SessionStore.ActiveBooked.SrcAddress != null);
+            SessionStore.ActiveBooked.DstAddress = new Shared.Business.Models.BaAddress { Lat = 10.78f, Lng = 106.7f, FormattedAddress = "Nhà thờ Đức Bà" };
+            AppFixture.Tap("StartMarkerId");
+            AppFixture.Tap("icon f651");
+            AppFixture.WaitFor(() => AppFixture.Page is Shared.Business.Components.Home.Confirm.PromotionPage page && ((Shared.Business.Components.Promotion.PromotionPageViewModel)page.BindingContext).DataSet?.Count > 1);
+            AppFixture.Tap(Strings.SUsePromotion + " #2"); // TAXI10
+            AppFixture.WaitFor(() => SessionStore.ActiveBooked.IsValidPromotion());
+            Assert.Equal("TAXI10", ((Shared.Business.Components.Branch.OldUI.Confirm.ConfirmFragmentOldUiViewModel)Page.FragmentViewModel).PromotionViewModel.Text);
+            AppFixture.Tap(Strings.BookTaxiBtn);
+            AppFixture.WaitFor(() => (Page.FragmentViewModel as ViewCarFragmentViewModel)?.Plate != null);
+            var offered = await Connect.Api.Ok(new GetPromotionV4Controller(),
+                new GetPromotionRequest { UserName = "0900000001", Password = "pw", CompanyId = SessionStore.ActiveBooked.Company.CompanyKey });
+            Assert.Equal(1, offered.Single(p => p.JsonCode.Contains("TAXI10")).TimeUsed); // the stored trip carries the code
+        }
+
+        [Fact]
         public void NoCarSaysSoAndGoesBackToBooking()
         {
             using var server = BookAt(21.0285, 105.8542); // Hanoi: no car within reach

@@ -59,12 +59,19 @@ namespace Shared.Business.Components.Home.Confirm
             AcceptAction = type => ActiveVehicleTypeModel = type
         }), 500);
 
-        /// <summary>The promotion list: the code picked is kept for the booking and shown.</summary>
-        public ICommand PromotionCommand => new DelegateCommand(() => PageMap.Next(new PromotionPage(code =>
+        /// <summary>The promotion list: the code picked is checked with the backend's price check, kept for the booking and shown when valid.</summary>
+        public ICommand PromotionCommand => new DelegateCommand(() => PageMap.Next(new PromotionPage(async code =>
         {
             PageMap.Back();
             ActiveBooked.PromotionStore = string.IsNullOrEmpty(code) ? null : new Storage.PromotionStore { Code = code };
-            PromotionViewModel.Text = code;
+            if (ActiveBooked.PromotionStore != null && ActiveBooked.IsValidDstAddress())
+                await ConfirmBookingProcess.PriceCheck(PromotionActionType.None).OnComplete(response =>
+                {
+                    ActiveBooked.PromotionStore.Status = response.SaleCodeStatus;
+                    ActiveBooked.PromotionStore.Message = response.Message;
+                    if (!ActiveBooked.IsValidPromotion()) Core.Dialog.Toast.Show(response.Message);
+                });
+            PromotionViewModel.Text = ActiveBooked.IsValidPromotion() ? code : null;
         })), 500);
 
         public ICommand NoteCommand => new DelegateCommand(() => ConfirmBookingFragmentProperty.ShowNotePopup(note => NoteViewModel.Text = note), 500);
